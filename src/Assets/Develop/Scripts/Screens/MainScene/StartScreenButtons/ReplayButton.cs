@@ -1,0 +1,6 @@
+using UnityEngine;
+public class ReplayButton : MonoBehaviour {
+    public void OnButton() {
+        Everyplay.Show();
+    }
+}

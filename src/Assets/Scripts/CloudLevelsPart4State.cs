@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class CloudLevelsPart4State : ICloudGameBlock
+{
+	public CloudLevelsPart4State()
+	{
+	}
+		
+	#region ICloudGameBlock implementation
+		
+	public string Load()
+	{
+		int ll = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
+		string[] data = new string[ll];
+		
+		for(int i=0; i<ll; i++)
+		{
+			data[i] = ((int)PlayerData.OneChainPack.GetLevelAccess(i + 1)).ToString();
+		}
+		
+		return CloudLevelsParser.Assemble(data);
+	}
+	
+	public void Save(string blockData)
+	{
+		string[] data = CloudLevelsParser.Disassemble(blockData);
+		int ll = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
+		
+		for(int i=0; i<ll; i++)
+		{
+			PlayerData.OneChainPack.SetLevelAccess(i, (LevelAccessType)System.Convert.ToInt32(data[i]));
+		}
+	}
+	
+	#endregion
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class CloudLevelsPart5State : ICloudGameBlock
+{
+    public CloudLevelsPart5State()
+    {
+    }
+
+    #region ICloudGameBlock implementation
+
+    public string Load()
+    {
+        int ll = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
+        string[] data = new string[ll];
+
+        for (int i = 0; i < ll; i++)
+        {
+            data[i] = ((int)PlayerData.chapter5Pack.GetLevelAccess(i + 1)).ToString();
+        }
+
+        return CloudLevelsParser.Assemble(data);
+    }
+
+    public void Save(string blockData)
+    {
+        int ll = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
+        string[] data = CloudLevelsParser.Disassemble(blockData);
+
+        for (int i = 0; i < ll; i++)
+        {
+            PlayerData.chapter5Pack.SetLevelAccess(i, (LevelAccessType)System.Convert.ToInt32(data[i]));
+        }
+    }
+
+    #endregion
+}

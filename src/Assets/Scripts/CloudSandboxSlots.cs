@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class CloudSandboxSlots : ICloudGameBlock 
+{
+	public CloudSandboxSlots()
+	{
+	}
+	
+	#region ICloudGameBlock implementation
+	
+	public string Load()
+	{
+		string[] data = new string[10];
+
+		for(int i=0; i<data.Length; i++)
+		{
+			data[i] = PlayerData.GetLevelSolution(SlotsCommon.SlotToLevel(i));
+		}
+
+		return CloudLevelsParser.Assemble(data);
+	}
+	
+	public void Save(string blockData)
+	{
+
+		string[] data = CloudLevelsParser.Disassemble(blockData);
+
+		for(int i=0; i<data.Length; i++)
+		{
+			PlayerData.SetLevelSolution(SlotsCommon.SlotToLevel(i), data[i]);
+		}
+	}
+	
+	#endregion
+}

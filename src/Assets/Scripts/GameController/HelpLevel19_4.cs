@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+
+public class HelpLevel19_4 : MonoBehaviour 
+{
+    public GameObject target;
+	public Animator anim;
+	public Vector3 normalPosition;
+	public Vector3 shiftPosition;
+	public SpriteRenderer finger;
+
+	IEnumerator coHelpProc()
+	{
+		while (true) {
+			while (GameManager.isBuildMode)
+				yield return 0;			
+
+			yield return new WaitForSeconds(1f);
+
+			if (Singleton<MotorSwitch1>.instance != null) {
+                target = Singleton<MotorControlPin>.instance.gameObject;
+                shiftPosition = normalPosition - target.transform.position;
+                transform.position -= shiftPosition;
+
+				MotorSwitch ms = Singleton<MotorSwitch1>.instance.GetComponent<MotorSwitch>();
+
+				while (!GameManager.isBuildMode) {
+					if (ms.state && !anim.enabled) {
+						anim.enabled = true;
+					} else if (!ms.state && anim.enabled) {
+						anim.enabled = false;
+						finger.DOFade(0, 0.1f);
+					}
+
+					yield return 0;
+
+					if (Singleton<MotorRotate>.instance.inTouch) {
+						anim.enabled = false;
+
+						yield return 0;
+						finger.DOFade(0, 0.1f);
+
+						while (!GameManager.isBuildMode)
+							yield return 0;
+					}
+				}
+			}
+
+			anim.enabled = false;
+		}
+	}
+
+	// Use this for initialization
+	void Start()
+    {
+		StartCoroutine(coHelpProc());
+	}
+
+	void OnDisable()
+	{
+		
+	}
+
+	
+}

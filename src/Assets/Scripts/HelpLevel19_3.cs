@@ -1,0 +1,57 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+
+public class HelpLevel19_3 : MonoBehaviour
+{
+	public GameObject target = null;
+	public Animator anim;
+	public Vector3 normalPosition;
+	public Vector3 shiftPosition;
+	public SpriteRenderer finger;
+	
+	IEnumerator coHelpProc()
+	{
+		while(true)
+		{
+			while(GameManager.isBuildMode){yield return 0;}
+			yield return new WaitForSeconds(1.0f);
+
+			if(Singleton<MotorSwitch1>.instance != null)
+			{
+				target = Singleton<MotorSwitch1>.instance.gameObject;
+
+				shiftPosition = normalPosition - target.transform.position;
+				transform.position -= shiftPosition;
+
+				MotorSwitch ms = Singleton<MotorSwitch1>.instance.GetComponent<MotorSwitch>();
+
+				while(!GameManager.isBuildMode)
+				{
+					if(ms.state == false && anim.enabled == false)
+					{
+						anim.enabled = true;	
+					}
+					else if(ms.state == true && anim.enabled == true)
+					{
+						anim.enabled = false;	
+						finger.DOFade(0.0f, 0.1f);
+					}
+
+					yield return 0;
+				}
+			}
+
+			anim.enabled = false;
+		}
+	}
+
+	void Start ()
+	{
+		StartCoroutine(coHelpProc());
+	}
+
+	void OnDisable()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BackgroundPanel : Singleton<BackgroundPanel>
+{
+    public BackgroundPanel()
+    {
+    }
+}
