@@ -20,7 +20,7 @@ public class EventManager
 
   private static List<EventObj> subscribers;
   
-  public static void SetEvent(string name, object arg)
+  public static void SetEvent(string name, object arg = null)
   {
     if (subscribers != null)
     {

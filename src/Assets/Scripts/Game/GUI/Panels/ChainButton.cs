@@ -54,7 +54,7 @@ public class ChainButton : Singleton<ChainButton>
         SerializableObject[] serialedObjects = GameObject.FindObjectsOfType<SerializableObject>();
         foreach (SerializableObject so in serialedObjects)
         {
-            if (so.type == SerializableObject.eTypes.eGear)
+            if (so.type == SerializableObject.SerializebleType.rectangle)
             {
                 RectController rt = so.GetComponent<RectController>();
                 if (rt != null && rt.isSelected)

@@ -1,0 +1,194 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Host
+{
+  // The sandbox: the world is 20 units high around the camera; the build panel is the left
+  // column, the play panel the right one (the canvas is a child of the camera, in world units).
+  public static class SandboxSceneScene
+  {
+    const float column = 15.78f;
+    public const int motors = 5;
+
+    public static void Build()
+    {
+      var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+      cam.transform.position = new Vector3(0, 0, -10);
+      cam.AddComponent<Camera>().orthographicSize = 10;
+      cam.AddComponent<CameraScale>();
+      Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+      canvas.SetParent(cam.transform, false);
+      canvas.localPosition = new Vector3(0, 0, 10);
+
+      var game = new GameObject("GameController");
+      game.AddComponent<GameController>().sandBoxMode = true;
+      GameManager manager = game.AddComponent<GameManager>();
+      manager.tcurLevel = -1;
+      manager.boCounters = new BuildObjectsCounters[GameManager.lastLevel + 1];
+      for (int i = 0; i < manager.boCounters.Length; i++)
+        manager.boCounters[i] = new BuildObjectsCounters { rectangle = -1, circle = -1, bolt = -1, motor = motors };
+      game.AddComponent<InputSystem>();
+      game.AddComponent<TouchManager>();
+
+      GameObject builder = new GameObject("ObjectBuilder", typeof(ZOrder), typeof(MotorsManager), typeof(GearController), typeof(ChainController));
+      Prefabs.AddObjectBuilder(builder);
+
+      var background = new GameObject("Background");
+      background.layer = Layers.nonColliderLayer;
+      background.transform.position = new Vector3(0, 0, 10);
+      background.AddComponent<SpriteRenderer>().size = new Vector2(400, 400);
+      background.AddComponent<BoxCollider2D>().size = new Vector2(400, 400);
+      background.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+      background.AddComponent<HingeManager>();
+      background.AddComponent<Highlight>();
+      background.AddComponent<BackgroundPanel>();
+
+      MainSceneScene.AddSoundManager();
+      UI("ErrorMessage", canvas, 0, 8, 20, 1, typeof(Text), typeof(GameMessage));
+      UI("BaloonMessage", canvas, 0, 6, 20, 1, typeof(Text), typeof(BaloonMessage));
+
+      BuildPanels(canvas);
+      PlayPanels(canvas);
+    }
+
+    static GameObject UI(string name, Transform parent, float x, float y, float w, float h, params System.Type[] types)
+    {
+      var go = new GameObject(name, typeof(RectTransform));
+      go.transform.SetParent(parent, false);
+      go.transform.localPosition = new Vector3(x, y, 0);
+      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
+      foreach (System.Type t in types)
+        go.AddComponent(t);
+      return go;
+    }
+
+    static GameObject Button(string name, Transform parent, float y, UnityAction action)
+    {
+      GameObject go = UI(name, parent, 0, y, 3, 1.4f, typeof(Image), typeof(Button));
+      if (action != null)
+        go.GetComponent<Button>().onClick.AddListener(action);
+      return go;
+    }
+
+    static GameObject Icon(string name, Transform parent, bool active)
+    {
+      GameObject go = UI(name, parent, 0, 0, 1, 1, typeof(Image));
+      go.SetActive(active);
+      return go;
+    }
+
+    static PanelMove Panel(GameObject go)
+    {
+      PanelMove move = go.GetComponent<PanelMove>();
+      move.showPositionLeft = -column;
+      move.hidePositionLeft = -column - 5;
+      move.showPositionRight = column;
+      move.hidePositionRight = column + 5;
+      return move;
+    }
+
+    static void Counter(GameObject button, BuildCounter.BuildObjectType type)
+    {
+      button.AddComponent<BuildCounter>().type = type;
+    }
+
+    static void BuildPanels(Transform canvas)
+    {
+      GameObject main = UI("SBPMain", canvas, -column, 0, 4, 20, typeof(PanelMove), typeof(SBBuildPanel), typeof(SBPMechanismPanel));
+      Panel(main);
+      SBPMechanismPanel mechanism = main.GetComponent<SBPMechanismPanel>();
+      Counter(Button("RectangleButton", main.transform, 8, mechanism.OnNewRectangle), BuildCounter.BuildObjectType.rectangle);
+      Counter(Button("CircleButton", main.transform, 6.4f, mechanism.OnNewCircle), BuildCounter.BuildObjectType.circle);
+      Counter(Button("BoltButton", main.transform, 4.8f, mechanism.OnNewBolt), BuildCounter.BuildObjectType.bolt);
+      Counter(Button("MotorButton", main.transform, 3.2f, mechanism.OnNewMotor), BuildCounter.BuildObjectType.motor);
+      Counter(Button("PenButton", main.transform, 1.6f, mechanism.OnNewPen), BuildCounter.BuildObjectType.pen);
+
+      GameObject env = UI("EnvironmentPanel", canvas, -column, 0, 4, 20, typeof(PanelMove), typeof(SBBuildPanel), typeof(SSBEnvironmentPanel));
+      Panel(env);
+      env.GetComponent<SBBuildPanel>().panelIndx = 0;
+      SSBEnvironmentPanel e = env.GetComponent<SSBEnvironmentPanel>();
+      UnityAction[] actions = { e.OnStaticRectangle, e.OnStaticCircle, e.OnStaticTriangle, e.OnDynamicRectangle, e.OnDynamicCircle,
+        e.OnOrangeRectangle, e.OnOrangeCircle, e.OnDynamicGlass, e.OnDynamicRing, e.OnWater };
+      string[] names = { "StaticRectangleButton", "StaticCircleButton", "StaticTriangleButton", "DynamicRectangleButton", "DynamicCircleButton",
+        "OrangeRectangleButton", "OrangeCircleButton", "GlassButton", "RingButton", "WaterButton" };
+      for (int i = 0; i < actions.Length; i++)
+        Button(names[i], env.transform, 9 - i * 1.6f, actions[i]);
+
+      SBPMain sbp = main.AddComponent<SBPMain>();
+      sbp.sbBuildPanels = new[] { env.GetComponent<SBBuildPanel>() };
+      Button("EnvironmentButton", main.transform, -1.6f, () => sbp.OnClickSubMenu(0));
+      Button("BackButton", env.transform, 9 - actions.Length * 1.6f, () => sbp.OnClickBack(0));
+
+      var trash = new GameObject("TrashButton", typeof(RectTransform));
+      trash.transform.position = new Vector3(column, -8, 0);
+      trash.AddComponent<TrashButton>().trashObject = trash;
+      trash.transform.SetParent(canvas, true);
+      trash.AddComponent<Image>();
+      trash.AddComponent<Button>().onClick.AddListener(mechanism.OnTrash);
+
+      SandboxUIManager ui = canvas.gameObject.AddComponent<SandboxUIManager>();
+      ui.mainPanel = main;
+      ui.slavePanels = new[] { env };
+    }
+
+    static void PlayPanels(Transform canvas)
+    {
+      GameObject panel = UI("PlayPanel", canvas, column, 0, 4, 20);
+      PlayPanel play = panel.AddComponent<PlayPanel>();
+      play.rectTransform = (RectTransform)panel.transform;
+
+      GameObject start = Button("StartPlayButton", panel.transform, 8, null);
+      StartPlayButton spb = start.AddComponent<StartPlayButton>();
+      spb.image = start.GetComponent<Image>();
+      spb.playView = Icon("PlayView", start.transform, true);
+      spb.stopView = Icon("StopView", start.transform, false);
+
+      GameObject switches = UI("MotorsPanel", panel.transform, 5, 4, 4, 4, typeof(ImageMove));
+      play.motorsPanel = switches.GetComponent<ImageMove>();
+      play.motorsPanel.positionOne = new Vector2(0, 4);
+      play.motorsPanel.positionTwo = new Vector2(5, 4);
+      play.motorsSwitch = new MotorSwitch[motors];
+      for (int i = 0; i < motors; i++)
+      {
+        GameObject button = Button("MotorSwitch" + i, switches.transform, 1.6f - i * 0.8f, null);
+        button.SetActive(false);
+        MotorSwitch ms = button.AddComponent<MotorSwitch>();
+        ms.id = i;
+        ms.onView = Icon("On", button.transform, false);
+        if (i == 0)
+          button.AddComponent<MotorSwitch1>();
+        play.motorsSwitch[i] = ms;
+      }
+
+      GameObject group = Button("GroupButton", panel.transform, -1, null);
+      GroupButton gb = group.AddComponent<GroupButton>();
+      gb.connectionIcon = Icon("GroupIcon", group.transform, true);
+      group.GetComponent<Button>().onClick.AddListener(gb.OnButtonClick);
+      play.groupButton = group.AddComponent<ImageMove>();
+      play.groupButton.positionOne = new Vector2(0, -1);
+      play.groupButton.positionTwo = new Vector2(5, -1);
+
+      GameObject clone = Button("CloneButton", panel.transform, -2.6f, null);
+      CloneButton cb = clone.AddComponent<CloneButton>();
+      cb.connectionIcon = Icon("CloneIcon", clone.transform, true);
+      clone.GetComponent<Button>().onClick.AddListener(cb.OnButtonClick);
+
+      GameObject chain = Button("ChainButton", panel.transform, -4.2f, null);
+      ChainButton chb = chain.AddComponent<ChainButton>();
+      chb.chainModeOn = Icon("ChainOn", chain.transform, false);
+      chb.chainModeOff = Icon("ChainOff", chain.transform, true);
+
+      GameObject gear = Button("GearButton", panel.transform, -5.8f, null);
+      GearMode gm = gear.AddComponent<GearMode>();
+      gm.gearModeOn = Icon("GearOn", gear.transform, false);
+      gm.gearModeOff = Icon("GearOff", gear.transform, true);
+
+      GameObject slider = UI("MotorSlider", panel.transform, 0, -8, 4, 1);
+      play.motorRotate = slider;
+      GameObject pin = UI("MotorRotate", slider.transform, 0, 0, 1, 1, typeof(Image), typeof(MotorRotate), typeof(MotorControlPin));
+      pin.GetComponent<MotorRotate>().touchView = pin.GetComponent<Image>();
+      slider.SetActive(false);
+    }
+  }
+}

@@ -1,0 +1,1 @@
+namespace Host { public static class Show { public static void Print() { } } }

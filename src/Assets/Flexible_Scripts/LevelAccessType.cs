@@ -1,0 +1,6 @@
+public enum LevelAccessType
+{
+	close,
+	open,
+	done
+}

@@ -1,0 +1,7 @@
+public enum InputEventType
+{
+  onDown,
+  onUp,
+  onMove,
+  onAfterDown
+}

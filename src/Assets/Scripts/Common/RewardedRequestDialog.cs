@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Dialog))]
+public class RewardedRequestDialog : Singleton<RewardedRequestDialog>
+{
+}

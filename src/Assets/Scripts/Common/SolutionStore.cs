@@ -1,0 +1,9 @@
+public class SolutionStore
+{
+  public static string editorLevelSolutionTag = "EditorLevelSolutionTag:";
+
+  public static void SaveEditorLevelSolution()
+  {
+    Singleton<SolutionStorage>.instance.SaveSolution(editorLevelSolutionTag + CustomLevelsManager.curLevel.levelID);
+  }
+}

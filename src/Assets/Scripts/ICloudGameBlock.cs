@@ -1,0 +1,5 @@
+public interface ICloudGameBlock
+{
+	string Load();
+	void Save(string blockData);
+}

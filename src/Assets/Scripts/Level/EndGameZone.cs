@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EndGameZone : MonoBehaviour
+{
+    public static string eInEndZone = "eInEndZone";
+}

@@ -1,0 +1,3 @@
+public class MotorSwitch1 : Singleton<MotorSwitch1>
+{
+}

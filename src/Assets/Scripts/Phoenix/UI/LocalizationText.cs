@@ -1,0 +1,7 @@
+public static class LocalizationText
+{
+	public static string GetText(string key)
+	{
+		return key;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(BuildCounter))]
+public class RectangleDisable : Singleton<RectangleDisable>
+{
+}

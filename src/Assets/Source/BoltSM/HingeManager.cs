@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class HingeManager : MonoBehaviour
+{
+	public List<GameObject> ExtConnections = new List<GameObject>();
+}

@@ -1,0 +1,235 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class SandboxTests
+{
+  const float panelX = -15.78f;
+
+  static void Load()
+  {
+    Engine.Reset();
+    EventManager.Clear();
+    Host.SceneRegistry.RegisterAll();
+    Engine.LoadSceneNow("SandboxScene");
+    Engine.Run(0.5f);
+  }
+
+  static void Mouse(float x, float y, bool held)
+  {
+    Engine.SetMouseWorld(new Vector2(x, y), held);
+    Engine.Frame();
+  }
+
+  static void Drag(float x0, float y0, float x1, float y1)
+  {
+    Mouse(x0, y0, true);
+    Mouse((x0 + x1) / 2, (y0 + y1) / 2, true);
+    Mouse(x1, y1, true);
+    Mouse(x1, y1, false);
+  }
+
+  static void Click(string name)
+  {
+    Button button = GameObject.Find(name).GetComponent<Button>();
+    Assert.True(button.interactable, name);
+    button.onClick.Invoke();
+    Engine.Frame();
+  }
+
+  // press on the build panel, click the part's button, drag the new part to x, y and release
+  static GameObject Build(string button, float x, float y)
+  {
+    Mouse(panelX, 0, true);
+    Click(button);
+    GameObject part = TouchManager.instance.selectedObject.gameObject;
+    Mouse(x, y, true);
+    Mouse(x, y, false);
+    return part;
+  }
+
+  static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
+
+  [Fact]
+  public void MechanismButtonsBuildPartsUnderTheFinger()
+  {
+    Load();
+    GameObject rect = Build("RectangleButton", 0, 0);
+    Assert.Equal(Vector2.zero, (Vector2)rect.transform.position);
+    Assert.IsType<RectSelectedState>(rect.GetComponent<FigureSM>().curState);
+    Assert.IsType<CircleSelectedState>(Build("CircleButton", 6, 0).GetComponent<FigureSM>().curState);
+    Assert.IsType<BoltSelectedState>(Build("BoltButton", 6, 6).GetComponent<FigureSM>().curState);
+    GameObject motor = Build("MotorButton", 0, 6);
+    Assert.True(motor.GetComponent<BoltController>().isMotor);
+    Assert.True(PlayPanel.instance.motorsSwitch[0].gameObject.activeSelf);
+    Assert.Equal(Host.SandboxSceneScene.motors - 1, GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount);
+    GameObject pen = Build("PenButton", -6, 6);
+    Assert.IsType<PenSelectedState>(pen.GetComponent<FigureSM>().curState);
+
+    Click("TrashButton");
+    Assert.True(pen == null);
+    Assert.Equal(4, All<SerializableObject>().Length);
+  }
+
+  [Fact]
+  public void EnvironmentButtonsBuildTheirObjects()
+  {
+    Load();
+    Click("EnvironmentButton");
+    string[] names = { "StaticRectangleButton", "StaticCircleButton", "StaticTriangleButton", "DynamicRectangleButton", "DynamicCircleButton",
+      "OrangeRectangleButton", "OrangeCircleButton", "GlassButton", "RingButton", "WaterButton" };
+    var types = new SerializableObject.SerializebleType[] { SerializableObject.SerializebleType.sRectangle, SerializableObject.SerializebleType.sCircle,
+      SerializableObject.SerializebleType.sTriangle, SerializableObject.SerializebleType.dRectangle, SerializableObject.SerializebleType.dCircle,
+      SerializableObject.SerializebleType.oRect, SerializableObject.SerializebleType.oCircle, SerializableObject.SerializebleType.dGlass,
+      SerializableObject.SerializebleType.dRing, SerializableObject.SerializebleType.bRectangle };
+    for (int i = 0; i < names.Length; i++)
+    {
+      Vector2 at = new Vector2(-8 + (i % 5) * 5, i < 5 ? 4 : -4);
+      GameObject go = Build(names[i], at.x, at.y);
+      Assert.Equal(types[i], go.GetComponent<SerializableObject>().type);
+      Assert.Equal(at, (Vector2)go.transform.position);
+    }
+    Assert.Equal(names.Length, All<SerializableObject>().Length);
+  }
+
+  [Fact]
+  public void FiguresAreMovedScaledRotatedClonedAndTrashed()
+  {
+    Load();
+    GameObject rect = Build("RectangleButton", 0, 0);
+    RectController rc = rect.GetComponent<RectController>();
+    Drag(0, 0, 2, 1);
+    Assert.Equal(new Vector2(2, 1), (Vector2)rect.transform.position);
+
+    Drag(4.5f, 2, 5.5f, 2);
+    Assert.Equal(5f, rc.rect.GetComponent<SpriteRenderer>().size.x, 2);
+
+    Vector2 ico = rc.rotate.ico.transform.position;
+    Drag(ico.x, ico.y, ico.x, ico.y + 2);
+    Assert.NotEqual(0f, rect.transform.eulerAngles.z);
+
+    Click("CloneButton");
+    Assert.True(GameManager.cloneMode);
+    GameObject copy = Build("RectangleButton", 0, -6);
+    Assert.Equal(5f, copy.GetComponent<RectController>().rect.GetComponent<SpriteRenderer>().size.x, 2);
+    Assert.Equal(rect.transform.eulerAngles.z, copy.transform.eulerAngles.z, 2);
+
+    Drag(0, -6, -panelX, -8);
+    Drag(rc.rect.transform.position.x, rc.rect.transform.position.y, -panelX, -8);
+    Assert.Empty(All<RectController>());
+  }
+
+  [Fact]
+  public void BoltJoinsOverlappingFiguresThatThenMoveTogether()
+  {
+    Load();
+    GameObject a = Build("RectangleButton", 0, 0);
+    GameObject b = Build("RectangleButton", 2, 0);
+    BoltController bolt = Build("BoltButton", 1, 0).GetComponent<BoltController>();
+    Assert.IsType<BoltConnectedState>(bolt.sm.curState);
+    Assert.NotNull(bolt.hinge);
+    Assert.Contains(bolt.connectedTo.GetComponentInParent<RectController>().gameObject, new[] { a, b });
+    PenController pen = Build("PenButton", -1, 0).GetComponent<PenController>();
+    Assert.Equal(a.GetComponent<RectController>().rect, pen.connectedTo);
+
+    Drag(-1.5f, 0, -0.5f, 1);
+    Assert.Equal(new Vector2(1, 1), (Vector2)a.transform.position);
+    Assert.Equal(new Vector2(3, 1), (Vector2)b.transform.position);
+
+    Drag(2, 1, 8, 6);
+    Assert.IsType<BoltSelectedState>(bolt.sm.curState);
+    Assert.True(bolt.GetComponent<Highlight>().errorState);
+    Assert.Null(bolt.connectedTo);
+    Assert.Empty(All<HingeJoint2D>());
+  }
+
+  static StartPlayButton Play()
+  {
+    Click("StartPlayButton");
+    return StartPlayButton.instance;
+  }
+
+  [Fact]
+  public void PlayRunsTheMotorFromTheSliderAndStopEndsIt()
+  {
+    Load();
+    Build("RectangleButton", 0, 0);
+    Build("RectangleButton", 2, 0);
+    BoltController motor = Build("MotorButton", 1, 0).GetComponent<BoltController>();
+    Assert.IsType<BoltConnectedState>(motor.sm.curState);
+
+    Assert.False(Play().isPlay);
+    Assert.False(GameManager.isBuildMode);
+    Assert.True(GameObject.Find("MotorSlider") != null);
+    Click("MotorSwitch0");
+    Assert.True(motor.active.activeSelf);
+
+    MotorRotate.instance.OnDown();
+    Engine.SetMouse(Input.mousePosition + new Vector3(100, 0), false);
+    Engine.Frame();
+    Assert.Equal(motor.maxSpeed, motor.hinge.motor.motorSpeed, 2);
+    MotorRotate.instance.OnUp();
+    Engine.Frame();
+    Assert.Equal(0f, motor.hinge.motor.motorSpeed);
+
+    Assert.True(Play().isPlay);
+    Assert.True(GameManager.isBuildMode);
+    Assert.False(motor.active.activeSelf);
+  }
+
+  [Fact]
+  public void StopPutsTheBodiesBackAsTheyWere()
+  {
+    Load();
+    RectController rc = Build("RectangleButton", 0, 0).GetComponent<RectController>();
+    Play();
+    Assert.Equal(RigidbodyType2D.Dynamic, rc.rect.GetComponent<Rigidbody2D>().bodyType);
+    rc.rect.transform.position = new Vector3(3, -5, 0);
+    rc.rect.transform.rotation = Quaternion.Euler(0, 0, 40);
+    Play();
+    Assert.Equal(Vector2.zero, (Vector2)rc.rect.transform.position);
+    Assert.Equal(0f, rc.rect.transform.eulerAngles.z, 2);
+    Assert.Equal(RigidbodyType2D.Static, rc.rect.GetComponent<Rigidbody2D>().bodyType);
+  }
+
+  [Fact]
+  public void CounterStopsAPartAtItsLimitAndGivesItBack()
+  {
+    Load();
+    BuildCounter motors = GameObject.Find("MotorButton").GetComponent<BuildCounter>();
+    for (int i = 0; i < Host.SandboxSceneScene.motors; i++)
+      Build("MotorButton", -8 + i * 3, 6);
+    Assert.Equal(0, motors.curCount);
+    Assert.False(motors.GetComponent<Button>().interactable);
+    Assert.Equal(-1, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
+
+    Drag(-8, 6, -panelX, -8);
+    Assert.Equal(1, motors.curCount);
+    Assert.True(motors.GetComponent<Button>().interactable);
+    Assert.False(PlayPanel.instance.motorsSwitch[0].gameObject.activeSelf);
+
+    EventManager.SetEvent(BuildCounter.eOnRestoreCounter, null);
+    Assert.Equal(Host.SandboxSceneScene.motors, motors.curCount);
+  }
+
+  [Fact]
+  public void OverlapOrALooseBoltRefusesPlay()
+  {
+    Load();
+    Build("RectangleButton", 0, 0);
+    Click("EnvironmentButton");
+    Build("StaticRectangleButton", 1, 0.5f);
+    Engine.Frame();
+    Assert.True(Play().isPlay);
+    Assert.Equal("Objects overlap!", GameObject.Find("ErrorMessage").GetComponent<Text>().text);
+    Assert.True(GameManager.isBuildMode);
+
+    Drag(1, 0.5f, 8, 6);
+    Build("BoltButton", -6, -6);
+    Engine.Frame();
+    Assert.True(Play().isPlay);
+    Assert.Equal("A bolt must join two figures!", GameObject.Find("ErrorMessage").GetComponent<Text>().text);
+  }
+}

@@ -1,0 +1,181 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class SolutionTests
+{
+  const float panelX = -15.78f;
+
+  static void Load(string scene = "SandboxScene")
+  {
+    Engine.Reset();
+    EventManager.Clear();
+    Host.SceneRegistry.RegisterAll();
+    Engine.LoadSceneNow(scene);
+    Engine.Run(0.5f);
+  }
+
+  static void Mouse(float x, float y, bool held)
+  {
+    Engine.SetMouseWorld(new Vector2(x, y), held);
+    Engine.Frame();
+  }
+
+  static void Click(string name, float seconds = 0)
+  {
+    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+    Engine.Frame();
+    Engine.Run(seconds);
+  }
+
+  static GameObject Build(string button, float x, float y)
+  {
+    Mouse(panelX, 0, true);
+    Click(button);
+    GameObject part = TouchManager.instance.selectedObject.gameObject;
+    Mouse(x, y, true);
+    Mouse(x, y, false);
+    return part;
+  }
+
+  static bool IsOpen(string dialog) => GameObject.Find(dialog).transform.GetChild(0).gameObject.activeSelf;
+
+  static SerializableObject[] All() => Object.FindObjectsOfType<SerializableObject>();
+
+  static void BuildJoinedPair()
+  {
+    Build("RectangleButton", 0, 0);
+    Build("RectangleButton", 2, 0);
+    Build("BoltButton", 1, 0);
+  }
+
+  [Fact]
+  public void WrittenSlotIsReadBackAfterReset()
+  {
+    Load();
+    BuildJoinedPair();
+    string before = SolutionStorage.instance.Solution2String();
+    Click("Slot0", 0.5f);
+    Click("WriteSlotButton", 1.5f);
+    Assert.True(GameObject.Find("Screen0").activeSelf);
+
+    Click("ResetButton");
+    Assert.Equal(3, All().Length);
+    Assert.True(IsOpen("WarningDelete"));
+    Click("DeleteYes");
+    Assert.Empty(All());
+
+    Click("Slot0", 0.5f);
+    Assert.True(GameObject.Find("SolutionImage").activeSelf);
+    Click("ReadSlotButton", 0.1f);
+    Assert.Equal(3, All().Length);
+    BoltController bolt = Object.FindObjectOfType<BoltController>();
+    Assert.IsType<BoltConnectedState>(bolt.sm.curState);
+    Assert.NotEqual(bolt.connectedFrom, bolt.connectedTo);
+    Assert.Equal(before, SolutionStorage.instance.Solution2String());
+  }
+
+  [Fact]
+  public void LockedSlotOpensTheBuyDialog()
+  {
+    Load();
+    Assert.True(GameObject.Find("Lock1").activeSelf);
+    Click("Slot1", 0.5f);
+    Assert.True(IsOpen("BuyPremiumDialog"));
+    Assert.False(IsOpen("RWSlotDialog"));
+    Click("BuyPremiumBuy");
+    Assert.False(IsOpen("BuyPremiumDialog"));
+    Assert.True(BuildPanelSave.instance.IsLock(1));
+  }
+
+  [Fact]
+  public void MovesAreUndoneAndRedone()
+  {
+    Load();
+    GameObject rect = Build("RectangleButton", 0, 0);
+    Mouse(0, 0, true);
+    Mouse(1, 1, true);
+    Mouse(2, 2, true);
+    Mouse(2, 2, false);
+    Click("UndoButton");
+    Assert.Equal(Vector2.zero, (Vector2)Object.FindObjectOfType<RectController>().transform.position);
+    Click("UndoButton");
+    Assert.Empty(All());
+    Assert.False(GameObject.Find("UndoButton").GetComponent<Button>().interactable);
+    Click("RedoButton");
+    Click("RedoButton");
+    Assert.Equal(new Vector2(2, 2), (Vector2)Object.FindObjectOfType<RectController>().transform.position);
+    Assert.False(GameObject.Find("RedoButton").GetComponent<Button>().interactable);
+  }
+
+  [Fact]
+  public void AutosaveComesBackAfterLeavingAndTheFileButtonSaves()
+  {
+    Load();
+    BuildJoinedPair();
+    Click("ExitButton");
+    Assert.Equal("SanboxModeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    Engine.LoadSceneNow("SandboxScene");
+    Engine.Frame();
+    Assert.Equal(3, All().Length);
+    Assert.IsType<BoltConnectedState>(Object.FindObjectOfType<BoltController>().sm.curState);
+
+    string file = Path.Combine(Application.persistentDataPath, "untitled.slh");
+    File.Delete(file);
+    Click("FileButton");
+    Assert.True(File.Exists(file));
+  }
+
+  [Fact]
+  public void SolutionStringNamesBodiesByHandleAndRoundTrips()
+  {
+    Load();
+    BuildJoinedPair();
+    string data = SolutionStorage.instance.Solution2String();
+    string[] entries = data.Substring(1).Split(':');
+    Assert.Equal(new[] { "rectangle", "rectangle", "bolt" }, System.Array.ConvertAll(entries, e => e.Split(',')[0]));
+    Assert.Equal(new[] { "1", "2" }, new[] { entries[0].Split(',')[1], entries[1].Split(',')[1] });
+
+    SolutionStorage.instance.ClearSolution();
+    Assert.Equal(":" + entries[0] + ":" + entries[2], SolutionStorage.instance.String2Solution(":" + entries[0] + ":nothing,1,x::" + entries[2], false, 0));
+    Engine.Frame();
+    BoltController bolt = Object.FindObjectOfType<BoltController>();
+    Assert.True(bolt.GetComponent<Highlight>().errorState);
+
+    SolutionStorage.instance.ClearSolution();
+    SolutionStorage.instance.String2Solution(data, false, 0);
+    Engine.Frame();
+    Assert.Equal(data, SolutionStorage.instance.Solution2String());
+  }
+
+  [Fact]
+  public void SlotsPastTheFirstAreLockedUntilThereIsDataOrPremium()
+  {
+    Load();
+    BuildPanelSave save = BuildPanelSave.instance;
+    Assert.False(save.IsLock(0));
+    Assert.True(save.IsLock(1));
+    PlayerData.SetLevelSolution(SlotsCommon.SlotToLevel(2), ":rectangle,1,x");
+    Assert.False(save.IsLock(4));
+    Assert.True(save.IsLock(5));
+    PlayerData.isPremiumLock.val = false;
+    Assert.False(save.IsLock(9));
+  }
+
+  [Fact]
+  public void UndoneKeepsTheLastStepsInARing()
+  {
+    var undone = new Undone<string>(3);
+    foreach (string s in new[] { "a", "b", "c", "d" })
+      undone.Save(s);
+    Assert.Equal("c", undone.BackStep());
+    Assert.Equal("b", undone.BackStep());
+    Assert.False(undone.haveBack);
+    Assert.Equal("c", undone.ForvardStep());
+    undone.Save("e");
+    Assert.False(undone.haveForvard);
+    Assert.Equal("c", undone.BackStep());
+  }
+}
