@@ -1,1 +1,56 @@
-namespace Host { public static class Show { public static void Print() { } } }
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+  public static class Show
+  {
+    static string N(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+
+    static string Name(GameObject go) => go == null ? "-" : go.name;
+
+    public static void Print()
+    {
+      Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+      foreach (Dialog d in UnityEngine.Object.FindObjectsOfType<Dialog>())
+      {
+        foreach (Transform child in d.transform)
+        {
+          if (child.gameObject.activeSelf)
+          {
+            Console.WriteLine("dialog " + d.name + " open");
+            break;
+          }
+        }
+      }
+      foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+      {
+        if (!string.IsNullOrEmpty(t.text))
+          Console.WriteLine("text " + t.name + ": " + t.text);
+      }
+      foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>())
+        Console.WriteLine("toggle " + t.name + " " + (t.isOn ? "on" : "off"));
+      foreach (SerializableObject so in UnityEngine.Object.FindObjectsOfType<SerializableObject>())
+      {
+        Transform body = so.body != null ? so.body.transform : so.transform;
+        string line = "object " + so.type + " " + so.name + " at " + N(body.position.x) + "," + N(body.position.y)
+          + " size " + N(body.lossyScale.x) + "x" + N(body.lossyScale.y) + " rotation " + N(body.eulerAngles.z);
+        BoltController bc = so.GetComponent<BoltController>();
+        if (bc != null)
+          line += " joins " + Name(bc.connectedFrom) + " and " + Name(bc.connectedTo);
+        PenController pc = so.GetComponent<PenController>();
+        if (pc != null)
+          line += " draws on " + Name(pc.connectedTo);
+        Highlight h = body.GetComponent<Highlight>();
+        if (h != null && h.errorState)
+          line += " error";
+        Console.WriteLine(line);
+      }
+      foreach (BuildCounter c in UnityEngine.Object.FindObjectsOfType<BuildCounter>())
+        Console.WriteLine("counter " + c.type + " " + c.curCount);
+    }
+  }
+}

@@ -47,12 +47,8 @@ namespace UnityEngine
   public class MonoBehaviour : Behaviour
   {
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-    public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
     public void StopAllCoroutines() => Engine.StopCoroutines(this);
     public void Invoke(string method, float time) => Engine.invokes.Add((this, method, Time.time + time));
-    public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == method);
-    public bool IsInvoking(string method) => Engine.invokes.Exists(i => i.owner == this && i.method == method);
-    public static void print(object message) => Debug.Log(message);
   }
 
   public sealed class Coroutine
@@ -65,9 +61,7 @@ namespace UnityEngine
     internal int startFrame = -1;
   }
 
-  public class YieldInstruction { }
-
-  public sealed class WaitForSeconds : YieldInstruction
+  public sealed class WaitForSeconds
   {
     internal float seconds;
     public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -81,31 +75,11 @@ namespace UnityEngine
   [AttributeUsage(AttributeTargets.Field)]
   public sealed class SerializeField : Attribute { }
 
-  [AttributeUsage(AttributeTargets.Field)]
-  public sealed class HideInInspector : Attribute { }
-
-  [AttributeUsage(AttributeTargets.Field)]
-  public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-  [AttributeUsage(AttributeTargets.Field)]
-  public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-
-  [AttributeUsage(AttributeTargets.Field)]
-  public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-
   [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
   public sealed class RequireComponent : Attribute
   {
-    public Type m_Type0, m_Type1, m_Type2;
+    public Type m_Type0, m_Type1;
     public RequireComponent(Type t) { m_Type0 = t; }
     public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
-    public RequireComponent(Type t0, Type t1, Type t2) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
-  }
-
-  [AttributeUsage(AttributeTargets.Class)]
-  public sealed class CreateAssetMenuAttribute : Attribute
-  {
-    public string fileName, menuName;
-    public int order;
   }
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
     {
       pendingScene = null;
       foreach (GameObject go in objects.ToList())
-        if (!go.destroyed && !go.isAsset && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+        if (!go.destroyed && !go.isAsset && go.transform.parent == null) DestroyNow(go);
       activeScene = name;
       if (scenes.TryGetValue(name, out Action build)) build();
     }
@@ -102,7 +102,10 @@ namespace UnityEngine
     }
 
     public static void SetMouseWorld(Vector2 worldPoint, bool held)
-      => SetMouse(Camera.main.WorldToScreenPoint(worldPoint), held);
+    {
+      Camera cam = Camera.main ?? throw new InvalidOperationException("no camera in the scene");
+      SetMouse(cam.WorldToScreenPoint(worldPoint), held);
+    }
 
     public static void PressKey(KeyCode key) => Input.pressedKeys.Add(key);
 
@@ -118,7 +121,6 @@ namespace UnityEngine
       activeScene = "";
       Time.time = 0;
       Time.frameCount = 0;
-      Time.timeScale = 1;
       Input.Clear();
       PlayerPrefs.Clear();
       Application.Clear();

@@ -11,7 +11,6 @@ namespace UnityEngine
   {
     internal readonly List<Component> components = new List<Component>();
     internal bool isAsset;
-    internal bool keepOnLoad;
     bool _activeSelf = true;
     public Transform transform { get; internal set; }
     public string tag = "Untagged";
@@ -37,7 +36,6 @@ namespace UnityEngine
     internal bool IsAsset => transform.root.gameObject.isAsset;
     public bool activeSelf => _activeSelf;
     public bool activeInHierarchy => _activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-    public GameObject gameObjectRoot => transform.root.gameObject;
 
     public void SetActive(bool value)
     {
@@ -60,7 +58,7 @@ namespace UnityEngine
         return transform;
       }
       foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-        foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+        foreach (Type t in new[] { rc.m_Type0, rc.m_Type1 })
           if (t != null && GetComponent(t) == null) AddComponent(t);
       var c = (Component)Activator.CreateInstance(type, true);
       c.gameObject = this;
@@ -128,7 +126,6 @@ namespace UnityEngine
       }
       return null;
     }
-    public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
     public static GameObject[] FindGameObjectsWithTag(string tag)
       => Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
   }

@@ -23,7 +23,6 @@ namespace UnityEngine
     public override bool Equals(object o) => o is Object x ? this == x : (o == null && destroyed);
     public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
     public override string ToString() => name + " (" + GetType().Name + ")";
-    public int GetInstanceID() => GetHashCode();
 
     public static void Destroy(Object obj) => Destroy(obj, 0);
     public static void Destroy(Object obj, float t)
@@ -36,18 +35,8 @@ namespace UnityEngine
       if (IsNull(obj)) return;
       Engine.DestroyNow(obj);
     }
-    public static void DontDestroyOnLoad(Object obj)
-    {
-      GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-      if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-    }
 
     public static T Instantiate<T>(T original) where T : Object => (T)Clone.Instantiate(original, null, null);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Instantiate(original, parent, null);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-      => (T)Clone.Instantiate(original, null, (position, rotation));
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-      => (T)Clone.Instantiate(original, parent, (position, rotation));
     public static Object Instantiate(Object original) => Clone.Instantiate(original, null, null);
 
     public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -66,6 +55,4 @@ namespace UnityEngine
       return res.ToArray();
     }
   }
-
-  public enum HideFlags { None = 0 }
 }

@@ -11,11 +11,6 @@ namespace UnityEngine
   {
     public RigidbodyType2D bodyType;
     public float mass = 1f;
-    public float gravityScale = 1f;
-    public Vector2 velocity;
-    public float angularVelocity;
-    public bool simulated = true;
-    public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
   }
 
   public struct JointMotor2D
@@ -24,53 +19,32 @@ namespace UnityEngine
     public float maxMotorTorque;
   }
 
-  public struct JointSuspension2D
-  {
-    public float dampingRatio;
-    public float frequency;
-    public float angle;
-  }
-
   public class Joint2D : Behaviour
   {
     public Rigidbody2D connectedBody;
-    public bool enableCollision;
-  }
-
-  public class AnchoredJoint2D : Joint2D
-  {
     public Vector2 anchor;
-    public Vector2 connectedAnchor;
-    public bool autoConfigureConnectedAnchor = true;
   }
 
-  public sealed class HingeJoint2D : AnchoredJoint2D
+  public sealed class HingeJoint2D : Joint2D
   {
     public bool useMotor;
     public JointMotor2D motor;
-    public bool useLimits;
   }
 
-  public sealed class WheelJoint2D : AnchoredJoint2D
+  public sealed class WheelJoint2D : Joint2D
   {
     public bool useMotor;
     public JointMotor2D motor;
-    public JointSuspension2D suspension;
   }
 
   public sealed class BuoyancyEffector2D : Behaviour
   {
     public float surfaceLevel;
-    public float density = 2f;
   }
 
   public struct RaycastHit2D
   {
     public Collider2D collider { get; internal set; }
-    public Vector2 point { get; internal set; }
-    public float distance { get; internal set; }
-    public Transform transform => collider?.transform;
-    public Rigidbody2D rigidbody => collider?.attachedRigidbody;
     public static implicit operator bool(RaycastHit2D h) => h.collider != null;
   }
 
@@ -78,11 +52,8 @@ namespace UnityEngine
   {
     public Vector2 offset;
     public bool isTrigger;
-    public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
     internal abstract Shape WorldShape();
-
-    public bool OverlapPoint(Vector2 p) => WorldShape().Contains(p);
 
     public int GetContacts(Collider2D[] results)
     {
@@ -91,8 +62,6 @@ namespace UnityEngine
         if (c != this && n < results.Length) results[n++] = c;
       return n;
     }
-
-    public bool IsTouching(Collider2D other) => other != null && other.isActiveAndEnabled && WorldShape().Overlaps(other.WorldShape());
   }
 
   public sealed class BoxCollider2D : Collider2D
@@ -119,9 +88,6 @@ namespace UnityEngine
   public sealed class PolygonCollider2D : Collider2D
   {
     public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0, 0.5f), new Vector2(0.5f, -0.5f) };
-    public int pathCount => 1;
-    public Vector2[] GetPath(int index) => (Vector2[])points.Clone();
-    public void SetPath(int index, Vector2[] path) => points = (Vector2[])path.Clone();
     internal override Shape WorldShape() => Shape.Polygon(points.Select(p => (Vector2)transform.TransformPoint(p + offset)));
   }
 
@@ -200,7 +166,7 @@ namespace UnityEngine
 
     static RaycastHit2D[] Cast(Shape start, Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
-      var hits = new List<RaycastHit2D>();
+      var hits = new List<(Collider2D c, float d)>();
       Vector2 dir = direction.normalized;
       float max = dir == Vector2.zero ? 0 : Math.Min(distance, 1000f);
       foreach (Collider2D c in Colliders(layerMask))
@@ -213,9 +179,9 @@ namespace UnityEngine
             if (s.Overlaps(Shape.Circle(origin + dir * t, Math.Max(start.radius, 1e-6f)))) { d = t; break; }
         }
         else d = s.RayHit(origin, dir, max);
-        if (!float.IsPositiveInfinity(d)) hits.Add(new RaycastHit2D { collider = c, distance = d, point = origin + dir * d });
+        if (!float.IsPositiveInfinity(d)) hits.Add((c, d));
       }
-      return hits.OrderBy(h => h.distance).ThenBy(h => h.collider.transform.position.z).ToArray();
+      return hits.OrderBy(h => h.d).ThenBy(h => h.c.transform.position.z).Select(h => new RaycastHit2D { collider = h.c }).ToArray();
     }
 
     public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
@@ -229,8 +195,5 @@ namespace UnityEngine
 
     public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
       => Overlapping(Shape.Circle(point, radius), layerMask).ToArray();
-
-    public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-      => Overlapping(Shape.Circle(point, 1e-6f), layerMask).FirstOrDefault();
   }
 }

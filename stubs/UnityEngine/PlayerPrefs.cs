@@ -29,14 +29,10 @@ namespace UnityEngine
 
     public static bool HasKey(string key) => Prefs.ContainsKey(key);
     public static void DeleteKey(string key) => Prefs.Remove(key);
-    public static void DeleteAll() => Prefs.Clear();
 
     public static void SetInt(string key, int value) => Prefs[key] = "i" + value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     public static int GetInt(string key, int defaultValue = 0)
       => Get(key, 'i') is string s ? int.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-    public static void SetFloat(string key, float value) => Prefs[key] = "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
-    public static float GetFloat(string key, float defaultValue = 0)
-      => Get(key, 'f') is string s ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
     public static void SetString(string key, string value) => Prefs[key] = "s" + value;
     public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
 

@@ -6,19 +6,13 @@ using BigGustave;
 
 namespace UnityEngine
 {
-  public class Renderer : Component
+  public sealed class SpriteRenderer : Component
   {
-    [SerializeField] bool m_Enabled = true;
-    public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+    public bool enabled = true;
     public int sortingOrder;
-  }
-
-  public sealed class SpriteRenderer : Renderer
-  {
     public Sprite sprite;
     public Color color = Color.white;
     public Vector2 size = Vector2.one;
-    public bool flipX, flipY;
   }
 
   public sealed class Animator : Behaviour
@@ -42,29 +36,16 @@ namespace UnityEngine
 
     internal override void EnabledChanged() => Send("enabled", enabled);
 
-    T Get<T>(string name) => parameters.TryGetValue(name, out object v) && v is T t ? t : default;
-
     public void SetBool(string name, bool value) => Set(name, value);
-    public bool GetBool(string name) => Get<bool>(name);
-    public void SetInteger(string name, int value) => Set(name, value);
-    public int GetInteger(string name) => Get<int>(name);
-    public void SetFloat(string name, float value) => Set(name, value);
-    public float GetFloat(string name) => Get<float>(name);
-    public void SetTrigger(string name) => Set(name, true);
-    public void ResetTrigger(string name) => parameters.Remove(name);
   }
 
   public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
-  public class Texture : Object
-  {
-    public virtual int width { get; protected set; }
-    public virtual int height { get; protected set; }
-  }
-
-  public sealed class Texture2D : Texture
+  public sealed class Texture2D : Object
   {
     Color[] pixels;
+    public int width { get; private set; }
+    public int height { get; private set; }
 
     public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
     public Texture2D(int width, int height, TextureFormat format, bool mipChain)
@@ -74,8 +55,7 @@ namespace UnityEngine
       pixels = new Color[width * height];
     }
 
-    public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
-    public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+    void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
     public Color[] GetPixels() => (Color[])pixels.Clone();
     public void SetPixels(Color[] colors)
     {
@@ -141,20 +121,8 @@ namespace UnityEngine
   public sealed class Sprite : Object
   {
     public Texture2D texture { get; private set; }
-    public Rect rect { get; private set; }
-    public Vector2 pivot { get; private set; }
-    public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0));
 
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-      => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
-  }
-
-  public struct Bounds
-  {
-    public Vector3 center, size;
-    public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-    public Vector3 extents => size / 2;
-    public Vector3 min => center - extents;
-    public Vector3 max => center + extents;
+      => new Sprite { texture = texture, name = texture?.name ?? "" };
   }
 }

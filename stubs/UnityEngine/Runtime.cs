@@ -9,28 +9,20 @@ namespace UnityEngine
   {
     public static float time { get; internal set; }
     public static float deltaTime => 1f / 60f;
-    public static float timeScale = 1f;
     public static int frameCount { get; internal set; }
-    public static float realtimeSinceStartup => time;
-    public static float timeSinceLevelLoad => time;
   }
 
   public static class Debug
   {
     public static void Log(object message) => Console.Error.WriteLine(message);
-    public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
     public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
   }
-
-  public enum RuntimePlatform { WindowsPlayer, Android, IPhonePlayer, LinuxPlayer }
 
   public static class Application
   {
     public static bool quitRequested { get; private set; }
     public static string lastOpenedURL { get; private set; }
-    public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-    public static bool isEditor => false;
     public static string identifier => "com.game.sandbox";
 
     public static string persistentDataPath
@@ -67,9 +59,7 @@ namespace UnityEngine
 
   public sealed class Camera : Behaviour
   {
-    public bool orthographic = true;
     public float orthographicSize = 5f;
-    public Color backgroundColor;
 
     public static Camera main
     {
@@ -89,8 +79,6 @@ namespace UnityEngine
     }
 
     public float aspect => (float)Screen.width / Screen.height;
-    public int pixelWidth => Screen.width;
-    public int pixelHeight => Screen.height;
 
     public Vector3 ScreenToWorldPoint(Vector3 p)
     {
@@ -107,14 +95,10 @@ namespace UnityEngine
     }
   }
 
-  public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
   public struct Touch
   {
     public int fingerId;
     public Vector2 position;
-    public Vector2 deltaPosition;
-    public TouchPhase phase;
   }
 
   public enum KeyCode
@@ -132,18 +116,15 @@ namespace UnityEngine
     internal static readonly HashSet<KeyCode> pressedKeys = new HashSet<KeyCode>();
     static readonly HashSet<KeyCode> frameKeys = new HashSet<KeyCode>();
 
-    public static Vector3 mousePosition { get; internal set; }
+    public static Vector3 mousePosition { get; internal set; } = new Vector3(Screen.width / 2f, Screen.height / 2f);
     public static int touchCount => 0;
     public static Touch[] touches => new Touch[0];
     public static bool anyKey => mouseHeld || frameKeys.Count > 0;
-    public static bool anyKeyDown => mouseDown || frameKeys.Count > 0;
 
     public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
     public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
     public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
     public static bool GetKeyDown(KeyCode key) => frameKeys.Contains(key);
-    public static bool GetKey(KeyCode key) => frameKeys.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => false;
 
     internal static void BeginFrame()
     {
@@ -164,7 +145,7 @@ namespace UnityEngine
     internal static void Clear()
     {
       mouseHeld = mouseWasHeld = mouseDown = mouseUp = false;
-      mousePosition = Vector3.zero;
+      mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
       pressedKeys.Clear();
       frameKeys.Clear();
     }
@@ -173,6 +154,5 @@ namespace UnityEngine
   public static class Resources
   {
     public static Object Load(string path) => Engine.LoadResource(path);
-    public static T Load<T>(string path) where T : Object => Engine.LoadResource(path) as T;
   }
 }

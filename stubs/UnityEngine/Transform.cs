@@ -36,15 +36,12 @@ namespace UnityEngine
       get => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
     }
 
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
 
     public Vector3 TransformPoint(Vector3 p)
     {
       Vector3 w = localRotation * Vector3.Scale(m_LocalScale, p) + m_LocalPosition;
       return m_Parent == null ? w : m_Parent.TransformPoint(w);
     }
-    public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
     public Vector3 InverseTransformPoint(Vector3 w)
     {
@@ -54,23 +51,11 @@ namespace UnityEngine
     }
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
     public Transform parent { get => m_Parent; set => SetParent(value, true); }
     public Transform root => m_Parent == null ? this : m_Parent.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-    public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
-    public void SetSiblingIndex(int i) { if (m_Parent != null) { m_Parent.children.Remove(this); m_Parent.children.Insert(i, this); } }
-    public void SetAsLastSibling() { if (m_Parent != null) SetSiblingIndex(m_Parent.children.Count - 1); }
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
     public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
-
-    public bool IsChildOf(Transform t)
-    {
-      for (Transform p = this; p != null; p = p.m_Parent) if (p == t) return true;
-      return false;
-    }
 
     public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays)
@@ -105,8 +90,6 @@ namespace UnityEngine
       return t;
     }
 
-    public void Rotate(Vector3 eulers) => m_LocalAngle += eulers.z;
-    public void Rotate(float x, float y, float z) => m_LocalAngle += z;
     public void RotateAround(Vector3 point, Vector3 axis, float angle)
     {
       if (axis.z < 0) angle = -angle;
@@ -114,7 +97,6 @@ namespace UnityEngine
       position = point + Quaternion.Euler(0, 0, angle) * (pos - point);
       m_LocalAngle += angle;
     }
-    public void Translate(Vector3 d) => position += rotation * d;
 
     internal void ReplaceWith(Transform t)
     {
@@ -136,8 +118,6 @@ namespace UnityEngine
   {
     public Vector2 sizeDelta;
     public Vector2 pivot = new Vector2(0.5f, 0.5f);
-    public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-    public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
     public Vector2 anchoredPosition
     {
@@ -145,7 +125,6 @@ namespace UnityEngine
       set => localPosition = new Vector3(value.x, value.y, localPosition.z);
     }
     public Vector2 offsetMin => anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y);
-    public Vector2 offsetMax => anchoredPosition + new Vector2(sizeDelta.x * (1 - pivot.x), sizeDelta.y * (1 - pivot.y));
     public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
     public void GetWorldCorners(Vector3[] corners)

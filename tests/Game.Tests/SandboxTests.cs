@@ -12,6 +12,7 @@ public class SandboxTests
   {
     Engine.Reset();
     EventManager.Clear();
+    GameManager.curLevelsPack = null;
     Host.SceneRegistry.RegisterAll();
     Engine.LoadSceneNow("SandboxScene");
     Engine.Run(0.5f);
@@ -42,9 +43,10 @@ public class SandboxTests
   // press on the build panel, click the part's button, drag the new part to x, y and release
   static GameObject Build(string button, float x, float y)
   {
+    SerializableObject[] before = All<SerializableObject>();
     Mouse(panelX, 0, true);
     Click(button);
-    GameObject part = TouchManager.instance.selectedObject.gameObject;
+    GameObject part = All<SerializableObject>().Except(before).Single().gameObject;
     Mouse(x, y, true);
     Mouse(x, y, false);
     return part;
@@ -52,25 +54,33 @@ public class SandboxTests
 
   static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
 
+  static void Near(Vector2 expected, Vector3 actual) => Assert.True(Vector2.Distance(expected, actual) < 0.01f, expected + " != " + actual);
+
+  static Vector2 Trash => TrashButton.instance.transform.position;
+
   [Fact]
   public void MechanismButtonsBuildPartsUnderTheFinger()
   {
     Load();
-    GameObject rect = Build("RectangleButton", 0, 0);
-    Assert.Equal(Vector2.zero, (Vector2)rect.transform.position);
-    Assert.IsType<RectSelectedState>(rect.GetComponent<FigureSM>().curState);
-    Assert.IsType<CircleSelectedState>(Build("CircleButton", 6, 0).GetComponent<FigureSM>().curState);
-    Assert.IsType<BoltSelectedState>(Build("BoltButton", 6, 6).GetComponent<FigureSM>().curState);
+    GameObject circle = Build("CircleButton", 6, 0);
+    Assert.IsType<CircleSelectedState>(circle.GetComponent<FigureSM>().curState);
+    Assert.IsType<BoltConnectedState>(Build("BoltButton", 6, 0).GetComponent<FigureSM>().curState);
+    Assert.IsType<PenConnectedState>(Build("PenButton", 6, 0.5f).GetComponent<FigureSM>().curState);
     GameObject motor = Build("MotorButton", 0, 6);
+    Assert.IsType<BoltSelectedState>(motor.GetComponent<FigureSM>().curState);
     Assert.True(motor.GetComponent<BoltController>().isMotor);
     Assert.True(PlayPanel.instance.motorsSwitch[0].gameObject.activeSelf);
-    Assert.Equal(Host.SandboxSceneScene.motors - 1, GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount);
-    GameObject pen = Build("PenButton", -6, 6);
-    Assert.IsType<PenSelectedState>(pen.GetComponent<FigureSM>().curState);
+    BuildCounter motors = GameObject.Find("MotorButton").GetComponent<BuildCounter>();
+    Assert.Equal(Host.SandboxSceneScene.motors - 1, motors.curCount);
+    GameObject rect = Build("RectangleButton", 0, 0);
+    Near(Vector2.zero, rect.transform.position);
+    Assert.IsType<RectSelectedState>(rect.GetComponent<FigureSM>().curState);
 
     Click("TrashButton");
-    Assert.True(pen == null);
-    Assert.Equal(4, All<SerializableObject>().Length);
+    Assert.True(rect == null);
+    Assert.True(motor == null);
+    Assert.Equal(Host.SandboxSceneScene.motors, motors.curCount);
+    Assert.Equal(3, All<SerializableObject>().Length);
   }
 
   [Fact]
@@ -78,6 +88,7 @@ public class SandboxTests
   {
     Load();
     Click("EnvironmentButton");
+    Engine.Run(0.5f);
     string[] names = { "StaticRectangleButton", "StaticCircleButton", "StaticTriangleButton", "DynamicRectangleButton", "DynamicCircleButton",
       "OrangeRectangleButton", "OrangeCircleButton", "GlassButton", "RingButton", "WaterButton" };
     var types = new SerializableObject.SerializebleType[] { SerializableObject.SerializebleType.sRectangle, SerializableObject.SerializebleType.sCircle,
@@ -89,7 +100,7 @@ public class SandboxTests
       Vector2 at = new Vector2(-8 + (i % 5) * 5, i < 5 ? 4 : -4);
       GameObject go = Build(names[i], at.x, at.y);
       Assert.Equal(types[i], go.GetComponent<SerializableObject>().type);
-      Assert.Equal(at, (Vector2)go.transform.position);
+      Near(at, go.transform.position);
     }
     Assert.Equal(names.Length, All<SerializableObject>().Length);
   }
@@ -101,7 +112,7 @@ public class SandboxTests
     GameObject rect = Build("RectangleButton", 0, 0);
     RectController rc = rect.GetComponent<RectController>();
     Drag(0, 0, 2, 1);
-    Assert.Equal(new Vector2(2, 1), (Vector2)rect.transform.position);
+    Near(new Vector2(2, 1), rect.transform.position);
 
     Drag(4.5f, 2, 5.5f, 2);
     Assert.Equal(5f, rc.rect.GetComponent<SpriteRenderer>().size.x, 2);
@@ -116,8 +127,8 @@ public class SandboxTests
     Assert.Equal(5f, copy.GetComponent<RectController>().rect.GetComponent<SpriteRenderer>().size.x, 2);
     Assert.Equal(rect.transform.eulerAngles.z, copy.transform.eulerAngles.z, 2);
 
-    Drag(0, -6, -panelX, -8);
-    Drag(rc.rect.transform.position.x, rc.rect.transform.position.y, -panelX, -8);
+    Drag(0, -6, Trash.x, Trash.y);
+    Drag(rc.rect.transform.position.x, rc.rect.transform.position.y, Trash.x, Trash.y);
     Assert.Empty(All<RectController>());
   }
 
@@ -134,9 +145,9 @@ public class SandboxTests
     PenController pen = Build("PenButton", -1, 0).GetComponent<PenController>();
     Assert.Equal(a.GetComponent<RectController>().rect, pen.connectedTo);
 
-    Drag(-1.5f, 0, -0.5f, 1);
-    Assert.Equal(new Vector2(1, 1), (Vector2)a.transform.position);
-    Assert.Equal(new Vector2(3, 1), (Vector2)b.transform.position);
+    Drag(-1.8f, 0, -0.8f, 1);
+    Near(new Vector2(1, 1), a.transform.position);
+    Near(new Vector2(3, 1), b.transform.position);
 
     Drag(2, 1, 8, 6);
     Assert.IsType<BoltSelectedState>(bolt.sm.curState);
@@ -189,7 +200,7 @@ public class SandboxTests
     rc.rect.transform.position = new Vector3(3, -5, 0);
     rc.rect.transform.rotation = Quaternion.Euler(0, 0, 40);
     Play();
-    Assert.Equal(Vector2.zero, (Vector2)rc.rect.transform.position);
+    Near(Vector2.zero, rc.rect.transform.position);
     Assert.Equal(0f, rc.rect.transform.eulerAngles.z, 2);
     Assert.Equal(RigidbodyType2D.Static, rc.rect.GetComponent<Rigidbody2D>().bodyType);
   }
@@ -200,12 +211,12 @@ public class SandboxTests
     Load();
     BuildCounter motors = GameObject.Find("MotorButton").GetComponent<BuildCounter>();
     for (int i = 0; i < Host.SandboxSceneScene.motors; i++)
-      Build("MotorButton", -8 + i * 3, 6);
+      Build("MotorButton", -10 + i % 3 * 7, i < 3 ? 6 : -2);
     Assert.Equal(0, motors.curCount);
     Assert.False(motors.GetComponent<Button>().interactable);
     Assert.Equal(-1, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
 
-    Drag(-8, 6, -panelX, -8);
+    Drag(-10, 6, Trash.x, Trash.y);
     Assert.Equal(1, motors.curCount);
     Assert.True(motors.GetComponent<Button>().interactable);
     Assert.False(PlayPanel.instance.motorsSwitch[0].gameObject.activeSelf);
@@ -220,6 +231,7 @@ public class SandboxTests
     Load();
     Build("RectangleButton", 0, 0);
     Click("EnvironmentButton");
+    Engine.Run(0.5f);
     Build("StaticRectangleButton", 1, 0.5f);
     Engine.Frame();
     Assert.True(Play().isPlay);

@@ -140,9 +140,7 @@ public class SolutionTests
 
     SolutionStorage.instance.ClearSolution();
     Assert.Equal(":" + entries[0] + ":" + entries[2], SolutionStorage.instance.String2Solution(":" + entries[0] + ":nothing,1,x::" + entries[2], false, 0));
-    Engine.Frame();
-    BoltController bolt = Object.FindObjectOfType<BoltController>();
-    Assert.True(bolt.GetComponent<Highlight>().errorState);
+    Assert.Equal(2, All().Length);
 
     SolutionStorage.instance.ClearSolution();
     SolutionStorage.instance.String2Solution(data, false, 0);

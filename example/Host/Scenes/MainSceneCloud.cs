@@ -12,7 +12,8 @@ namespace Host
       cloud.testMode = System.Environment.GetEnvironmentVariable("GPS_TEST_MODE") == "1";
 
       var gps = new GameObject("GPSDialog", typeof(Dialog)).AddComponent<GPSDialog>();
-      gps.singInButton = In(gps, MainSceneScene.MakeButton("SignInButton", gps.OnSignInButton));
+      // GPSDialog.Start reads the sign-in button's text, which a hidden dialog's child would not give: it stays on the menu
+      gps.singInButton = MainSceneScene.MakeButton("SignInButton", gps.OnSignInButton);
       In(gps.singInButton.GetComponent<Button>(), new GameObject("SignInText", typeof(Text)));
       gps.loadButton = In(gps, MainSceneScene.MakeButton("CloudLoadButton", gps.OnLoadButton)).GetComponent<Button>();
       gps.saveButton = In(gps, MainSceneScene.MakeButton("CloudSaveButton", gps.OnSaveButton)).GetComponent<Button>();

@@ -169,7 +169,7 @@ namespace Host
       Vector2 size = Vector2.one * polygonScale * 4;
       Vector2 half = size / 2 + new Vector2(cornerShift, cornerShift);
       PolygonController pc = root.AddComponent<PolygonController>();
-      pc.sm = root.GetComponent<FigureSM>();
+      pc.sm = root.AddComponent<FigureSM>();
       pc.polygon = body;
       pc.hm = body.GetComponent<HingeManager>();
       pc.highlight = body.GetComponent<Highlight>();
@@ -228,7 +228,7 @@ namespace Host
         bc.active = active;
         bc.colodID = id;
         bc.isMotor = isMotor;
-        bc.id2Color = new[] { Color.red, Color.green, Color.blue, Color.yellow, Color.magenta };
+        bc.id2Color = new[] { Color.red, Color.green, Color.blue, Color.yellow, new Color(1, 0, 1) };
       }
       Serializable(root, type, null);
       return root;

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
   {
     [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
     public void AddListener(UnityAction call) => listeners.Add(call);
-    public void RemoveListener(UnityAction call) => listeners.Remove(call);
-    public void RemoveAllListeners() => listeners.Clear();
     public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
   }
 
@@ -23,8 +21,6 @@ namespace UnityEngine.Events
   {
     [NonSerialized] readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
     public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-    public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-    public void RemoveAllListeners() => listeners.Clear();
     public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
   }
 }
@@ -40,31 +36,22 @@ namespace UnityEngine.UI
   public class Graphic : EventSystems.UIBehaviour
   {
     public Color color = Color.white;
-    public bool raycastTarget = true;
-    public RectTransform rectTransform => transform as RectTransform;
   }
 
-  public class MaskableGraphic : Graphic { }
-
-  public class Image : MaskableGraphic
+  public class Image : Graphic
   {
-    public enum Type { Simple, Sliced, Tiled, Filled }
     public Sprite sprite;
-    public Type type;
     public float fillAmount = 1f;
-    public bool preserveAspect;
   }
 
-  public class Text : MaskableGraphic
+  public class Text : Graphic
   {
     public string text = "";
-    public int fontSize = 14;
   }
 
   public class Selectable : EventSystems.UIBehaviour
   {
     public bool interactable = true;
-    public Graphic targetGraphic;
   }
 
   public class Button : Selectable
@@ -93,10 +80,7 @@ namespace UnityEngine.UI
   [RequireComponent(typeof(RectTransform))]
   public class ScrollRect : EventSystems.UIBehaviour
   {
-    public RectTransform content;
-    public bool horizontal = true, vertical = true;
     public float horizontalNormalizedPosition;
-    public float verticalNormalizedPosition;
   }
 
 }

@@ -36,7 +36,7 @@ public class CustomLevelIco : MonoBehaviour
         {
             CustomLevelsManager.curLevel = level;
             CustomLevelsManager.fromEditor = false;
-            SceneManager.LoadScene("PlayScene");
+            SceneManager.LoadScene("CustomLevelScene");
         }
         else if (author != null)
         {

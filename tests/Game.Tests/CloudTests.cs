@@ -1,0 +1,87 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class CloudTests
+{
+  static void Load()
+  {
+    Engine.Reset();
+    EventManager.Clear();
+    Host.SceneRegistry.RegisterAll();
+    Engine.LoadSceneNow("MainScene");
+    Engine.Run(0.2f);
+  }
+
+  static void Click(string name, float seconds = 0)
+  {
+    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+    Engine.Frame();
+    Engine.Run(seconds);
+  }
+
+  static bool Interactable(string name) => GameObject.Find(name).GetComponent<Button>().interactable;
+
+  static void SaveChangeLoad(float seconds)
+  {
+    PlayerData.SetLevelSolution(SlotsCommon.SlotToLevel(0), ":rectangle,1,slot");
+    PlayerData.SetLevelSolution(61, ":circle,1,level");
+    PlayerData.levelsData[3].access = LevelAccessType.done;
+    Click("CloudSaveButton", seconds);
+    Assert.False(GameObject.Find("WaitPanel") != null);
+
+    PlayerData.SetLevelSolution(SlotsCommon.SlotToLevel(0), ":rectangle,1,changed");
+    PlayerData.SetLevelSolution(61, string.Empty);
+    PlayerData.levelsData[3].access = LevelAccessType.open;
+    Click("CloudLoadButton", seconds);
+    Assert.Equal(":rectangle,1,slot", PlayerData.GetLevelSolution(SlotsCommon.SlotToLevel(0)));
+    Assert.Equal(":circle,1,level", PlayerData.GetLevelSolution(61));
+    Assert.Equal(LevelAccessType.done, PlayerData.levelsData[3].access);
+  }
+
+  [Fact]
+  public void SignInSaveAndLoadEveryBlock()
+  {
+    Load();
+    Click("GPSButton");
+    Assert.False(Interactable("CloudSaveButton"));
+    Click("SignInButton");
+    Assert.Equal("Sign out with Google", GameObject.Find("SignInButton").GetComponentInChildren<Text>().text);
+    Assert.True(Interactable("CloudLoadButton") && Interactable("CloudSaveButton"));
+
+    SaveChangeLoad(1f);
+    Assert.Equal(1f, GameObject.Find("GPSDialog").GetComponent<GPSDialog>().waitPanel.GetComponent<WaitPanel>().progressBar.fillAmount);
+
+    Click("SignInButton");
+    Assert.False(Interactable("CloudLoadButton") || Interactable("CloudSaveButton"));
+  }
+
+  [Fact]
+  public void TestModeKeepsTheBlocksInPlayerPrefs()
+  {
+    Load();
+    GPSGameCloud.instance.testMode = true;
+    SaveChangeLoad(13f);
+    Assert.Contains(":circle,1,level", PlayerPrefs.GetString("cloudBlock1"));
+  }
+
+  [Fact]
+  public void LevelBlockRoundTripsItsPackOnly()
+  {
+    Engine.Reset();
+    int first = PlayerData.OneChainPack.levelNumberShift + 1;
+    int last = PlayerData.OneChainPack.lastLevel;
+    PlayerData.SetLevelSolution(first, "a");
+    PlayerData.SetLevelSolution(last, "b");
+    var block = new CloudLevelsBlock4();
+    string data = block.Load();
+    PlayerData.SetLevelSolution(first, "x");
+    PlayerData.SetLevelSolution(last, "y");
+    PlayerData.SetLevelSolution(last + 1, "z");
+    block.Save(data + "<c");
+    Assert.Equal("a", PlayerData.GetLevelSolution(first));
+    Assert.Equal("b", PlayerData.GetLevelSolution(last));
+    Assert.Equal("z", PlayerData.GetLevelSolution(last + 1));
+  }
+}

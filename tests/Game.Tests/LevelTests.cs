@@ -1,0 +1,230 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class LevelTests
+{
+  static void Reset()
+  {
+    Engine.Reset();
+    EventManager.Clear();
+    GameManager.curPack = 0;
+    GameManager.curLevel = 0;
+    GameManager.curLevelsPack = null;
+    GameManager.startByHint = false;
+    GameController.inRecord = false;
+    PlayerData.levelsData = null;
+    PlayerData.isAds.val = true;
+    PlayerData.isPremiumLock.val = true;
+    PlayerData.isEditorLock.val = true;
+    PlayerData.lockLevels.val = true;
+    PlayerData.lastOpenedLevel.val = 1;
+  }
+
+  static void Load(string scene)
+  {
+    Reset();
+    Host.SceneRegistry.RegisterAll();
+    Engine.LoadSceneNow(scene);
+    Engine.Run(0.5f);
+  }
+
+  static void Click(string name)
+  {
+    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+    Engine.Frame();
+  }
+
+  static bool Open(string dialog) => GameObject.Find(dialog + "Panel") != null;
+
+  static Vector3 Green => Object.FindObjectOfType<GreenFigure>().transform.position;
+
+  // the stand-in has no physics: put the green square into the yellow zone as the mechanism would
+  static void GreenToYellow()
+  {
+    Object.FindObjectOfType<GreenFigure>().transform.position = Object.FindObjectOfType<YellowController>().transform.position;
+    Engine.Run(4f);
+  }
+
+  [Fact]
+  public void LevelIsWonAndTheNextOnePlayed()
+  {
+    Load("PlayScene");
+    Assert.Equal(new Vector3(0, 2, 0), Green);
+    GreenToYellow();
+    Assert.Equal(LevelAccessType.done, PlayerData.levelsData[1].access);
+    Assert.Equal(LevelAccessType.open, PlayerData.levelsData[2].access);
+    Assert.True(Open("WinDialog"));
+    Assert.NotNull(WinDialog.instance.screenshotImage.sprite);
+    Assert.Equal("Level 1", WinDialog.instance.levelText.text);
+
+    Click("NextButton");
+    Engine.Run(1.5f);
+    Assert.Equal(2, GameManager.curLevel);
+    Assert.Equal(new Vector3(-8, -6.5f, 0), Green);
+    Assert.True(Open("PackRulesDialog"));
+
+    Object.FindObjectOfType<GreenFigure>().transform.position = Vector3.zero;
+    Click("PauseButton");
+    Click("PauseRestartButton");
+    Engine.Frame();
+    Assert.Equal(new Vector3(-8, -6.5f, 0), Green);
+
+    Click("PauseButton");
+    Click("PauseExitButton");
+    Engine.Run(0.5f);
+    Assert.NotNull(Object.FindObjectOfType<ScrollMenu>());
+    Assert.Equal(2, PlayerData.lastOpenedLevel.val);
+  }
+
+  [Fact]
+  public void EscapeOpensAndClosesThePause()
+  {
+    Load("PlayScene");
+    Engine.PressKey(KeyCode.Escape);
+    Engine.Frame();
+    Assert.True(Open("PauseDialog"));
+    Engine.PressKey(KeyCode.Escape);
+    Engine.Frame();
+    Assert.False(Open("PauseDialog"));
+  }
+
+  [Fact]
+  public void HintAsksForAnAdUnlessAdsAreOff()
+  {
+    Load("PlayScene");
+    Click("HintButton");
+    Assert.True(Open("RewardedRequestDialog"));
+    Assert.False(GameManager.startByHint);
+
+    PlayerData.isAds.val = false;
+    Click("HintButton");
+    Engine.Run(1f);
+    SpriteRenderer help = Object.FindObjectOfType<HelpSquare>().sr;
+    Assert.True(help.enabled);
+    Assert.Equal(new Vector2(-1, 1), HelpCamera.leftUp);
+    Assert.Equal(new Vector2(1, -8), HelpCamera.rightDown);
+  }
+
+  [Fact]
+  public void FirstLevelTutorialPointsAtPlay()
+  {
+    Load("PlayScene");
+    Engine.Run(2.5f);
+    GameObject finger = Object.FindObjectOfType<HelpLevel1>().finger;
+    Assert.True(finger.activeSelf);
+    Click("StartPlayButton");
+    Engine.Frame();
+    Assert.False(finger.activeInHierarchy);
+  }
+
+  [Fact]
+  public void ReplayIsRecordedStoppedAndPlayed()
+  {
+    Load("PlayScene");
+    Click("RecordButton");
+    Assert.True(Everyplay.IsRecording());
+    Assert.True(GameController.inRecord);
+    Click("RecordButton");
+    Assert.False(Everyplay.IsRecording());
+    Assert.True(GameController.hasRecord);
+
+    Click("RecordButton");
+    Click("PauseButton");
+    Assert.False(Everyplay.IsRecording());
+  }
+
+  [Fact]
+  public void GameLevelBuildCollectsTheLevelShapes()
+  {
+    Load("PlayScene");
+    GameLevel level = ScriptableObject.CreateInstance<GameLevel>();
+    level.Build();
+    Assert.Equal(4, level.levelShapes.Length);
+  }
+
+  [Fact]
+  public void SheetShowsTheLastOpenedLevel()
+  {
+    Load("PlayScene");
+    GameManager.curPack = 1;
+    PlayerData.lastOpenedLevel.val = 30;
+    Engine.LoadSceneNow("LevelsPack1");
+    Engine.Frame();
+    Assert.Equal(0.5f, Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);
+    Image[] points = Object.FindObjectOfType<MenuPoints>().points;
+    Assert.Equal(new[] { 2 }, Enumerable.Range(0, points.Length).Where(i => points[i].color == Color.white));
+  }
+
+  [Fact]
+  public void NextLevelStaysInThePackUntilItIsDone()
+  {
+    Reset();
+    PlayerData.LoadData();
+    GameManager.curPack = 1;
+    GameManager.curLevel = 60;
+    GameManager.NextLevel();
+    Assert.Equal(1, GameManager.curPack);
+    Assert.Equal(1, GameManager.curLevel);
+
+    for (int i = 1; i <= 60; i++)
+      PlayerData.levelsData[i].access = LevelAccessType.done;
+    GameManager.curLevel = 60;
+    GameManager.NextLevel();
+    Assert.Equal(2, GameManager.curPack);
+    Assert.Equal(61, GameManager.curLevel);
+
+    GameManager.curPack = 3;
+    GameManager.curLevel = 180;
+    GameManager.NextLevel();
+    Assert.Equal(3, GameManager.curPack);
+    Assert.Equal(180, GameManager.curLevel);
+  }
+
+  [Fact]
+  public void PackMaths()
+  {
+    GameManager.curPack = 2;
+    Assert.Equal(65, GameManager.PackLevelToLevel(5));
+    Assert.Equal(125, GameManager.PackLevelToLevel(5, 3));
+    Assert.Equal(5, GameManager.LevelToPackLevel(125));
+    Assert.Equal(60, GameManager.LevelToPackLevel(60));
+    Assert.Equal(0, GameManager.LevelToPackLevel(181));
+  }
+
+  [Fact]
+  public void PackManagerKeepsFourLevelsOpen()
+  {
+    Reset();
+    var pack = new LevelsPackManager("Test", 10, 4, 7000, 10);
+    Assert.Equal(LevelAccessType.open, pack.GetLevelAccess(4));
+    Assert.Equal(LevelAccessType.close, pack.GetLevelAccess(5));
+    pack.curLocalLevel = 1;
+    pack.LevelDone();
+    Assert.Equal(LevelAccessType.done, pack.GetLevelAccess(1));
+    Assert.Equal(LevelAccessType.open, pack.GetLevelAccess(5));
+    pack.NextLevel();
+    Assert.Equal(7002, GameManager.curLevel);
+  }
+
+  [Fact]
+  public void LevelDoneOpensTheNextLevelsAndAccessIsTopped()
+  {
+    Load("PlayScene");
+    PlayerData.LevelDone();
+    Assert.Equal(LevelAccessType.open, PlayerData.levelsData[2].access);
+    Assert.Equal(LevelAccessType.close, PlayerData.levelsData[3].access);
+
+    for (int i = 1; i <= 5; i++)
+      PlayerData.levelsData[i].access = LevelAccessType.done;
+    GameManager.curLevel = 5;
+    PlayerData.LevelDone();
+    Assert.Equal(new[] { 6, 7, 8, 9 }, Enumerable.Range(1, 20).Where(i => PlayerData.levelsData[i].access == LevelAccessType.open));
+
+    PlayerData.levelsData[6].access = LevelAccessType.done;
+    PlayerData.UpdateLevelAccess();
+    Assert.Equal(LevelAccessType.open, PlayerData.levelsData[10].access);
+  }
+}
