@@ -13,7 +13,7 @@ namespace UnityEngine
     static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
     static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
     static readonly List<Coroutine> coroutines = new List<Coroutine>();
-    internal static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+    internal static readonly List<Object> destroyQueue = new List<Object>();
     internal static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
     internal static readonly List<(GameObject go, string method, int frame)> nextFrameMessages = new List<(GameObject, string, int)>();
     static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -55,13 +55,13 @@ namespace UnityEngine
       }
 
       foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-        if (!mb.started && mb.awoken && mb.isActiveAndEnabled)
+        if (!mb.started && mb.awoken && !mb.destroyed && mb.isActiveAndEnabled)
         {
           mb.started = true;
           Call(mb, "Start", null);
         }
       foreach (MonoBehaviour mb in Live<MonoBehaviour>())
-        if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update", null);
+        if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update", null);
 
       foreach (var m in nextFrameMessages.Where(m => m.frame < Time.frameCount).ToList())
       {
@@ -79,10 +79,10 @@ namespace UnityEngine
       foreach (MonoBehaviour mb in Live<MonoBehaviour>())
         if (mb.isActiveAndEnabled && mb.GetComponent<Camera>() != null) Call(mb, "OnPostRender", null);
 
-      foreach (var d in destroyQueue.Where(d => d.at <= Time.time + 1e-4f).ToList())
+      foreach (Object d in destroyQueue.ToList())
       {
         destroyQueue.Remove(d);
-        if (d.obj) DestroyNow(d.obj);
+        if (d) DestroyNow(d);
       }
       objects.RemoveAll(g => g.destroyed);
       if (pendingScene != null) LoadScene(pendingScene);
@@ -175,11 +175,11 @@ namespace UnityEngine
       if (obj is GameObject root)
       {
         bool active = root.activeInHierarchy;
-        foreach (GameObject go in Hierarchy(root).Reverse().ToList())
-        {
-          foreach (Component c in go.components.ToList()) DestroyComponent(c, active && go.activeInHierarchy);
-          StopCoroutinesOf(go);
-        }
+        List<GameObject> gos = Hierarchy(root).Reverse().ToList();
+        List<Component> comps = gos.SelectMany(go => go.components.ToList()).ToList();
+        foreach (Component c in comps) DestroyComponent(c, active && c.gameObject.activeInHierarchy, false);
+        foreach (GameObject go in gos) StopCoroutinesOf(go);
+        foreach (Component c in comps) c.destroyed = true;
         root.transform.m_Parent?.children.Remove(root.transform);
         root.transform.m_Parent = null;
         foreach (GameObject go in Hierarchy(root).ToList()) go.destroyed = true;
@@ -192,7 +192,7 @@ namespace UnityEngine
       else obj.destroyed = true;
     }
 
-    static void DestroyComponent(Component c, bool active)
+    static void DestroyComponent(Component c, bool active, bool mark = true)
     {
       if (c.destroyed) return;
       if (c is MonoBehaviour mb && mb.awoken)
@@ -201,7 +201,7 @@ namespace UnityEngine
         Call(mb, "OnDestroy", null);
         StopCoroutines(mb);
       }
-      c.destroyed = true;
+      c.destroyed = mark;
     }
 
     internal static bool Call(Component target, string name, object arg)

@@ -24,11 +24,9 @@ namespace UnityEngine
     public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
     public override string ToString() => name + " (" + GetType().Name + ")";
 
-    public static void Destroy(Object obj) => Destroy(obj, 0);
-    public static void Destroy(Object obj, float t)
+    public static void Destroy(Object obj)
     {
-      if (IsNull(obj)) return;
-      Engine.destroyQueue.Add((obj, Time.time + t));
+      if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
     }
     public static void DestroyImmediate(Object obj)
     {

@@ -62,6 +62,7 @@ public class CloudTests
   {
     Load();
     GPSGameCloud.instance.testMode = true;
+    Click("GPSButton");
     SaveChangeLoad(13f);
     Assert.Contains(":circle,1,level", PlayerPrefs.GetString("cloudBlock1"));
   }

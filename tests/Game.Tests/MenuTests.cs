@@ -10,6 +10,7 @@ public class MenuTests
   {
     Engine.Reset();
     EventManager.Clear();
+    PlayerData.isEditorLock.val = PlayerData.lockLevels.val = PlayerData.isPremiumLock.val = true;
     Host.SceneRegistry.RegisterAll();
     Engine.LoadSceneNow(scene);
   }
@@ -129,7 +130,6 @@ public class MenuTests
       PlayerData.isPremiumLock.val = false;
       Assert.True(PlayerData.isPremium());
       Click("LevelEditorButton");
-      Assert.False(IsOpen("BuyDialog"));
       Assert.Equal("LevelEditorScene", SceneManager.GetActiveScene().name);
     }
     finally

@@ -6,7 +6,7 @@ using Xunit;
 [Collection("Engine")]
 public class SandboxTests
 {
-  const float panelX = -15.78f;
+  static float panelX => Camera.main.transform.position.x + 2 - 10 * Camera.main.aspect;
 
   static void Load()
   {
@@ -177,12 +177,11 @@ public class SandboxTests
     Click("MotorSwitch0");
     Assert.True(motor.active.activeSelf);
 
-    MotorRotate.instance.OnDown();
-    Engine.SetMouse(Input.mousePosition + new Vector3(100, 0), false);
-    Engine.Frame();
+    Vector2 pin = MotorRotate.instance.transform.position;
+    Mouse(pin.x, pin.y, true);
+    Mouse(pin.x + 2, pin.y, true);
     Assert.Equal(motor.maxSpeed, motor.hinge.motor.motorSpeed, 2);
-    MotorRotate.instance.OnUp();
-    Engine.Frame();
+    Mouse(pin.x + 2, pin.y, false);
     Assert.Equal(0f, motor.hinge.motor.motorSpeed);
 
     Assert.True(Play().isPlay);

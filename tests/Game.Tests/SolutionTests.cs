@@ -159,7 +159,14 @@ public class SolutionTests
     Assert.False(save.IsLock(4));
     Assert.True(save.IsLock(5));
     PlayerData.isPremiumLock.val = false;
-    Assert.False(save.IsLock(9));
+    try
+    {
+      Assert.False(save.IsLock(9));
+    }
+    finally
+    {
+      PlayerData.isPremiumLock.val = true;
+    }
   }
 
   [Fact]

@@ -5,6 +5,7 @@ namespace Host
 {
   // Community levels: the world is 10 units high; three pages of 15 icons slide along x
   // (Page0, Page1, Page2: the one at x 0 is shown), the scroll bar lies along the bottom.
+  // An icon's texts are named by its path, so that `show` tells what `click` takes.
   public static class CommunityLevelsPackSceneScene
   {
     public static void Build()
@@ -32,9 +33,12 @@ namespace Host
         {
           GameObject go = UI("Ico" + i, pages.pages[p].transform, -6 + 3 * (i % 5), 2.2f - 2.2f * (i / 5), 2.8f, 2, typeof(Image), typeof(Button), typeof(CustomLevelIco));
           var ico = go.GetComponent<CustomLevelIco>();
-          ico.title = UI("Title", go.transform, 0, 0.4f, 2.8f, 0.6f, typeof(Text)).GetComponent<Text>();
-          ico.subtitle = UI("Subtitle", go.transform, 0, -0.4f, 2.8f, 0.6f, typeof(Text)).GetComponent<Text>();
-          ico.doneMark = UI("Done", go.transform, 1, 0.8f, 0.4f, 0.4f, typeof(Image));
+          string path = "Page" + p + "/Ico" + i;
+          ico.title = UI(path, go.transform, 0, 0.4f, 2.8f, 0.6f, typeof(Text)).GetComponent<Text>();
+          ico.subtitle = UI(path + " by", go.transform, 0, -0.4f, 2.8f, 0.6f, typeof(Text)).GetComponent<Text>();
+          ico.doneMark = UI(path + " done", go.transform, 1, 0.8f, 0.4f, 0.4f, typeof(Text));
+          ico.doneMark.GetComponent<Text>().text = "yes";
+          ico.doneMark.SetActive(false);
         }
       }
 

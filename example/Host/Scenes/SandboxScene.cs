@@ -4,11 +4,13 @@ using UnityEngine.UI;
 
 namespace Host
 {
-  // The sandbox: the world is 20 units high around the camera; the build panel is the left
-  // column, the play panel the right one (the canvas is a child of the camera, in world units).
+  // The sandbox: the camera shows 20 world units high; the build panel is the left column, the
+  // play panel the right one. The canvas follows the camera, one canvas unit a screen pixel;
+  // the layout below is written in world units (px converts).
   public static class SandboxSceneScene
   {
-    const float column = 15.78f;
+    static float column => 10f * Screen.width / Screen.height - 2;
+    static float px => Screen.height / 20f;
     public const int motors = 5;
 
     public static void Build()
@@ -20,6 +22,7 @@ namespace Host
       Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
       canvas.SetParent(cam.transform, false);
       canvas.localPosition = new Vector3(0, 0, 10);
+      canvas.localScale = Vector3.one / px;
 
       var game = new GameObject("GameController");
       game.AddComponent<GameController>().sandBoxMode = true;
@@ -56,8 +59,8 @@ namespace Host
     {
       var go = new GameObject(name, typeof(RectTransform));
       go.transform.SetParent(parent, false);
-      go.transform.localPosition = new Vector3(x, y, 0);
-      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
+      go.transform.localPosition = new Vector3(x, y, 0) * px;
+      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h) * px;
       foreach (System.Type t in types)
         go.AddComponent(t);
       return go;
@@ -81,10 +84,10 @@ namespace Host
     static PanelMove Panel(GameObject go)
     {
       PanelMove move = go.GetComponent<PanelMove>();
-      move.showPositionLeft = -column;
-      move.hidePositionLeft = -column - 5;
-      move.showPositionRight = column;
-      move.hidePositionRight = column + 5;
+      move.showPositionLeft = -column * px;
+      move.hidePositionLeft = (-column - 5) * px;
+      move.showPositionRight = column * px;
+      move.hidePositionRight = (column + 5) * px;
       return move;
     }
 
@@ -123,7 +126,7 @@ namespace Host
       var trash = new GameObject("TrashButton", typeof(RectTransform));
       trash.transform.position = new Vector3(column, -8, 0);
       trash.AddComponent<TrashButton>().trashObject = trash;
-      trash.transform.SetParent(canvas, true);
+      trash.transform.SetParent(canvas.parent, true);
       trash.AddComponent<Image>();
       trash.AddComponent<Button>().onClick.AddListener(mechanism.OnTrash);
 
@@ -146,8 +149,8 @@ namespace Host
 
       GameObject switches = UI("MotorsPanel", panel.transform, 5, 4, 4, 4, typeof(ImageMove));
       play.motorsPanel = switches.GetComponent<ImageMove>();
-      play.motorsPanel.positionOne = new Vector2(0, 4);
-      play.motorsPanel.positionTwo = new Vector2(5, 4);
+      play.motorsPanel.positionOne = new Vector2(0, 4) * px;
+      play.motorsPanel.positionTwo = new Vector2(5, 4) * px;
       play.motorsSwitch = new MotorSwitch[motors];
       for (int i = 0; i < motors; i++)
       {
@@ -166,8 +169,8 @@ namespace Host
       gb.connectionIcon = Icon("GroupIcon", group.transform, true);
       group.GetComponent<Button>().onClick.AddListener(gb.OnButtonClick);
       play.groupButton = group.AddComponent<ImageMove>();
-      play.groupButton.positionOne = new Vector2(0, -1);
-      play.groupButton.positionTwo = new Vector2(5, -1);
+      play.groupButton.positionOne = new Vector2(0, -1) * px;
+      play.groupButton.positionTwo = new Vector2(5, -1) * px;
 
       GameObject clone = Button("CloneButton", panel.transform, -2.6f, null);
       CloneButton cb = clone.AddComponent<CloneButton>();
@@ -186,9 +189,38 @@ namespace Host
 
       GameObject slider = UI("MotorSlider", panel.transform, 0, -8, 4, 1);
       play.motorRotate = slider;
-      GameObject pin = UI("MotorRotate", slider.transform, 0, 0, 1, 1, typeof(Image), typeof(MotorRotate), typeof(MotorControlPin));
-      pin.GetComponent<MotorRotate>().touchView = pin.GetComponent<Image>();
+      GameObject pin = UI("MotorRotate", slider.transform, 0, 0, 1, 1, typeof(Image), typeof(MotorRotate), typeof(MotorControlPin), typeof(PointerTrigger));
+      pin.layer = Layers.nonColliderLayer;
+      pin.AddComponent<BoxCollider2D>().size = Vector2.one * px;
+      MotorRotate rotate = pin.GetComponent<MotorRotate>();
+      rotate.touchView = pin.GetComponent<Image>();
+      rotate.maxShift = 1.5f * px;
+      pin.GetComponent<PointerTrigger>().down.AddListener(rotate.OnDown);
+      pin.GetComponent<PointerTrigger>().up.AddListener(rotate.OnUp);
       slider.SetActive(false);
+    }
+  }
+
+  // Stands in for the pin's EventTrigger (pointer down and up on a UI element).
+  public class PointerTrigger : MonoBehaviour
+  {
+    public UnityEvent down = new UnityEvent();
+    public UnityEvent up = new UnityEvent();
+    private bool pressed;
+
+    void OnMouseDown()
+    {
+      pressed = true;
+      down.Invoke();
+    }
+
+    void Update()
+    {
+      if (pressed && !Input.GetMouseButton(0))
+      {
+        pressed = false;
+        up.Invoke();
+      }
     }
   }
 }

@@ -49,6 +49,7 @@ namespace Host
         view.screen = Make("Screen" + i, view, null, typeof(Image));
         view.imageLock = Make("Lock" + i, view, null);
         view.textEmpty = Make("Empty" + i, view, null, typeof(Text));
+        view.textEmpty.GetComponent<Text>().text = "Empty";
         view.frame.SetActive(false);
         view.screen.SetActive(false);
         view.imageLock.SetActive(false);

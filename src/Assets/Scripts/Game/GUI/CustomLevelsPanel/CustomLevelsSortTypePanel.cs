@@ -11,6 +11,7 @@ public class CustomLevelsSortTypePanel : Singleton<CustomLevelsSortTypePanel>
     public void OnSwitch(int view)
     {
         curView = views[view];
+        CommunityLevelsPageController.instance.titlePanel.SetActive(false);
         curView.OnSelect();
     }
 
