@@ -46,6 +46,9 @@ namespace Host
         case "up":
           Engine.SetMouseWorld(new Vector2(F(cmd[1]), F(cmd[2])), cmd[0] != "up");
           break;
+        case "put":
+          Put(cmd[1], new Vector2(F(cmd[2]), F(cmd[3])));
+          break;
         case "key":
           Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
           break;
@@ -60,6 +63,13 @@ namespace Host
           break;
       }
       Engine.Frame();
+    }
+
+    static void Put(string name, Vector2 position)
+    {
+      GameObject go = GameObject.Find(name);
+      if (go == null) Console.WriteLine("error: no active object named " + name);
+      else go.transform.position = new Vector3(position.x, position.y, go.transform.position.z);
     }
 
     static void Click(string name)
