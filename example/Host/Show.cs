@@ -49,6 +49,8 @@ namespace Host
           line += " error";
         Console.WriteLine(line);
       }
+      foreach (MenuPoints m in UnityEngine.Object.FindObjectsOfType<MenuPoints>())
+        Console.WriteLine("level sheet " + (Array.FindIndex(m.points, p => p.color == m.activeColor) + 1) + " of " + m.points.Length);
       foreach (BuildCounter c in UnityEngine.Object.FindObjectsOfType<BuildCounter>())
         Console.WriteLine("counter " + c.type + " " + c.curCount);
     }

@@ -156,6 +156,24 @@ public class SandboxTests
     Assert.Empty(All<HingeJoint2D>());
   }
 
+  [Fact]
+  public void TouchOnEmptySpaceDragsTheViewAndOnAFigureMovesIt()
+  {
+    Load();
+    GameObject rect = Build("RectangleButton", 0, 0);
+    Vector2 from = Camera.main.WorldToScreenPoint(new Vector3(6, 6));
+    Engine.SetMouse(from, true);
+    Engine.Frame();
+    Engine.SetMouse(from - new Vector2(2, 1) * Screen.height / 20, true);
+    Engine.Frame();
+    Mouse(6, 6, false);
+    Near(new Vector2(2, 1), Camera.main.transform.position);
+
+    Drag(0, 0, -1, 0);
+    Near(new Vector2(-1, 0), rect.transform.position);
+    Near(new Vector2(2, 1), Camera.main.transform.position);
+  }
+
   static StartPlayButton Play()
   {
     Click("StartPlayButton");

@@ -149,6 +149,23 @@ public class SolutionTests
   }
 
   [Fact]
+  public void ACustomLevelsFiguresStayOutOfItsSolution()
+  {
+    Load();
+    Object.Instantiate(ObjectBuilder.instance.greenSquare);
+    Engine.Frame();
+    CustomLevelsManager.curLevel = new CustomLevelData { levelID = "x", levelData = SolutionStorage.instance.Solution2String() };
+    SolutionStorage.instance.ClearSolution();
+    SolutionStorage.instance.LoadCustomLevel();
+    Object.Instantiate(ObjectBuilder.instance.rectangleObject);
+    Engine.Frame();
+    Assert.StartsWith(":rectangle,2,", SolutionStorage.instance.Solution2String());
+    SolutionStorage.instance.ClearSolution();
+    Assert.Equal(SerializableObject.SerializebleType.gRectangle, All()[0].type);
+    CustomLevelsManager.curLevel = null;
+  }
+
+  [Fact]
   public void SlotsPastTheFirstAreLockedUntilThereIsDataOrPremium()
   {
     Load();

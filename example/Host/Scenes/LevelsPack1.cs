@@ -10,6 +10,8 @@ namespace Host
 
     public static void Build()
     {
+      if (GameManager.curPack == 0)
+        GameManager.curPack = 1;
       MainSceneScene.AddSoundManager();
 
       var scroll = new GameObject("ScrollMenu", typeof(RectTransform));

@@ -183,7 +183,7 @@ namespace Host
     static GameObject Static(SO type, Color color, bool circle, RigidbodyType2D inPlay, Action<GameObject> extra)
     {
       GameObject root = Root("Static", GameObjectTags.MaterialsObjects);
-      Vector2 size = circle ? new Vector2(2, 2) : new Vector2(2, 2);
+      Vector2 size = new Vector2(2, 2);
       GameObject body = Body(root, "sFigure", size, color, false, inPlay, false);
       PlayObject po = body.GetComponent<PlayObject>();
       po.fixedSize = true;
@@ -234,10 +234,10 @@ namespace Host
       return root;
     }
 
-    static GameObject Help(string name, bool circle, bool isMotor)
+    static GameObject Help(string name, Vector2 size, bool isMotor)
     {
       GameObject root = Root(name, "Untagged");
-      GameObject view = Child(root, "view", Vector2.zero, circle ? Vector2.one * (circleScale / 0.335f) : rectSize, new Color(1, 1, 1, 0.5f));
+      GameObject view = Child(root, "view", Vector2.zero, size, new Color(1, 1, 1, 0.5f));
       HelpFigure hf = root.AddComponent<HelpFigure>();
       hf.sr = view.GetComponent<SpriteRenderer>();
       hf.sr.enabled = false;
@@ -291,10 +291,10 @@ namespace Host
         b.AddComponent<EndGameZone>();
         b.AddComponent<YellowController>().effect = Child(b, "effect", Vector2.zero, Vector2.one * 2, Color.white, false);
       }));
-      ob.helpRectangleObject = Get("HelpRectangle", () => Help("HelpRectangle", false, false));
-      ob.helpCircleObject = Get("HelpCircle", () => Help("HelpCircle", true, false));
-      ob.helpBoltObject = Get("HelpBolt", () => Help("HelpBolt", false, false));
-      ob.helpMotorObject = Get("HelpMotor", () => Help("HelpMotor", false, true));
+      ob.helpRectangleObject = Get("HelpRectangle", () => Help("HelpRectangle", rectSize, false));
+      ob.helpCircleObject = Get("HelpCircle", () => Help("HelpCircle", Vector2.one * (circleScale / 0.335f), false));
+      ob.helpBoltObject = Get("HelpBolt", () => Help("HelpBolt", new Vector2(0.6f, 0.6f), false));
+      ob.helpMotorObject = Get("HelpMotor", () => Help("HelpMotor", new Vector2(0.6f, 0.6f), true));
       return ob;
     }
   }
