@@ -13,7 +13,6 @@ public class CommunityTests
     CustomLevelsManager.curLevel = null;
     CustomLevelsManager.fromEditor = false;
     Host.SceneRegistry.RegisterAll();
-    Engine.RegisterScene("CustomLevelScene", () => { Host.PlaySceneScene.Build(); GameController.instance.customLevel = true; });
   }
 
   // a level as the level editor saves it: a green square above a yellow zone
@@ -87,6 +86,7 @@ public class CommunityTests
 
     Click("MyLevelsButton");
     Assert.Equal(Names(Down(21, 3, 3)), Titles);
+    Assert.False(GameObject.Find("TitlePanel"));
     ClickIco("L21");
     Engine.Run(0.5f);
     Assert.True(GameController.instance.customLevel);

@@ -162,11 +162,12 @@ public class SandboxTests
     Load();
     GameObject rect = Build("RectangleButton", 0, 0);
     Vector2 from = Camera.main.WorldToScreenPoint(new Vector3(6, 6));
-    Engine.SetMouse(from, true);
-    Engine.Frame();
-    Engine.SetMouse(from - new Vector2(2, 1) * Screen.height / 20, true);
-    Engine.Frame();
-    Mouse(6, 6, false);
+    Vector2 to = from - new Vector2(2, 1) * Screen.height / 20;
+    foreach (var (at, held) in new[] { (from, true), (to, true), (to, false) })
+    {
+      Engine.SetMouse(at, held);
+      Engine.Frame();
+    }
     Near(new Vector2(2, 1), Camera.main.transform.position);
 
     Drag(0, 0, -1, 0);

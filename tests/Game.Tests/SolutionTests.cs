@@ -161,7 +161,7 @@ public class SolutionTests
     Engine.Frame();
     Assert.StartsWith(":rectangle,2,", SolutionStorage.instance.Solution2String());
     SolutionStorage.instance.ClearSolution();
-    Assert.Equal(SerializableObject.SerializebleType.gRectangle, All()[0].type);
+    Assert.Equal(SerializableObject.SerializebleType.gRectangle, Assert.Single(All()).type);
     CustomLevelsManager.curLevel = null;
   }
 

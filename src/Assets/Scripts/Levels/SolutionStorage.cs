@@ -82,10 +82,10 @@ public class SolutionStorage : Singleton<SolutionStorage>
 
             switch (type)
             {
-                case SerializableObject.SerializebleType.rectangle: ob.RectangleByString(s, layer); break;
-                case SerializableObject.SerializebleType.circle: ob.CircleByString(s, layer); break;
-                case SerializableObject.SerializebleType.bolt: ob.BoltByString(s); break;
-                case SerializableObject.SerializebleType.motor: ob.MotorByString(s, enumMotors); break;
+                case SerializableObject.SerializebleType.rectangle: if (asCustomLevel) ob.HelpRectByString(s); else ob.RectangleByString(s, layer); break;
+                case SerializableObject.SerializebleType.circle: if (asCustomLevel) ob.HelpCircleByString(s); else ob.CircleByString(s, layer); break;
+                case SerializableObject.SerializebleType.bolt: if (asCustomLevel) ob.HelpBoltByString(s); else ob.BoltByString(s); break;
+                case SerializableObject.SerializebleType.motor: if (asCustomLevel) ob.HelpMotorByString(s); else ob.MotorByString(s, enumMotors); break;
                 case SerializableObject.SerializebleType.pen: ob.PenByString(s); break;
                 case SerializableObject.SerializebleType.sRectangle: ob.sRectangleByString(s, asCustomLevel); break;
                 case SerializableObject.SerializebleType.sCircle: ob.sCircleByString(s, asCustomLevel); break;
