@@ -21,6 +21,7 @@ public class CommunityTests
     Engine.LoadSceneNow("SandboxScene");
     Object.Instantiate(ObjectBuilder.instance.greenSquare).transform.position = new Vector3(0, 4, 0);
     Object.Instantiate(ObjectBuilder.instance.yellowZone).transform.position = new Vector3(0, -6, 0);
+    Object.Instantiate(ObjectBuilder.instance.motorObject).transform.position = new Vector3(5, 0, 0);
     Engine.Frame();
     return SolutionStorage.instance.Solution2String();
   }
@@ -94,6 +95,9 @@ public class CommunityTests
     GreenFigure green = Object.FindObjectOfType<GreenFigure>();
     Assert.Equal(new Vector3(0, 4, 0), green.transform.position);
     Assert.False(green.GetComponent<PlayObject>().touchable);
+    Assert.True(Object.FindObjectOfType<HelpFigure>().isMotor);
+    Assert.Null(Object.FindObjectOfType<BoltController>());
+    Assert.Equal(1, MotorDisable.instance.GetComponent<BuildCounter>().curCount);
 
     green.transform.position = Object.FindObjectOfType<YellowController>().transform.position;
     Engine.Run(4f);

@@ -27,6 +27,7 @@ namespace Host
       canvas.SetParent(cam.transform, false);
       canvas.localPosition = new Vector3(0, 0, 10);
 
+      BuildPanel(canvas);
       var game = new GameObject("GameController");
       GameController gc = game.AddComponent<GameController>();
       GameManager manager = game.AddComponent<GameManager>();
@@ -59,7 +60,6 @@ namespace Host
       var trash = UI("TrashButton", canvas, -column, -8, 2, 2, typeof(Image), typeof(Button));
       trash.AddComponent<TrashButton>().trashObject = trash;
 
-      BuildPanel(canvas);
       PlayPanel(canvas, gc);
       Dialogs(canvas, gc);
       Helps(canvas);
