@@ -36,11 +36,15 @@ namespace Host
       foreach (SerializableObject so in UnityEngine.Object.FindObjectsOfType<SerializableObject>())
       {
         Transform body = so.body != null ? so.body.transform : so.transform;
+        SpriteRenderer sr = body.GetComponent<SpriteRenderer>();
+        Vector2 size = sr != null ? new Vector2(sr.size.x * body.lossyScale.x, sr.size.y * body.lossyScale.y) : (Vector2)body.lossyScale;
         string line = "object " + so.type + " " + so.name + " at " + N(body.position.x) + "," + N(body.position.y)
-          + " size " + N(body.lossyScale.x) + "x" + N(body.lossyScale.y) + " rotation " + N(body.eulerAngles.z);
+          + " size " + N(size.x) + "x" + N(size.y) + " rotation " + N(body.eulerAngles.z);
         BoltController bc = so.GetComponent<BoltController>();
         if (bc != null)
           line += " joins " + Name(bc.connectedFrom) + " and " + Name(bc.connectedTo);
+        if (bc != null && bc.isMotor && bc.hinge != null)
+          line += " motor speed " + N(bc.hinge.motor.motorSpeed) + (bc.hinge.useMotor ? " on" : " off");
         PenController pc = so.GetComponent<PenController>();
         if (pc != null)
           line += " draws on " + Name(pc.connectedTo);

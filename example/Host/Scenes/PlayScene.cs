@@ -86,7 +86,8 @@ namespace Host
 
     static void BuildPanel(Transform canvas)
     {
-      GameObject panel = UI("BuildPanel", canvas, -column, 0, 4, 20, typeof(PanelMove), typeof(SBPMechanismPanel));
+      GameObject panel = UI("BuildPanel", canvas, -column, 0, 4, 20, typeof(PanelMove), typeof(SBPMechanismPanel), typeof(SBBuildPanel), typeof(SBPMain));
+      panel.GetComponent<SBPMain>().sbBuildPanels = new SBBuildPanel[0];
       PanelMove move = panel.GetComponent<PanelMove>();
       move.showPositionLeft = -column;
       move.hidePositionLeft = -column - 5;
