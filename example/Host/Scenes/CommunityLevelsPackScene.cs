@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+using static Host.Prefabs;
+
 namespace Host
 {
   // Community levels: the world is 10 units high; three pages of 15 icons slide along x
@@ -64,17 +66,6 @@ namespace Host
       string[] names = { "LastFirstButton", "ByAuthorButton", "MyLevelsButton" };
       for (int i = 0; i < 3; i++)
         sort.buttons[i] = UI(names[i], sort.transform, -4 + 4 * i, 4.6f, 3.6f, 0.7f, typeof(Image), typeof(Button)).GetComponent<Button>();
-    }
-
-    static GameObject UI(string name, Transform parent, float x, float y, float w, float h, params System.Type[] types)
-    {
-      var go = new GameObject(name, typeof(RectTransform));
-      go.transform.SetParent(parent, false);
-      go.transform.localPosition = new Vector3(x, y, 0);
-      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
-      foreach (System.Type t in types)
-        go.AddComponent(t);
-      return go;
     }
   }
 }

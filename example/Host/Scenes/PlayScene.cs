@@ -2,6 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+using static Host.Prefabs;
+
 namespace Host
 {
   // A level of a pack: the world is 20 units high around the camera, the build panel is the left
@@ -38,18 +40,7 @@ namespace Host
       game.AddComponent<TouchManager>();
       game.AddComponent<SolutionStorage>();
 
-      GameObject builder = new GameObject("ObjectBuilder", typeof(ZOrder), typeof(MotorsManager), typeof(GearController), typeof(ChainController));
-      Prefabs.AddObjectBuilder(builder);
-
-      var background = new GameObject("Background");
-      background.layer = Layers.nonColliderLayer;
-      background.transform.position = new Vector3(0, 0, 10);
-      background.AddComponent<SpriteRenderer>().size = new Vector2(400, 400);
-      background.AddComponent<BoxCollider2D>().size = new Vector2(400, 400);
-      background.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
-      background.AddComponent<HingeManager>();
-      background.AddComponent<Highlight>();
-      background.AddComponent<BackgroundPanel>();
+      Prefabs.AddWorld();
 
       MainSceneScene.AddSoundManager();
       UI("Fader", canvas, 0, 0, 40, 20, typeof(Image), typeof(FadeScene)).GetComponent<Image>().color = new Color(0, 0, 0, 0);
@@ -63,17 +54,6 @@ namespace Host
       PlayPanel(canvas, gc);
       Dialogs(canvas, gc);
       Helps(canvas);
-    }
-
-    static GameObject UI(string name, Transform parent, float x, float y, float w, float h, params System.Type[] types)
-    {
-      var go = new GameObject(name, typeof(RectTransform));
-      go.transform.SetParent(parent, false);
-      go.transform.localPosition = new Vector3(x, y, 0);
-      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
-      foreach (System.Type t in types)
-        go.AddComponent(t);
-      return go;
     }
 
     static GameObject Button(string name, Transform parent, float x, float y, UnityAction action)

@@ -18,6 +18,33 @@ namespace Host
       blue = new Color(0.3f, 0.5f, 0.9f), orange = new Color(1f, 0.6f, 0.1f), green = new Color(0.3f, 0.8f, 0.3f),
       yellow = new Color(1f, 0.9f, 0.2f, 0.5f), red = new Color(1f, 0.2f, 0.2f, 0.5f), water = new Color(0.2f, 0.5f, 1f, 0.5f);
 
+    public static GameObject UI(string name, Transform parent, float x, float y, float w, float h, params System.Type[] types)
+    {
+      var go = new GameObject(name, typeof(RectTransform));
+      go.transform.SetParent(parent, false);
+      go.transform.localPosition = new Vector3(x, y, 0);
+      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
+      foreach (System.Type t in types)
+        go.AddComponent(t);
+      return go;
+    }
+
+    public static void AddWorld()
+    {
+      GameObject builder = new GameObject("ObjectBuilder", typeof(ZOrder), typeof(MotorsManager), typeof(GearController), typeof(ChainController));
+      AddObjectBuilder(builder);
+
+      var background = new GameObject("Background");
+      background.layer = Layers.nonColliderLayer;
+      background.transform.position = new Vector3(0, 0, 10);
+      background.AddComponent<SpriteRenderer>().size = new Vector2(400, 400);
+      background.AddComponent<BoxCollider2D>().size = new Vector2(400, 400);
+      background.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+      background.AddComponent<HingeManager>();
+      background.AddComponent<Highlight>();
+      background.AddComponent<BackgroundPanel>();
+    }
+
     static GameObject Get(string name, Func<GameObject> make)
     {
       if (!made.TryGetValue(name, out GameObject go) || go == null)

@@ -34,18 +34,7 @@ namespace Host
       game.AddComponent<InputSystem>();
       game.AddComponent<TouchManager>();
 
-      GameObject builder = new GameObject("ObjectBuilder", typeof(ZOrder), typeof(MotorsManager), typeof(GearController), typeof(ChainController));
-      Prefabs.AddObjectBuilder(builder);
-
-      var background = new GameObject("Background");
-      background.layer = Layers.nonColliderLayer;
-      background.transform.position = new Vector3(0, 0, 10);
-      background.AddComponent<SpriteRenderer>().size = new Vector2(400, 400);
-      background.AddComponent<BoxCollider2D>().size = new Vector2(400, 400);
-      background.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
-      background.AddComponent<HingeManager>();
-      background.AddComponent<Highlight>();
-      background.AddComponent<BackgroundPanel>();
+      Prefabs.AddWorld();
 
       MainSceneScene.AddSoundManager();
       UI("ErrorMessage", canvas, 0, 8, 20, 1, typeof(Text), typeof(GameMessage));
@@ -56,15 +45,7 @@ namespace Host
     }
 
     static GameObject UI(string name, Transform parent, float x, float y, float w, float h, params System.Type[] types)
-    {
-      var go = new GameObject(name, typeof(RectTransform));
-      go.transform.SetParent(parent, false);
-      go.transform.localPosition = new Vector3(x, y, 0) * px;
-      ((RectTransform)go.transform).sizeDelta = new Vector2(w, h) * px;
-      foreach (System.Type t in types)
-        go.AddComponent(t);
-      return go;
-    }
+      => Prefabs.UI(name, parent, x * px, y * px, w * px, h * px, types);
 
     static GameObject Button(string name, Transform parent, float y, UnityAction action)
     {
