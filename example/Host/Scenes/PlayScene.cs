@@ -110,13 +110,7 @@ namespace Host
       Button("PauseButton", panel.transform, 0, 6.4f, gc.OnPauseButton);
       Button("HintButton", panel.transform, 0, 4.8f, gc.OnHint).AddComponent<HintButton>().noHitLevels = new int[0];
 
-      GameObject rec = Button("RecordButton", panel.transform, 0, 3.2f, null);
-      rec.SetActive(false);
-      RecordButton record = rec.AddComponent<RecordButton>();
-      record.image = rec.GetComponent<Image>();
-      rec.GetComponent<Button>().onClick.AddListener(record.OnClick);
-      rec.SetActive(true);
-      new GameObject("EveryPlayController").AddComponent<EveryPlayController>().recButton = record;
+      AddRecordButton(Button("RecordButton", panel.transform, 0, 3.2f, null));
     }
 
     static Dialog Dialog(string name, Transform canvas, out Transform content)

@@ -45,6 +45,16 @@ namespace Host
       background.AddComponent<BackgroundPanel>();
     }
 
+    public static void AddRecordButton(GameObject rec)
+    {
+      rec.SetActive(false);
+      RecordButton record = rec.AddComponent<RecordButton>();
+      record.image = rec.GetComponent<UnityEngine.UI.Image>();
+      rec.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(record.OnClick);
+      rec.SetActive(true);
+      new GameObject("EveryPlayController").AddComponent<EveryPlayController>().recButton = record;
+    }
+
     static GameObject Get(string name, Func<GameObject> make)
     {
       if (!made.TryGetValue(name, out GameObject go) || go == null)

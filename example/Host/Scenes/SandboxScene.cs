@@ -168,13 +168,7 @@ namespace Host
       gm.gearModeOn = Icon("GearOn", gear.transform, false);
       gm.gearModeOff = Icon("GearOff", gear.transform, true);
 
-      GameObject rec = Button("RecordButton", panel.transform, -7, null);
-      rec.SetActive(false);
-      RecordButton record = rec.AddComponent<RecordButton>();
-      record.image = rec.GetComponent<Image>();
-      rec.GetComponent<Button>().onClick.AddListener(record.OnClick);
-      rec.SetActive(true);
-      new GameObject("EveryPlayController").AddComponent<EveryPlayController>().recButton = record;
+      Prefabs.AddRecordButton(Button("RecordButton", panel.transform, -7, null));
 
       GameObject slider = UI("MotorSlider", panel.transform, 0, -8, 4, 1);
       play.motorRotate = slider;
