@@ -12,7 +12,8 @@ namespace Host
       Engine.RegisterScene("SandboxScene", () => { SandboxSceneScene.Build(); SandboxSlots.Add(); });
       Engine.RegisterScene("PlayScene", PlaySceneScene.Build);
       Engine.RegisterScene("CustomLevelScene", () => { PlaySceneScene.Build(); GameController.instance.customLevel = true; });
-      Engine.RegisterScene("LevelsPack1", LevelsPack1Scene.Build);
+      Engine.RegisterScene("PacksScene", PacksSceneScene.Build);
+      LevelsPackScene.Register();
       Engine.RegisterScene("CommunityLevelsPackScene", CommunityLevelsPackSceneScene.Build);
     }
   }

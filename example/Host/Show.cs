@@ -55,6 +55,9 @@ namespace Host
       }
       foreach (MenuPoints m in UnityEngine.Object.FindObjectsOfType<MenuPoints>())
         Console.WriteLine("level sheet " + (Array.FindIndex(m.points, p => p.color == m.activeColor) + 1) + " of " + m.points.Length);
+      foreach (Animator a in UnityEngine.Object.FindObjectsOfType<Animator>())
+        if (a.CompareTag("LevelShape") && a.GetComponent<SpriteRenderer>().color.a > 0)
+          Console.WriteLine("tutorial " + a.name + " at " + N(a.transform.position.x) + "," + N(a.transform.position.y) + (a.enabled ? " moving" : ""));
       foreach (BuildCounter c in UnityEngine.Object.FindObjectsOfType<BuildCounter>())
         Console.WriteLine("counter " + c.type + " " + c.curCount);
     }

@@ -7,6 +7,10 @@ public class GameLevel : ScriptableObject
     StaticShape ToShape(GameObject go)
     {
         StaticShape shape = new StaticShape();
+        shape.prefabPath = go.name.Replace("(Clone)", "");
+        shape.position = go.transform.position;
+        shape.rotation = go.transform.rotation;
+        shape.scale = go.transform.localScale;
         return shape;
     }
 

@@ -10,8 +10,8 @@ public class LevelTests
   {
     Engine.Reset();
     EventManager.Clear();
-    GameManager.curPack = 0;
-    GameManager.curLevel = 0;
+    GameManager.curPack = 1;
+    GameManager.curLevel = 1;
     GameManager.curLevelsPack = null;
     GameManager.startByHint = false;
     GameController.inRecord = false;

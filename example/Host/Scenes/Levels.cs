@@ -2,24 +2,26 @@ using UnityEngine;
 
 namespace Host
 {
-  // Level resources: two levels of pack 1 and the level shapes (Prefabs/Level/...) they name.
+  // Level resources: two levels of pack 1 and the level shapes they name (Prefabs/NAME: a shape names
+  // its prefab by the object's name, as GameLevel.Build captures it); PackLevels adds the others.
   // Level 1: press play and the green square falls into the yellow zone; level 2: bridge the gap.
   public static class Levels
   {
     public static void Register()
     {
-      Engine.RegisterResource("Prefabs/Level/Ground", Ground());
-      Engine.RegisterResource("Prefabs/Level/GreenSquare", Green());
-      Engine.RegisterResource("Prefabs/Level/YellowZone", Yellow());
-      Engine.RegisterResource("Prefabs/Level/HelpSquare", Help());
+      foreach (GameObject prefab in new[] { Ground(), Green(), Yellow(), Help() })
+        Prefab(prefab);
 
       Engine.RegisterResource("Level1", Level(
-        Shape("Level/Ground", 0, -8, 24, 1), Shape("Level/GreenSquare", 0, 2, 2, 2), Shape("Level/YellowZone", 0, -6, 3, 3),
-        Shape("Level/HelpSquare", 0, -2, 2, 6)));
+        Shape("Ground", 0, -8, 24, 1), Shape("GreenSquare", 0, 2, 2, 2), Shape("YellowZone", 0, -6, 3, 3),
+        Shape("HelpSquare", 0, -2, 2, 6)));
       Engine.RegisterResource("Level2", Level(
-        Shape("Level/Ground", -8, -8, 8, 1), Shape("Level/Ground", 8, -8, 8, 1),
-        Shape("Level/GreenSquare", -8, -6.5f, 2, 2), Shape("Level/YellowZone", 8, -6, 3, 3), Shape("Level/HelpSquare", 0, -7.5f, 10, 1)));
+        Shape("Ground", -8, -8, 8, 1), Shape("Ground", 8, -8, 8, 1),
+        Shape("GreenSquare", -8, -6.5f, 2, 2), Shape("YellowZone", 8, -6, 3, 3), Shape("HelpSquare", 0, -7.5f, 10, 1)));
+      PackLevels.Register();
     }
+
+    internal static void Prefab(GameObject prefab) => Engine.RegisterResource("Prefabs/" + prefab.name, prefab);
 
     public static GameLevel Level(params StaticShape[] shapes)
     {
@@ -28,12 +30,12 @@ namespace Host
       return level;
     }
 
-    static StaticShape Shape(string prefab, float x, float y, float w = 1, float h = 1)
+    internal static StaticShape Shape(string prefab, float x, float y, float w = 1, float h = 1)
     {
       return new StaticShape { prefabPath = prefab, position = new Vector3(x, y, 0), rotation = Quaternion.identity, scale = new Vector3(w, h, 1) };
     }
 
-    static GameObject Root(string name)
+    internal static GameObject Root(string name)
     {
       GameObject root = Engine.CreatePrefab(name);
       root.tag = "LevelShape";

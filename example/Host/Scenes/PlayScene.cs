@@ -14,12 +14,6 @@ namespace Host
 
     public static void Build()
     {
-      if (GameManager.curPack == 0 && GameManager.curLevel == 0)
-      {
-        GameManager.curPack = 1;
-        GameManager.curLevel = 1;
-      }
-
       var cam = new GameObject("Main Camera") { tag = "MainCamera" };
       cam.transform.position = new Vector3(0, 0, -10);
       cam.AddComponent<Camera>().orthographicSize = 10;
@@ -33,8 +27,7 @@ namespace Host
       var game = new GameObject("GameController");
       GameController gc = game.AddComponent<GameController>();
       GameManager manager = game.AddComponent<GameManager>();
-      manager.boCounters = new[] { new BuildObjectsCounters(), new BuildObjectsCounters(),
-        new BuildObjectsCounters { rectangle = 1, circle = 0, bolt = 0, motor = 0 } };
+      PackLevels.Counters(manager);
       game.AddComponent<LevelLoader>();
       game.AddComponent<InputSystem>();
       game.AddComponent<TouchManager>();
@@ -95,11 +88,8 @@ namespace Host
       GameObject panel = UI("PlayPanel", canvas, column, 0, 4, 20);
       PlayPanel play = panel.AddComponent<PlayPanel>();
       play.rectTransform = (RectTransform)panel.transform;
-      play.motorsSwitch = new MotorSwitch[0];
-      play.motorsPanel = UI("MotorsPanel", panel.transform, 5, 4, 4, 4, typeof(ImageMove)).GetComponent<ImageMove>();
+      MotorControls.Add(play, SandboxSceneScene.motors, 1);
       play.groupButton = UI("GroupPanel", panel.transform, 5, -1, 4, 1, typeof(ImageMove)).GetComponent<ImageMove>();
-      play.motorRotate = UI("MotorSlider", panel.transform, 0, -8, 4, 1);
-      play.motorRotate.SetActive(false);
 
       GameObject start = Button("StartPlayButton", panel.transform, 0, 8, null);
       StartPlayButton spb = start.AddComponent<StartPlayButton>();

@@ -128,22 +128,7 @@ namespace Host
       spb.playView = Icon("PlayView", start.transform, true);
       spb.stopView = Icon("StopView", start.transform, false);
 
-      GameObject switches = UI("MotorsPanel", panel.transform, 5, 4, 4, 4, typeof(ImageMove));
-      play.motorsPanel = switches.GetComponent<ImageMove>();
-      play.motorsPanel.positionOne = new Vector2(0, 4) * px;
-      play.motorsPanel.positionTwo = new Vector2(5, 4) * px;
-      play.motorsSwitch = new MotorSwitch[motors];
-      for (int i = 0; i < motors; i++)
-      {
-        GameObject button = Button("MotorSwitch" + i, switches.transform, 1.6f - i * 0.8f, null);
-        button.SetActive(false);
-        MotorSwitch ms = button.AddComponent<MotorSwitch>();
-        ms.id = i;
-        ms.onView = Icon("On", button.transform, false);
-        if (i == 0)
-          button.AddComponent<MotorSwitch1>();
-        play.motorsSwitch[i] = ms;
-      }
+      MotorControls.Add(play, motors, px);
 
       GameObject group = Button("GroupButton", panel.transform, -1, null);
       GroupButton gb = group.AddComponent<GroupButton>();
@@ -169,18 +154,6 @@ namespace Host
       gm.gearModeOff = Icon("GearOff", gear.transform, true);
 
       Prefabs.AddRecordButton(Button("RecordButton", panel.transform, -7, null));
-
-      GameObject slider = UI("MotorSlider", panel.transform, 0, -8, 4, 1);
-      play.motorRotate = slider;
-      GameObject pin = UI("MotorRotate", slider.transform, 0, 0, 1, 1, typeof(Image), typeof(MotorRotate), typeof(MotorControlPin), typeof(PointerTrigger));
-      pin.layer = Layers.nonColliderLayer;
-      pin.AddComponent<BoxCollider2D>().size = Vector2.one * px;
-      MotorRotate rotate = pin.GetComponent<MotorRotate>();
-      rotate.touchView = pin.GetComponent<Image>();
-      rotate.maxShift = 1.5f * px;
-      pin.GetComponent<PointerTrigger>().down.AddListener(rotate.OnDown);
-      pin.GetComponent<PointerTrigger>().up.AddListener(rotate.OnUp);
-      slider.SetActive(false);
     }
   }
 

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class CommunityButton : MonoBehaviour
+{
+	void OnClick()
+	{
+		SoundManager.Button();
+		SceneManager.LoadScene("CommunityLevelsPackScene");
+	}
+
+	void Awake()
+	{
+		GetComponent<Button>().onClick.AddListener(() => { OnClick(); });
+	}
+}
