@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class PackTests : IDisposable
+{
+  const float panelX = -15.78f;
+
+  public PackTests()
+  {
+    Engine.Reset();
+    EventManager.Clear();
+    GameManager.curPack = 0;
+    GameManager.curLevel = 0;
+    GameManager.curLevelsPack = null;
+    GameManager.startByHint = false;
+    PlayerData.levelsData = null;
+    PlayerData.isPremiumLock.val = PlayerData.isEditorLock.val = PlayerData.lockLevels.val = true;
+    PlayerData.lastOpenedLevel.val = 1;
+    Host.SceneRegistry.RegisterAll();
+  }
+
+  public void Dispose() => GameManager.curLevelsPack = null;
+
+  static string Scene => SceneManager.GetActiveScene().name;
+
+  static void Click(string name)
+  {
+    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+    Engine.Frame();
+  }
+
+  static void Mouse(float x, float y, bool held)
+  {
+    Engine.SetMouseWorld(new Vector2(x, y), held);
+    Engine.Frame();
+  }
+
+  static void Build(string button, float x, float y)
+  {
+    Mouse(panelX, 0, true);
+    Click(button);
+    Mouse(x, y, true);
+    Mouse(x, y, false);
+  }
+
+  static void ToPacks()
+  {
+    Engine.LoadSceneNow("MainScene");
+    GameObject.Find("PlayButton").SendMessage("OnMouseDown");
+    Engine.Run(0.1f);
+    Assert.Equal("PacksScene", Scene);
+  }
+
+  static void PlayLevel(int level)
+  {
+    GameManager.curPack = 1;
+    GameManager.curLevel = level;
+    PlayerData.LoadData();
+    Engine.LoadSceneNow("PlayScene");
+    Engine.Run(0.5f);
+  }
+
+  [Fact]
+  public void PackButtonsOpenAnOpenedPackOnly()
+  {
+    ToPacks();
+    Click("Pack2");
+    Assert.Equal("PacksScene", Scene);
+
+    Click("Pack4");
+    Assert.Equal("LevelsPack4", Scene);
+    Assert.Same(PlayerData.OneChainPack, GameManager.curLevelsPack);
+    Assert.Equal(24, UnityEngine.Object.FindObjectsOfType<LevelButton>().Length);
+
+    ToPacks();
+    Click("Pack1");
+    Assert.Equal("LevelsPack1", Scene);
+    Assert.Null(GameManager.curLevelsPack);
+    Assert.Equal(1, GameManager.curPack);
+
+    ToPacks();
+    Click("CommunityButton");
+    Assert.Equal("CommunityLevelsPackScene", Scene);
+  }
+
+  [Fact]
+  public void LevelButtonPlaysAnOpenedLevelOnly()
+  {
+    ToPacks();
+    Click("Pack1");
+    Click("LevelButton7");
+    Assert.Equal("LevelsPack1", Scene);
+    Click("LevelButton1");
+    Engine.Run(0.5f);
+    Assert.Equal("PlayScene", Scene);
+    Assert.Equal(1, GameManager.curLevel);
+    Assert.Equal(new Vector3(0, 2, 0), UnityEngine.Object.FindObjectOfType<GreenFigure>().transform.position);
+  }
+
+  [Fact]
+  public void OneChainLevelCountsItsPartsAndChecksTheChain()
+  {
+    ToPacks();
+    Click("Pack4");
+    Click("LevelButton5");
+    Assert.Equal("LevelsPack4", Scene);
+    Click("LevelButton1");
+    Engine.Run(0.5f);
+    Assert.Equal(5001, GameManager.curLevel);
+    Assert.Equal(3, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
+
+    Build("RectangleButton", -3, 0);
+    Build("RectangleButton", 3, 0);
+    Click("StartPlayButton");
+    Assert.True(StartPlayButton.instance.isPlay);
+    Assert.Equal("Chain error!", GameObject.Find("ErrorMessage").GetComponent<Text>().text);
+  }
+
+  [Fact]
+  public void LevelFiveTutorialDragsFromTheButtonsAndGoesOnInput()
+  {
+    PlayLevel(5);
+    HelpLevel5 help = UnityEngine.Object.FindObjectOfType<HelpLevel5>();
+    Assert.NotNull(UnityEngine.Object.FindObjectOfType<HelpLevel5_2>());
+    Engine.Run(0.7f);
+    Assert.True(help.transform.position.x < panelX / 2);
+    Engine.Run(1f);
+    Assert.Equal(Vector3.zero, help.transform.position);
+    Engine.PressKey(KeyCode.Space);
+    Engine.Frame();
+    Assert.True(help == null);
+  }
+
+  [Fact]
+  public void MotorBuiltInALevelTurnsWhenSwitchedOn()
+  {
+    PlayLevel(19);
+    Build("RectangleButton", 0, 0);
+    Build("MotorButton", 0, 0);
+    BoltController motor = UnityEngine.Object.FindObjectOfType<BoltController>();
+    Click("StartPlayButton");
+    Engine.Run(1.5f);
+    Assert.True(UnityEngine.Object.FindObjectOfType<HelpLevel19_3>().anim.enabled);
+    Click("MotorSwitch0");
+    Vector2 pin = MotorRotate.instance.transform.position;
+    Mouse(pin.x, pin.y, true);
+    Mouse(pin.x + 2, pin.y, true);
+    Assert.Equal(motor.maxSpeed, motor.hinge.motor.motorSpeed, 2);
+  }
+
+  [Fact]
+  public void CapturedLevelLoadsBackAsItStood()
+  {
+    PlayLevel(2);
+    string Shapes() => string.Join(";", GameObject.FindGameObjectsWithTag("LevelShape")
+      .Select(go => go.name + go.transform.position + go.transform.localScale).OrderBy(s => s));
+    string before = Shapes();
+    GameLevel level = ScriptableObject.CreateInstance<GameLevel>();
+    level.Build();
+    Engine.RegisterResource("Captured", level);
+    LevelLoader.ClearLevel();
+    LevelLoader.LoadLevel("Captured");
+    Assert.Equal(before, Shapes());
+  }
+}
