@@ -26,6 +26,7 @@ namespace Host
           Console.WriteLine("error: " + e.Message);
         }
       }
+      Application.Quit();
     }
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);

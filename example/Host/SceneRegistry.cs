@@ -11,7 +11,7 @@ namespace Host
       Engine.RegisterScene("SanboxModeScene", SanboxModeSceneScene.Build);
       Engine.RegisterScene("SandboxScene", () => { SandboxSceneScene.Build(); SandboxSlots.Add(); });
       Engine.RegisterScene("PlayScene", PlaySceneScene.Build);
-      Engine.RegisterScene("CustomLevelScene", () => { PlaySceneScene.Build(); GameController.instance.customLevel = true; });
+      Engine.RegisterScene("CustomLevelScene", CustomLevelSceneScene.Build);
       Engine.RegisterScene("LevelsPack1", LevelsPack1Scene.Build);
       Engine.RegisterScene("CommunityLevelsPackScene", CommunityLevelsPackSceneScene.Build);
     }

@@ -28,9 +28,10 @@ namespace Host
       }
       foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
       {
-        if (!string.IsNullOrEmpty(t.text))
+        if (!string.IsNullOrEmpty(t.text) && Overlay.Seen(t))
           Console.WriteLine("text " + t.name + ": " + t.text);
       }
+      Overlay.Print();
       foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>())
         Console.WriteLine("toggle " + t.name + " " + (t.isOn ? "on" : "off"));
       foreach (SerializableObject so in UnityEngine.Object.FindObjectsOfType<SerializableObject>())

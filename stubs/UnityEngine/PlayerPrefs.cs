@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: PlayerPrefs kept in memory, saved to a file in persistentDataPath.
+// Stand-in for Unity's engine: PlayerPrefs kept in memory, saved to a file in persistentDataPath on Save and when the application quits.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;

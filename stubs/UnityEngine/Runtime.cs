@@ -36,7 +36,11 @@ namespace UnityEngine
       }
     }
 
-    public static void Quit() => quitRequested = true;
+    public static void Quit()
+    {
+      quitRequested = true;
+      PlayerPrefs.Save();
+    }
 
     public static void OpenURL(string url)
     {

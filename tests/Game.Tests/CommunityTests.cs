@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +13,18 @@ public class CommunityTests
     EventManager.Clear();
     CustomLevelsManager.curLevel = null;
     CustomLevelsManager.fromEditor = false;
+    PlayerData.communitySort.val = 0;
     Host.SceneRegistry.RegisterAll();
+  }
+
+  public static string ShowOutput()
+  {
+    TextWriter console = System.Console.Out;
+    var output = new StringWriter();
+    System.Console.SetOut(output);
+    Host.Show.Print();
+    System.Console.SetOut(console);
+    return output.ToString();
   }
 
   // a level as the level editor saves it: a green square above a yellow zone
@@ -43,6 +55,21 @@ public class CommunityTests
 
   static string[] Names(params int[] numbers) => numbers.Select(n => "L" + n).ToArray();
   static int[] Down(int from, int to, int step = 1) => Enumerable.Range(0, (from - to) / step + 1).Select(i => from - i * step).ToArray();
+
+  static void OpenMyLevel(string title)
+  {
+    Engine.LoadSceneNow("CommunityLevelsPackScene");
+    Engine.Run(0.5f);
+    Click("MyLevelsButton");
+    ClickIco(title);
+    Engine.Run(1f);
+  }
+
+  static void GreenToYellow()
+  {
+    Object.FindObjectOfType<GreenFigure>().transform.position = Object.FindObjectOfType<YellowController>().transform.position;
+    Engine.Run(4f);
+  }
 
   static GameObject CurPage => CommunityLevelsPageController.instance.pages.First(p => p.transform.localPosition.x == 0);
   static CustomLevelIco[] Shown => CurPage.GetComponentsInChildren<CustomLevelIco>();
@@ -152,5 +179,99 @@ public class CommunityTests
     Assert.Equal(new[] { 1, 2, 4 }, CommunityLevels.autorList[0].levels);
     CommunityLevels.CreateMyLevelsList();
     Assert.Equal(new[] { 3 }, CommunityLevels.myLevelsList);
+  }
+
+  [Fact]
+  public void AFreshStartDownloadsLevelsOfSeveralAuthorsOnTwoPages()
+  {
+    Reset();
+    Open();
+    Assert.Equal(15, Titles.Length);
+    Assert.Equal("Lift 18", Titles[0]);
+    Assert.True(Get("NextButton").interactable);
+    Click("ByAuthorButton");
+    Assert.Equal(new[] { "Ann", "Bob", "Me" }, Titles);
+    Click("MyLevelsButton");
+    Assert.Equal(new[] { "Lift 18", "Flip 15", "Lift 12", "Flip 9", "Lift 6", "Flip 3" }, Titles);
+  }
+
+  [Fact]
+  public void ACommunityLevelHasNoTutorialsNorRulesAndLimitsOnlyMotors()
+  {
+    Reset();
+    GameManager.curPack = 1;
+    GameManager.curLevel = 2;
+    OpenMyLevel("Flip 15");
+    Assert.Null(Object.FindObjectOfType<StartHelps>());
+    Assert.Null(Object.FindObjectOfType<PackRulesDialog>());
+    Click("RectangleButton");
+    Click("RectangleButton");
+    Assert.Equal(-1, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
+    Click("CircleButton");
+    Click("MotorButton");
+    Assert.False(Get("MotorButton").interactable);
+  }
+
+  [Fact]
+  public void WinningACommunityLevelOpensTheWinDialogWithItsPicture()
+  {
+    Reset();
+    OpenMyLevel("Flip 15");
+    GreenToYellow();
+    Assert.True(GameObject.Find("WinDialogPanel"));
+    Assert.NotNull(WinDialog.instance.screenshotImage.sprite);
+  }
+
+  [Fact]
+  public void PlayThenStopLeavesTheLevelOnce()
+  {
+    Reset();
+    OpenMyLevel("Flip 15");
+    Click("StartPlayButton");
+    Click("StartPlayButton");
+    Assert.Equal(4, Object.FindObjectsOfType<SerializableObject>().Length);
+    Assert.Single(Object.FindObjectsOfType<HelpFigure>().Where(h => h.isMotor));
+  }
+
+  [Fact]
+  public void TheDoneMarkIsWrittenWhenTheInputEnds()
+  {
+    Reset();
+    Open();
+    CustomLevelsManager.curLevel = CommunityLevels.Load(15);
+    string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+    File.Delete(file);
+    TextReader input = System.Console.In;
+    System.Console.SetIn(new StringReader("scene CustomLevelScene\nput GreenSquare(Clone) 8 -6\nwait 4\n"));
+    Host.Program.Main();
+    System.Console.SetIn(input);
+    Assert.Contains("\"levelDoneTag0\":\"scl-15\"", File.ReadAllText(file));
+  }
+
+  [Fact]
+  public void TheSortPickedIsKept()
+  {
+    Reset();
+    Open();
+    Click("ByAuthorButton");
+    Engine.LoadSceneNow("CommunityLevelsPackScene");
+    Engine.Run(0.5f);
+    Assert.Equal(new[] { "Ann", "Bob", "Me" }, Titles);
+  }
+
+  [Fact]
+  public void ShowPrintsThePageInViewTheHelpFiguresAndThePicture()
+  {
+    Reset();
+    Open();
+    Click("NextButton");
+    Assert.Contains("Flip 1", ShowOutput());
+    Assert.DoesNotContain("Lift 18", ShowOutput());
+    PlayerData.isAds.val = false;
+    OpenMyLevel("Flip 15");
+    Click("HintButton");
+    Assert.Contains("hint figure HelpMotor(Clone) at -3,-3.5", ShowOutput());
+    GreenToYellow();
+    Assert.Contains("picture Screenshot", ShowOutput());
   }
 }

@@ -109,12 +109,23 @@ public class LevelTests
   }
 
   [Fact]
+  public void WatchingTheAdGivesTheHint()
+  {
+    Load("PlayScene");
+    Click("HintButton");
+    Click("RewardedWatchButton");
+    Engine.Run(1f);
+    Assert.Contains("hint square at 0,-2 size 2x6", CommunityTests.ShowOutput());
+  }
+
+  [Fact]
   public void FirstLevelTutorialPointsAtPlay()
   {
     Load("PlayScene");
     Engine.Run(2.5f);
     GameObject finger = Object.FindObjectOfType<HelpLevel1>().finger;
     Assert.True(finger.activeSelf);
+    Assert.Contains("tutorial pointer at", CommunityTests.ShowOutput());
     Click("StartPlayButton");
     Engine.Frame();
     Assert.False(finger.activeInHierarchy);

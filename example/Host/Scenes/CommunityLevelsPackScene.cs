@@ -12,6 +12,7 @@ namespace Host
   {
     public static void Build()
     {
+      CommunityServer.Download();
       var cam = new GameObject("Main Camera") { tag = "MainCamera" };
       cam.transform.position = new Vector3(0, 0, -10);
       cam.AddComponent<Camera>().orthographicSize = 5;

@@ -12,7 +12,7 @@ namespace Host
   {
     const float column = 15.78f;
 
-    public static void Build()
+    public static GameController Level(out Transform canvas)
     {
       if (GameManager.curPack == 0 && GameManager.curLevel == 0)
       {
@@ -25,7 +25,7 @@ namespace Host
       cam.AddComponent<Camera>().orthographicSize = 10;
       cam.AddComponent<CameraScale>();
       cam.AddComponent<ScreenshotController>();
-      Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+      canvas = new GameObject("Canvas", typeof(Canvas)).transform;
       canvas.SetParent(cam.transform, false);
       canvas.localPosition = new Vector3(0, 0, 10);
 
@@ -53,6 +53,14 @@ namespace Host
 
       PlayPanel(canvas, gc);
       Dialogs(canvas, gc);
+      return gc;
+    }
+
+    public static void Build()
+    {
+      Transform canvas;
+      Level(out canvas);
+      PackRules(canvas);
       Helps(canvas);
     }
 
@@ -133,6 +141,7 @@ namespace Host
       WinDialog win = winDialog.gameObject.AddComponent<WinDialog>();
       win.dialog = winDialog;
       win.screenshotImage = UI("Screenshot", content, 0, 2, 8, 4.5f, typeof(Image)).GetComponent<Image>();
+      Camera.main.gameObject.AddComponent<Screenshoot>().winDialogImage = win.screenshotImage;
       win.levelText = UI("LevelText", content, 0, 5, 8, 1, typeof(Text)).GetComponent<Text>();
       win.nextButton = Button("NextButton", content, 4, -4, gc.OnNextLevel);
       Button("WinRestartButton", content, 0, -4, gc.OnRestartButton);
@@ -141,8 +150,14 @@ namespace Host
 
       Dialog rewarded = Dialog("RewardedRequestDialog", canvas, out content);
       rewarded.gameObject.AddComponent<RewardedRequestDialog>();
+      Button("RewardedWatchButton", content, 0, 0, rewarded.GetComponent<RewardedRequestDialog>().OnWatch);
       Button("RewardedCloseButton", content, 0, -4, () => rewarded.Show(false));
       rewarded.Show(false);
+    }
+
+    static void PackRules(Transform canvas)
+    {
+      Transform content;
 
       Dialog rules = Dialog("PackRulesDialog", canvas, out content);
       PackRulesDialog prd = rules.gameObject.AddComponent<PackRulesDialog>();

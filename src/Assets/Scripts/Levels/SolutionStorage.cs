@@ -156,6 +156,13 @@ public class SolutionStorage : Singleton<SolutionStorage>
     public void LoadCustomLevel()
     {
         Build(CustomLevelsManager.curLevel.levelData, false, Layers.DefaultLayer, true);
+        foreach (SerializableObject so in FindObjectsOfType<SerializableObject>())
+        {
+            if (IsLevelObject(so))
+            {
+                so.tag = "LevelShape";
+            }
+        }
     }
 
     public void SaveEditorLevel()

@@ -20,10 +20,10 @@ public class CustomLevelsSortTypePanel : Singleton<CustomLevelsSortTypePanel>
         for (int i = 0; i < buttons.Length; i++)
         {
             int view = i;
-            buttons[i].onClick.AddListener(() => { SoundManager.Button(); OnSwitch(view); });
+            buttons[i].onClick.AddListener(() => { SoundManager.Button(); PlayerData.communitySort.val = view; OnSwitch(view); });
         }
         CommunityLevelsPageController.instance.next.onClick.AddListener(() => { curView.OnNext(); });
         CommunityLevelsPageController.instance.prev.onClick.AddListener(() => { curView.OnPrev(); });
-        OnSwitch(0);
+        OnSwitch(PlayerData.communitySort.val);
     }
 }
