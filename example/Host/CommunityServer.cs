@@ -35,15 +35,15 @@ namespace Host
     // green square on a shelf at the left, the zone on the ground at the right: a paddle turned by a motor
     static string Flip()
     {
-      return Rect(SO.sRectangle, 1, 0, -8, 24, 1) + Rect(SO.sRectangle, 2, -8, -3.5f, 4, 1) + Static(SO.gRectangle, 3, -8, -1.9f, 2, 2)
-        + Static(SO.yRectangle, 4, 8, -6, 3, 3) + Rect(SO.rectangle, 5, -3, -3.5f, 4, 1) + Bolt(SO.motor, -3, -3.5f, 5, 0);
+      return Rect(SO.sRectangle, 1, 0, -8, 24, 1) + Rect(SO.sRectangle, 2, -8, -3.5f, 4, 1) + Rect(SO.gRectangle, 3, -8, -1.9f, 2, 2)
+        + Rect(SO.yRectangle, 4, 8, -6, 3, 3) + Rect(SO.rectangle, 5, -3, -3.5f, 4, 1) + Bolt(SO.motor, -3, -3.5f, 5, 0);
     }
 
     // green square on the ground, the zone on a shelf above: an arm on a bolt, lifted by a wheel on a motor
     static string Lift()
     {
-      return Rect(SO.sRectangle, 1, 0, -8, 24, 1) + Rect(SO.sRectangle, 2, 6, 0, 8, 1) + Static(SO.gRectangle, 3, -4, -6.4f, 2, 2)
-        + Static(SO.yRectangle, 4, 6, 2, 3, 3) + Rect(SO.rectangle, 5, -4, -4, 8, 1) + Circle(6, 2, -6)
+      return Rect(SO.sRectangle, 1, 0, -8, 24, 1) + Rect(SO.sRectangle, 2, 6, 0, 8, 1) + Rect(SO.gRectangle, 3, -4, -6.4f, 2, 2)
+        + Rect(SO.yRectangle, 4, 6, 2, 3, 3) + Rect(SO.rectangle, 5, -4, -4, 8, 1) + Circle(6, 2, -6)
         + Bolt(SO.motor, 2, -6, 6, 0) + Bolt(SO.bolt, -7, -4, 5, 0);
     }
 
@@ -51,19 +51,11 @@ namespace Host
 
     static T Data<T>() => (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
 
+    // the green square and the zone are kept as static figures, the ground and the parts as rectangles
     static string Rect(SO type, int handle, float x, float y, float w, float h)
     {
-      var data = Data<RectSerialization>();
-      data.positionX = x;
-      data.positionY = y;
-      data.scaleX = w;
-      data.scaleY = h;
-      return Entry(type, handle, data.Serialize());
-    }
-
-    static string Static(SO type, int handle, float x, float y, float w, float h)
-    {
-      var data = Data<StaticSerialization>();
+      bool isStatic = type == SO.gRectangle || type == SO.yRectangle;
+      dynamic data = RuntimeHelpers.GetUninitializedObject(isStatic ? typeof(StaticSerialization) : typeof(RectSerialization));
       data.positionX = x;
       data.positionY = y;
       data.scaleX = w;
