@@ -28,9 +28,10 @@ namespace Host
       }
       foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
       {
-        if (!string.IsNullOrEmpty(t.text))
+        if (!string.IsNullOrEmpty(t.text) && Overlay.Seen(t))
           Console.WriteLine("text " + t.name + ": " + t.text);
       }
+      Overlay.Print();
       foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>())
         Console.WriteLine("toggle " + t.name + " " + (t.isOn ? "on" : "off"));
       foreach (SerializableObject so in UnityEngine.Object.FindObjectsOfType<SerializableObject>())
@@ -55,9 +56,6 @@ namespace Host
       }
       foreach (MenuPoints m in UnityEngine.Object.FindObjectsOfType<MenuPoints>())
         Console.WriteLine("level sheet " + (Array.FindIndex(m.points, p => p.color == m.activeColor) + 1) + " of " + m.points.Length);
-      foreach (Animator a in UnityEngine.Object.FindObjectsOfType<Animator>())
-        if (a.CompareTag("LevelShape") && a.GetComponent<SpriteRenderer>().color.a > 0)
-          Console.WriteLine("tutorial " + a.name + " at " + N(a.transform.position.x) + "," + N(a.transform.position.y) + (a.enabled ? " moving" : ""));
       foreach (BuildCounter c in UnityEngine.Object.FindObjectsOfType<BuildCounter>())
         Console.WriteLine("counter " + c.type + " " + c.curCount);
     }

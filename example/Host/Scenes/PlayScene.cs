@@ -12,14 +12,14 @@ namespace Host
   {
     const float column = 15.78f;
 
-    public static void Build()
+    public static GameController Level(out Transform canvas)
     {
       var cam = new GameObject("Main Camera") { tag = "MainCamera" };
       cam.transform.position = new Vector3(0, 0, -10);
       cam.AddComponent<Camera>().orthographicSize = 10;
       cam.AddComponent<CameraScale>();
       cam.AddComponent<ScreenshotController>();
-      Transform canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+      canvas = new GameObject("Canvas", typeof(Canvas)).transform;
       canvas.SetParent(cam.transform, false);
       canvas.localPosition = new Vector3(0, 0, 10);
 
@@ -46,6 +46,14 @@ namespace Host
 
       PlayPanel(canvas, gc);
       Dialogs(canvas, gc);
+      return gc;
+    }
+
+    public static void Build()
+    {
+      Transform canvas;
+      Level(out canvas);
+      PackRules(canvas);
       Helps(canvas);
     }
 
@@ -123,6 +131,7 @@ namespace Host
       WinDialog win = winDialog.gameObject.AddComponent<WinDialog>();
       win.dialog = winDialog;
       win.screenshotImage = UI("Screenshot", content, 0, 2, 8, 4.5f, typeof(Image)).GetComponent<Image>();
+      Camera.main.gameObject.AddComponent<Screenshoot>().winDialogImage = win.screenshotImage;
       win.levelText = UI("LevelText", content, 0, 5, 8, 1, typeof(Text)).GetComponent<Text>();
       win.nextButton = Button("NextButton", content, 4, -4, gc.OnNextLevel);
       Button("WinRestartButton", content, 0, -4, gc.OnRestartButton);
@@ -131,8 +140,14 @@ namespace Host
 
       Dialog rewarded = Dialog("RewardedRequestDialog", canvas, out content);
       rewarded.gameObject.AddComponent<RewardedRequestDialog>();
+      Button("RewardedWatchButton", content, 0, 0, rewarded.GetComponent<RewardedRequestDialog>().OnWatch);
       Button("RewardedCloseButton", content, 0, -4, () => rewarded.Show(false));
       rewarded.Show(false);
+    }
+
+    static void PackRules(Transform canvas)
+    {
+      Transform content;
 
       Dialog rules = Dialog("PackRulesDialog", canvas, out content);
       PackRulesDialog prd = rules.gameObject.AddComponent<PackRulesDialog>();
