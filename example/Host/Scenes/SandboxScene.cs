@@ -24,6 +24,7 @@ namespace Host
       canvas.localPosition = new Vector3(0, 0, 10);
       canvas.localScale = Vector3.one / px;
 
+      BuildPanels(canvas);
       var game = new GameObject("GameController");
       game.AddComponent<GameController>().sandBoxMode = true;
       GameManager manager = game.AddComponent<GameManager>();
@@ -40,7 +41,6 @@ namespace Host
       UI("ErrorMessage", canvas, 0, 8, 20, 1, typeof(Text), typeof(GameMessage));
       UI("BaloonMessage", canvas, 0, 6, 20, 1, typeof(Text), typeof(BaloonMessage));
 
-      BuildPanels(canvas);
       PlayPanels(canvas);
     }
 

@@ -104,6 +104,11 @@ public class SolutionStorage : Singleton<SolutionStorage>
                 default: continue;
             }
             built += ":" + entry;
+            BuildCounter.BuildObjectType part;
+            if (!asCustomLevel && Enum.TryParse(s[0], out part))
+            {
+                EventManager.SetEvent(BuildPanel.eOnNewBuildClick, part);
+            }
         }
         return built;
     }

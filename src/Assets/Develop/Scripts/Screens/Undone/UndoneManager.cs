@@ -25,7 +25,7 @@ public class UndoneManager : Singleton<UndoneManager>{
     void UpdateSolution(string data) {
         Singleton<SolutionStorage>.instance.ClearSolution();
         EventManager.SetEvent(BuildCounter.eOnRestoreCounter, null);
-        if (data != null)Singleton<SolutionStorage>.instance.String2Solution(data, false, 0);
+        if (data != null)Singleton<SolutionStorage>.instance.String2Solution(data, false, Layers.SandboxLayer);
     }
 
 
