@@ -73,7 +73,7 @@ public class PlayPanel : Singleton<PlayPanel>
 
 		StreamWriter sw = new StreamWriter(fs);
 
-		sw.WriteLine("oioiuo");
+		sw.WriteLine(SolutionStorage.instance.Solution2String());
 
 		sw.Close();
 
@@ -88,6 +88,7 @@ public class PlayPanel : Singleton<PlayPanel>
 	void ResetCurentConstruction()
 	{
 		RWSlotDialog.ClearSolution();
+		SolutionStorage.instance.ClearSolution();
 		SolutionStorage.instance.SaveSanboxAutosave();
 	}
 
