@@ -260,6 +260,7 @@ public class GearTrackByCircle: GearTrackController
 
 	private float CalulateAngleStep(RectController rectController, GameObject parent)
 	{
+		Align(parent.GetComponentInParent<CircleController>(), rectController);
 		return angleStep;
 	}
 
@@ -269,13 +270,13 @@ public class GearTrackByCircle: GearTrackController
 		float br = 1f;
 		float al = 25f;
 		
-		CircleCollider2D cc = circle.GetComponent<CircleCollider2D>();
+		CircleCollider2D cc = circle.circle.GetComponent<CircleCollider2D>();
 		if(cc != null)
 		{
-			cr = cc.radius;
+			cr = cc.radius * cc.transform.lossyScale.x;
 		}
 		
-		BoxCollider2D bc = rect.GetComponent<BoxCollider2D>();
+		BoxCollider2D bc = rect.rect.GetComponent<BoxCollider2D>();
 		if(bc != null)
 		{
 			br = bc.size.y / 2;
