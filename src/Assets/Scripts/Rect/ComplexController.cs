@@ -35,6 +35,7 @@ public class ComplexController : MonoBehaviour
 		{
 			transform.position += (Vector3)(ied.position - lastInputPosition);
 			lastInputPosition = ied.position;
+			TrashButton.instance.OnTrashPosition(lastInputPosition);
 		}
 		else if (ied.type == InputEventType.onUp)
 		{
@@ -44,10 +45,33 @@ public class ComplexController : MonoBehaviour
 					figure.parent = null;
 			}
 
+			if (TrashButton.instance.OnTrashPosition(lastInputPosition))
+				Trash();
+
 			EventManager.Unsubscribe(InputSystem.eOnInput, OnInput);
 			Destroy(gameObject);
 			UndoneManager.Step();
 		}
+	}
+
+	void Trash()
+	{
+		foreach (Transform figure in figures)
+		{
+			if (figure == null)
+				continue;
+
+			CircleController circle = figure.GetComponent<CircleController>();
+			if (circle != null)
+				circle.DestroyConnections();
+			else if (figure.GetComponent<RectController>() != null)
+				figure.GetComponent<RectController>().DestroyConnections();
+
+			DestroyImmediate(figure.gameObject);
+			EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, circle != null ? BuildCounter.BuildObjectType.circle : BuildCounter.BuildObjectType.rectangle);
+		}
+
+		TrashButton.instance.RestoreSize();
 	}
 
 	void OnDestroy()
