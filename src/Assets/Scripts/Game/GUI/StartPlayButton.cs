@@ -22,6 +22,7 @@ public class StartPlayButton : Singleton<StartPlayButton>
 
     private void OnClickPlay()
     {
+        ErrorMessage.instance.Hide();
         onClick = true;
         Vector2 minPoint = new Vector2(0, 0);
         Vector2 maxPoint = new Vector2(0, -8);
