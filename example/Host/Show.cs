@@ -26,6 +26,9 @@ namespace Host
           }
         }
       }
+      foreach (RWSlotDialog rw in UnityEngine.Object.FindObjectsOfType<RWSlotDialog>())
+        if (rw.solutionImage.gameObject.activeInHierarchy)
+          Console.WriteLine("picture " + rw.solutionImage.name);
       foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
       {
         if (!string.IsNullOrEmpty(t.text))
@@ -38,6 +41,8 @@ namespace Host
         Transform body = so.body != null ? so.body.transform : so.transform;
         SpriteRenderer sr = body.GetComponent<SpriteRenderer>();
         Vector2 size = sr != null ? new Vector2(sr.size.x * body.lossyScale.x, sr.size.y * body.lossyScale.y) : (Vector2)body.lossyScale;
+        if (so.GetComponent<CircleController>() != null)
+          size = sr.size;
         string line = "object " + so.type + " " + so.name + " at " + N(body.position.x) + "," + N(body.position.y)
           + " size " + N(size.x) + "x" + N(size.y) + " rotation " + N(body.eulerAngles.z);
         BoltController bc = so.GetComponent<BoltController>();
@@ -51,6 +56,9 @@ namespace Host
         Highlight h = body.GetComponent<Highlight>();
         if (h != null && h.errorState)
           line += " error";
+        FigureSM sm = so.GetComponent<FigureSM>();
+        if (sm != null && sm.curState != null && sm.curState.GetType().Name.Contains("Selected"))
+          line += " selected";
         Console.WriteLine(line);
       }
       foreach (MenuPoints m in UnityEngine.Object.FindObjectsOfType<MenuPoints>())

@@ -28,14 +28,15 @@ namespace Host
       Make("FileButton", play, play.OnFile);
 
       var rw = new GameObject("RWSlotDialog", typeof(Dialog)).AddComponent<RWSlotDialog>();
-      rw.dialogName = Make("SlotDialogName", rw, null, typeof(Text)).GetComponent<Text>();
-      rw.solutionImage = Make("SolutionImage", rw, null, typeof(Image)).GetComponent<Image>();
-      rw.nextSolutionImage = Make("NextSolutionImage", rw, null, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+      Transform panel = Make("SlotPanel", rw, null).transform;
+      rw.dialogName = Make("SlotDialogName", panel, null, typeof(Text)).GetComponent<Text>();
+      rw.solutionImage = Make("SolutionImage", panel, null, typeof(Image)).GetComponent<Image>();
+      rw.nextSolutionImage = Make("NextSolutionImage", panel, null, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
       rw.message = Make("WriteMessage", null, null, typeof(Text));
       rw.message.SetActive(false);
-      Make("ReadSlotButton", rw, rw.OnDialogRead);
-      Make("WriteSlotButton", rw, rw.OnDialogWrite);
-      Make("CloseSlotButton", rw, rw.OnDialogClose);
+      Make("ReadSlotButton", panel, rw.OnDialogRead);
+      Make("WriteSlotButton", panel, rw.OnDialogWrite);
+      Make("CloseSlotButton", panel, rw.OnDialogClose);
       rw.GetComponent<Dialog>().Show(false);
 
       var save = new GameObject("BuildPanelSave").AddComponent<BuildPanelSave>();
