@@ -139,6 +139,30 @@ public class FigureRulesTests
   }
 
   [Fact]
+  public void GearModeTurnsEachCopyRoundTheCircle()
+  {
+    Load();
+    GameObject circle = Object.Instantiate(ObjectBuilder.instance.circleObject);
+    circle.transform.position = new Vector3(0, 0, 0.5f);
+    RectController rect = Rect(2, 0);
+    Engine.Frame();
+    Bolt(0.5f, 0);
+    Click("GroupButton");
+    Touch(new Vector2(3, 0), new Vector2(3, 0));
+    Click("GearButton");
+
+    foreach (Vector2 at in new[] { new Vector2(3, 0), new Vector2(2.5f, 2), new Vector2(0, 3), new Vector2(-2.5f, 1.5f), new Vector2(-3, 0) })
+    {
+      Engine.SetMouseWorld(at, true);
+      Engine.Frame();
+    }
+    Engine.SetMouseWorld(new Vector2(-3, 0), false);
+    Engine.Frame();
+    float[] angles = Object.FindObjectsOfType<RectController>().Select(r => System.MathF.Round(r.transform.eulerAngles.z)).OrderBy(z => z).ToArray();
+    Assert.Equal(new[] { 0f, 60f, 120f, 180f }, angles);
+  }
+
+  [Fact]
   public void EachNewMotorTakesAFreeSwitchAndGivesItBackWhenDeleted()
   {
     Load();

@@ -157,6 +157,18 @@ public class SandboxTests
   }
 
   [Fact]
+  public void AGroupDroppedOnTheTrashIsDeletedWithItsMotor()
+  {
+    Load();
+    Build("RectangleButton", 0, 0);
+    Build("RectangleButton", 2, 0);
+    Build("MotorButton", 1, 0);
+    Drag(-1.8f, 0, Trash.x, Trash.y);
+    Assert.Empty(All<SerializableObject>());
+    Assert.Equal(Host.SandboxSceneScene.motors, GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount);
+  }
+
+  [Fact]
   public void TouchOnEmptySpaceDragsTheViewAndOnAFigureMovesIt()
   {
     Load();
@@ -261,5 +273,38 @@ public class SandboxTests
     Engine.Frame();
     Assert.True(Play().isPlay);
     Assert.Equal("A bolt must join two figures!", GameObject.Find("ErrorMessage").GetComponent<Text>().text);
+
+    Click("TrashButton");
+    Assert.False(Play().isPlay);
+    Engine.Run(0.6f);
+    Assert.Equal("", GameObject.Find("ErrorMessage").GetComponent<Text>().text);
+  }
+
+  [Fact]
+  public void AJoinedPairStillPlaysAfterAnUndo()
+  {
+    Load();
+    Build("RectangleButton", 0, 0);
+    Build("RectangleButton", 2, 0);
+    Build("BoltButton", 1, 0);
+    Build("RectangleButton", 0, -5);
+    Click("UndoButton");
+    Assert.Equal(3, All<SerializableObject>().Length);
+    Assert.False(Play().isPlay);
+  }
+
+  [Fact]
+  public void ShowPrintsACirclesWorldSizeAndTheSelectedFigure()
+  {
+    Load();
+    Build("RectangleButton", 0, 5);
+    Build("CircleButton", 6, 0);
+    var text = new System.IO.StringWriter();
+    System.IO.TextWriter console = System.Console.Out;
+    System.Console.SetOut(text);
+    Host.Show.Print();
+    System.Console.SetOut(console);
+    Assert.Contains("Circle(Clone) at 6,0 size 2x2 rotation 0 selected" + System.Environment.NewLine, text.ToString());
+    Assert.Contains("Rectangle(Clone) at 0,5 size 4x1 rotation 0" + System.Environment.NewLine, text.ToString());
   }
 }

@@ -55,6 +55,10 @@ public class SolutionTests
   public void WrittenSlotIsReadBackAfterReset()
   {
     Load();
+    Click("Slot0", 0.5f);
+    Assert.True(IsOpen("RWSlotDialog"));
+    Assert.Null(GameObject.Find("SolutionImage"));
+    Click("CloseSlotButton");
     BuildJoinedPair();
     string before = SolutionStorage.instance.Solution2String();
     Click("Slot0", 0.5f);
@@ -65,6 +69,9 @@ public class SolutionTests
     Assert.Equal(3, All().Length);
     Assert.True(IsOpen("WarningDelete"));
     Click("DeleteYes");
+    Assert.Empty(All());
+    Engine.LoadSceneNow("SandboxScene");
+    Engine.Frame();
     Assert.Empty(All());
 
     Click("Slot0", 0.5f);
@@ -125,8 +132,34 @@ public class SolutionTests
     string file = Path.Combine(Application.persistentDataPath, "untitled.slh");
     File.Delete(file);
     Click("FileButton");
-    Assert.True(File.Exists(file));
+    Assert.Equal(new[] { SolutionStorage.instance.Solution2String() }, File.ReadAllLines(file));
   }
+
+  [Fact]
+  public void RestoredMotorsCountOnTheMotorCounter()
+  {
+    Load();
+    foreach (float x in new[] { 0f, 4f })
+    {
+      Mouse(panelX, 0, true);
+      Click("MotorButton");
+      Mouse(x, 6, true);
+      Mouse(x, 6, false);
+    }
+    Click("Slot0", 0.5f);
+    Click("WriteSlotButton", 1.5f);
+    Click("UndoButton");
+    Assert.Equal(4, Motors());
+    Click("Slot0", 0.5f);
+    Click("ReadSlotButton", 0.1f);
+    Assert.Equal(3, Motors());
+    Click("ExitButton");
+    Engine.LoadSceneNow("SandboxScene");
+    Engine.Frame();
+    Assert.Equal(3, Motors());
+  }
+
+  static int Motors() => GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount;
 
   [Fact]
   public void SolutionStringNamesBodiesByHandleAndRoundTrips()
