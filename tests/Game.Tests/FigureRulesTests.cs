@@ -144,6 +144,7 @@ public class FigureRulesTests
     Load();
     GameObject circle = Object.Instantiate(ObjectBuilder.instance.circleObject);
     circle.transform.position = new Vector3(0, 0, 0.5f);
+    circle.GetComponent<CircleController>().circle.transform.localScale = Vector3.one * 1.34f;
     RectController rect = Rect(2, 0);
     Engine.Frame();
     Bolt(0.5f, 0);
@@ -158,8 +159,10 @@ public class FigureRulesTests
     }
     Engine.SetMouseWorld(new Vector2(-3, 0), false);
     Engine.Frame();
-    float[] angles = Object.FindObjectsOfType<RectController>().Select(r => System.MathF.Round(r.transform.eulerAngles.z)).OrderBy(z => z).ToArray();
-    Assert.Equal(new[] { 0f, 60f, 120f, 180f }, angles);
+    float[] angles = Object.FindObjectsOfType<RectController>().Select(r => r.transform.eulerAngles.z).OrderBy(z => z).ToArray();
+    Assert.Equal(5, angles.Length);
+    for (int i = 0; i < angles.Length; i++)
+      Assert.Equal(i * 2 * Mathf.Asin(0.5f / 2) * Mathf.Rad2Deg, angles[i], 1);
   }
 
   [Fact]
