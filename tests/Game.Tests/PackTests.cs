@@ -114,11 +114,15 @@ public class PackTests : IDisposable
     Assert.Equal(5001, GameManager.curLevel);
     Assert.Equal(3, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
 
-    Build("RectangleButton", -3, 0);
-    Build("RectangleButton", 3, 0);
+    Build("RectangleButton", -1.5f, 0);
+    Build("RectangleButton", 1.5f, 0);
     Click("StartPlayButton");
     Assert.True(StartPlayButton.instance.isPlay);
     Assert.Equal("Chain error!", GameObject.Find("ErrorMessage").GetComponent<Text>().text);
+
+    Build("BoltButton", 0, 0);
+    Click("StartPlayButton");
+    Assert.False(StartPlayButton.instance.isPlay);
   }
 
   [Fact]

@@ -62,7 +62,7 @@ namespace Host
     static GameObject Ground()
     {
       GameObject root = Root("Ground");
-      Body(root, "ground", new Color(0.5f, 0.5f, 0.5f), SerializableObject.SerializebleType.sRectangle);
+      Body(root, "ground", new Color(0.5f, 0.5f, 0.5f), SerializableObject.SerializebleType.sRectangle).tag = GameObjectTags.BackgroundObject;
       return root;
     }
 

@@ -13,6 +13,9 @@ namespace Host
     const float circleScale = 0.67f;
     const float polygonScale = 0.5f;
     const float cornerShift = 0.5f, rotateShift = 1.5f;
+    // the figures' own layer in the prefabs: parts built in a level, where ObjectBuilder sets no layer,
+    // excuse each other's overlap as they do on the sandbox layer, and not the level's shapes
+    const int figureLayer = 10;
 
     static readonly Color wood = new Color(0.8f, 0.6f, 0.3f), stone = new Color(0.5f, 0.5f, 0.5f),
       blue = new Color(0.3f, 0.5f, 0.9f), orange = new Color(1f, 0.6f, 0.1f), green = new Color(0.3f, 0.8f, 0.3f),
@@ -96,6 +99,7 @@ namespace Host
     static GameObject Body(GameObject root, string name, Vector2 size, Color color, bool isRect, RigidbodyType2D inPlay, bool hinges = true)
     {
       GameObject body = Child(root, name, Vector2.zero, size, color);
+      body.layer = figureLayer;
       body.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
       PlayObject po = body.AddComponent<PlayObject>();
       po.isRect = isRect;
