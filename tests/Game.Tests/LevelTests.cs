@@ -6,7 +6,7 @@ using Xunit;
 [Collection("Engine")]
 public class LevelTests
 {
-  static void Reset()
+  internal static void Reset()
   {
     Engine.Reset();
     EventManager.Clear();

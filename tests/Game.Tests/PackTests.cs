@@ -12,15 +12,7 @@ public class PackTests : IDisposable
 
   public PackTests()
   {
-    Engine.Reset();
-    EventManager.Clear();
-    GameManager.curPack = 0;
-    GameManager.curLevel = 0;
-    GameManager.curLevelsPack = null;
-    GameManager.startByHint = false;
-    PlayerData.levelsData = null;
-    PlayerData.isPremiumLock.val = PlayerData.isEditorLock.val = PlayerData.lockLevels.val = true;
-    PlayerData.lastOpenedLevel.val = 1;
+    LevelTests.Reset();
     Host.SceneRegistry.RegisterAll();
   }
 
