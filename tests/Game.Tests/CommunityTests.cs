@@ -230,7 +230,7 @@ public class CommunityTests
     Click("StartPlayButton");
     Click("StartPlayButton");
     Assert.Equal(4, Object.FindObjectsOfType<SerializableObject>().Length);
-    Assert.Single(Object.FindObjectsOfType<HelpFigure>().Where(h => h.isMotor));
+    Assert.Single(Object.FindObjectsOfType<HelpFigure>(), h => h.isMotor);
   }
 
   [Fact]
