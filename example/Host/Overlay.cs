@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Host
 {
   // What `show` prints of the pictures on screen: the hint's help squares and figures, the tutorial
-  // pointers, the win dialog's picture; and which community level icons are on the page in view.
+  // pointers, the win and slot dialogs' pictures; and which community level icons are on the page in view.
   public static class Overlay
   {
     static string N(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
@@ -43,6 +43,9 @@ namespace Host
       foreach (Animator a in UnityEngine.Object.FindObjectsOfType<Animator>())
         if (a.CompareTag("LevelShape") && a.GetComponent<SpriteRenderer>().color.a > 0)
           Console.WriteLine("tutorial pointer " + a.name + " at " + N(a.transform.position.x) + "," + N(a.transform.position.y) + (a.enabled ? " moving" : ""));
+      foreach (RWSlotDialog rw in UnityEngine.Object.FindObjectsOfType<RWSlotDialog>())
+        if (rw.solutionImage.gameObject.activeInHierarchy)
+          Console.WriteLine("picture " + rw.solutionImage.name);
       foreach (WinDialog w in UnityEngine.Object.FindObjectsOfType<WinDialog>())
       {
         Sprite picture = w.screenshotImage.sprite;

@@ -26,9 +26,6 @@ namespace Host
           }
         }
       }
-      foreach (RWSlotDialog rw in UnityEngine.Object.FindObjectsOfType<RWSlotDialog>())
-        if (rw.solutionImage.gameObject.activeInHierarchy)
-          Console.WriteLine("picture " + rw.solutionImage.name);
       foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
       {
         if (!string.IsNullOrEmpty(t.text) && Overlay.Seen(t))
