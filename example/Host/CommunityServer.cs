@@ -55,7 +55,7 @@ namespace Host
     static string Rect(SO type, int handle, float x, float y, float w, float h)
     {
       bool isStatic = type == SO.gRectangle || type == SO.yRectangle;
-      dynamic data = RuntimeHelpers.GetUninitializedObject(isStatic ? typeof(StaticSerialization) : typeof(RectSerialization));
+      dynamic data = isStatic ? Data<StaticSerialization>() : (object)Data<RectSerialization>();
       data.positionX = x;
       data.positionY = y;
       data.scaleX = w;
