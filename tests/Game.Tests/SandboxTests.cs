@@ -157,15 +157,20 @@ public class SandboxTests
   }
 
   [Fact]
-  public void AGroupDroppedOnTheTrashIsDeletedWithItsMotor()
+  public void AGroupDroppedOnTheTrashIsDeletedWithItsJointsAndRedoneSo()
   {
     Load();
     Build("RectangleButton", 0, 0);
     Build("RectangleButton", 2, 0);
     Build("MotorButton", 1, 0);
+    Build("CircleButton", 4.5f, 0);
+    Build("BoltButton", 3.8f, 0);
     Drag(-1.8f, 0, Trash.x, Trash.y);
     Assert.Empty(All<SerializableObject>());
     Assert.Equal(Host.SandboxSceneScene.motors, GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount);
+    Click("UndoButton");
+    Click("RedoButton");
+    Assert.Empty(All<SerializableObject>());
   }
 
   [Fact]

@@ -203,7 +203,7 @@ public class RectController : MonoBehaviour
 			{
 				b.Disconnect();
 				EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, b.isMotor ? BuildCounter.BuildObjectType.motor : BuildCounter.BuildObjectType.bolt);
-				UnityEngine.Object.Destroy(b.gameObject);
+				UnityEngine.Object.DestroyImmediate(b.gameObject);
 			}
 		}
 		

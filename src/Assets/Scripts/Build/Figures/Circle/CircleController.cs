@@ -169,7 +169,7 @@ public class CircleController : MonoBehaviour
             {
                 item.Disconnect();
                 EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, (item.isMotor) ? BuildCounter.BuildObjectType.motor : BuildCounter.BuildObjectType.bolt);
-                Destroy(item.gameObject);
+                DestroyImmediate(item.gameObject);
             }
         }
 
