@@ -121,11 +121,14 @@ public class SolutionTests
   public void AutosaveComesBackAfterLeavingAndTheFileButtonSaves()
   {
     Load();
+    Assert.Null(GameObject.Find("FileButton"));
     BuildJoinedPair();
     Click("ExitButton");
     Assert.Equal("SanboxModeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    CustomLevelsManager.fromEditor = true;
     Engine.LoadSceneNow("SandboxScene");
     Engine.Frame();
+    CustomLevelsManager.fromEditor = false;
     Assert.Equal(3, All().Length);
     Assert.IsType<BoltConnectedState>(Object.FindObjectOfType<BoltController>().sm.curState);
 

@@ -25,7 +25,8 @@ namespace Host
       PlayPanel play = Object.FindObjectOfType<PlayPanel>();
       Make("ResetButton", play, play.OnReset);
       Make("ExitButton", play, play.OnExitButton);
-      Make("FileButton", play, play.OnFile);
+      play.saveButton = Make("FileButton", play, play.OnFile);
+      play.saveButton.SetActive(false);
 
       var rw = new GameObject("RWSlotDialog", typeof(Dialog)).AddComponent<RWSlotDialog>();
       Transform panel = Make("SlotPanel", rw, null).transform;
