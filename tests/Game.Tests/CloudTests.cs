@@ -1,25 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class CloudTests
 {
-  static void Load()
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    Host.SceneRegistry.RegisterAll();
-    Engine.LoadSceneNow("MainScene");
-    Engine.Run(0.2f);
-  }
-
-  static void Click(string name, float seconds = 0)
-  {
-    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-    Engine.Frame();
-    Engine.Run(seconds);
-  }
+  static void Load() => Player.Load("MainScene", 0.2f);
 
   static bool Interactable(string name) => GameObject.Find(name).GetComponent<Button>().interactable;
 
@@ -63,6 +50,7 @@ public class CloudTests
     Load();
     GPSGameCloud.instance.testMode = true;
     Click("GPSButton");
+    Click("SignInButton");
     SaveChangeLoad(13f);
     Assert.Contains(":circle,1,level", PlayerPrefs.GetString("cloudBlock1"));
   }

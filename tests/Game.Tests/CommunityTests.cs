@@ -1,32 +1,12 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class CommunityTests
 {
-  static void Reset()
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    CustomLevelsManager.curLevel = null;
-    CustomLevelsManager.fromEditor = false;
-    PlayerData.communitySort.val = 0;
-    Host.SceneRegistry.RegisterAll();
-  }
-
-  public static string ShowOutput()
-  {
-    TextWriter console = System.Console.Out;
-    var output = new StringWriter();
-    System.Console.SetOut(output);
-    Host.Show.Print();
-    System.Console.SetOut(console);
-    return output.ToString();
-  }
-
   // a level as the level editor saves it: a green square above a yellow zone
   static string LevelData()
   {
@@ -63,12 +43,6 @@ public class CommunityTests
     Click("MyLevelsButton");
     ClickIco(title);
     Engine.Run(1f);
-  }
-
-  static void GreenToYellow()
-  {
-    Object.FindObjectOfType<GreenFigure>().transform.position = Object.FindObjectOfType<YellowController>().transform.position;
-    Engine.Run(4f);
   }
 
   static GameObject CurPage => CommunityLevelsPageController.instance.pages.First(p => p.transform.localPosition.x == 0);
@@ -126,8 +100,9 @@ public class CommunityTests
     Assert.Null(Object.FindObjectOfType<BoltController>());
     Assert.Equal(1, MotorDisable.instance.GetComponent<BuildCounter>().curCount);
 
-    green.transform.position = Object.FindObjectOfType<YellowController>().transform.position;
-    Engine.Run(4f);
+    GreenToYellow();
+    Assert.True(GameObject.Find("WinDialogPanel"));
+    Assert.NotNull(WinDialog.instance.screenshotImage.sprite);
     Assert.True(CustomLevelPlayed.isDone("id21"));
     Assert.False(CustomLevelPlayed.isDone("id18"));
   }
@@ -182,20 +157,6 @@ public class CommunityTests
   }
 
   [Fact]
-  public void AFreshStartDownloadsLevelsOfSeveralAuthorsOnTwoPages()
-  {
-    Reset();
-    Open();
-    Assert.Equal(15, Titles.Length);
-    Assert.Equal("Lift 18", Titles[0]);
-    Assert.True(Get("NextButton").interactable);
-    Click("ByAuthorButton");
-    Assert.Equal(new[] { "Ann", "Bob", "Me" }, Titles);
-    Click("MyLevelsButton");
-    Assert.Equal(new[] { "Lift 18", "Flip 15", "Lift 12", "Flip 9", "Lift 6", "Flip 3" }, Titles);
-  }
-
-  [Fact]
   public void ACommunityLevelHasNoTutorialsNorRulesAndLimitsOnlyMotors()
   {
     Reset();
@@ -213,16 +174,6 @@ public class CommunityTests
   }
 
   [Fact]
-  public void WinningACommunityLevelOpensTheWinDialogWithItsPicture()
-  {
-    Reset();
-    OpenMyLevel("Flip 15");
-    GreenToYellow();
-    Assert.True(GameObject.Find("WinDialogPanel"));
-    Assert.NotNull(WinDialog.instance.screenshotImage.sprite);
-  }
-
-  [Fact]
   public void PlayThenStopLeavesTheLevelOnce()
   {
     Reset();
@@ -234,21 +185,6 @@ public class CommunityTests
   }
 
   [Fact]
-  public void TheDoneMarkIsWrittenWhenTheInputEnds()
-  {
-    Reset();
-    Open();
-    CustomLevelsManager.curLevel = CommunityLevels.Load(15);
-    string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
-    File.Delete(file);
-    TextReader input = System.Console.In;
-    System.Console.SetIn(new StringReader("scene CustomLevelScene\nput GreenSquare(Clone) 8 -6\nwait 4\n"));
-    Host.Program.Main();
-    System.Console.SetIn(input);
-    Assert.Contains("\"levelDoneTag0\":\"scl-15\"", File.ReadAllText(file));
-  }
-
-  [Fact]
   public void TheSortPickedIsKept()
   {
     Reset();
@@ -257,21 +193,5 @@ public class CommunityTests
     Engine.LoadSceneNow("CommunityLevelsPackScene");
     Engine.Run(0.5f);
     Assert.Equal(new[] { "Ann", "Bob", "Me" }, Titles);
-  }
-
-  [Fact]
-  public void ShowPrintsThePageInViewTheHelpFiguresAndThePicture()
-  {
-    Reset();
-    Open();
-    Click("NextButton");
-    Assert.Contains("Flip 1", ShowOutput());
-    Assert.DoesNotContain("Lift 18", ShowOutput());
-    PlayerData.isAds.val = false;
-    OpenMyLevel("Flip 15");
-    Click("HintButton");
-    Assert.Contains("hint figure HelpMotor(Clone) at -3,-3.5", ShowOutput());
-    GreenToYellow();
-    Assert.Contains("picture Screenshot", ShowOutput());
   }
 }

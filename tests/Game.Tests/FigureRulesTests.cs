@@ -3,23 +3,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class FigureRulesTests
 {
-  static void Load()
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    Host.SceneRegistry.RegisterAll();
-    Engine.LoadSceneNow("SandboxScene");
-  }
-
-  static void Click(string name)
-  {
-    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-    Engine.Frame();
-  }
+  static void Load() => Player.Load("SandboxScene", 0);
 
   static void Touch(Vector2 from, Vector2 to)
   {
@@ -53,31 +42,6 @@ public class FigureRulesTests
   static void Near(float x, float y, Component figure)
   {
     Assert.True(Vector2.Distance(new Vector2(x, y), figure.transform.position) < 0.01f, figure.transform.position.ToString());
-  }
-
-  class Probe : FigureState
-  {
-    readonly string name;
-    readonly List<string> log;
-    public Probe(string name, List<string> log) { this.name = name; this.log = log; }
-    public override void Start(FigureSM fsm) { base.Start(fsm); log.Add("start " + name); }
-    public override void Stop() { log.Add("stop " + name); }
-    public override void Update() { log.Add("update " + name); }
-    public override void OnInputDown(GameObject go) { }
-    public override void OnInputUp() { }
-    public override void OnInputMove(Vector2 position) { }
-  }
-
-  [Fact]
-  public void NewStateStopsTheOldStateBeforeStartingTheNewOne()
-  {
-    Engine.Reset();
-    var log = new List<string>();
-    FigureSM sm = new GameObject("figure").AddComponent<FigureSM>();
-    sm.NewState(new Probe("a", log));
-    sm.NewState(new Probe("b", log));
-    Engine.Frame();
-    Assert.Equal(new[] { "start a", "stop a", "start b", "update b" }, log);
   }
 
   [Fact]

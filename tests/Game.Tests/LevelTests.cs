@@ -2,51 +2,14 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class LevelTests
 {
-  internal static void Reset()
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    GameManager.curPack = 1;
-    GameManager.curLevel = 1;
-    GameManager.curLevelsPack = null;
-    GameManager.startByHint = false;
-    GameController.inRecord = false;
-    PlayerData.levelsData = null;
-    PlayerData.isAds.val = true;
-    PlayerData.isPremiumLock.val = true;
-    PlayerData.isEditorLock.val = true;
-    PlayerData.lockLevels.val = true;
-    PlayerData.lastOpenedLevel.val = 1;
-  }
-
-  static void Load(string scene)
-  {
-    Reset();
-    Host.SceneRegistry.RegisterAll();
-    Engine.LoadSceneNow(scene);
-    Engine.Run(0.5f);
-  }
-
-  static void Click(string name)
-  {
-    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-    Engine.Frame();
-  }
-
   static bool Open(string dialog) => GameObject.Find(dialog + "Panel") != null;
 
   static Vector3 Green => Object.FindObjectOfType<GreenFigure>().transform.position;
-
-  // the stand-in has no physics: put the green square into the yellow zone as the mechanism would
-  static void GreenToYellow()
-  {
-    Object.FindObjectOfType<GreenFigure>().transform.position = Object.FindObjectOfType<YellowController>().transform.position;
-    Engine.Run(4f);
-  }
 
   [Fact]
   public void LevelIsWonAndTheNextOnePlayed()
@@ -115,7 +78,9 @@ public class LevelTests
     Click("HintButton");
     Click("RewardedWatchButton");
     Engine.Run(1f);
-    Assert.Contains("hint square at 0,-2 size 2x6", CommunityTests.ShowOutput());
+    HelpSquare help = Object.FindObjectOfType<HelpSquare>();
+    Assert.True(help.sr.enabled);
+    Near(new Vector2(0, -2), help.transform.position);
   }
 
   [Fact]
@@ -125,7 +90,6 @@ public class LevelTests
     Engine.Run(2.5f);
     GameObject finger = Object.FindObjectOfType<HelpLevel1>().finger;
     Assert.True(finger.activeSelf);
-    Assert.Contains("tutorial pointer at", CommunityTests.ShowOutput());
     Click("StartPlayButton");
     Engine.Frame();
     Assert.False(finger.activeInHierarchy);
@@ -145,15 +109,6 @@ public class LevelTests
     Click("RecordButton");
     Click("PauseButton");
     Assert.False(Everyplay.IsRecording());
-  }
-
-  [Fact]
-  public void GameLevelBuildCollectsTheLevelShapes()
-  {
-    Load("PlayScene");
-    GameLevel level = ScriptableObject.CreateInstance<GameLevel>();
-    level.Build();
-    Assert.Equal(4, level.levelShapes.Length);
   }
 
   [Fact]

@@ -2,29 +2,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class MenuTests
 {
-  static void Load(string scene)
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    PlayerData.isEditorLock.val = PlayerData.lockLevels.val = PlayerData.isPremiumLock.val = true;
-    Host.SceneRegistry.RegisterAll();
-    Engine.LoadSceneNow(scene);
-  }
-
-  static void Click(string name)
-  {
-    GameObject go = GameObject.Find(name);
-    Assert.NotNull(go);
-    if (go.GetComponent<Button>() != null) go.GetComponent<Button>().onClick.Invoke();
-    else if (go.GetComponent<Toggle>() != null) go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn;
-    else go.SendMessage("OnMouseDown");
-    Engine.Frame();
-  }
-
   static void Escape()
   {
     Engine.PressKey(KeyCode.Escape);

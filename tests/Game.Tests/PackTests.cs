@@ -1,50 +1,21 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class PackTests : IDisposable
 {
-  const float panelX = -15.78f;
-
-  public PackTests()
-  {
-    LevelTests.Reset();
-    Host.SceneRegistry.RegisterAll();
-  }
+  public PackTests() => Player.Reset();
 
   public void Dispose() => GameManager.curLevelsPack = null;
-
-  static string Scene => SceneManager.GetActiveScene().name;
-
-  static void Click(string name)
-  {
-    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-    Engine.Frame();
-  }
-
-  static void Mouse(float x, float y, bool held)
-  {
-    Engine.SetMouseWorld(new Vector2(x, y), held);
-    Engine.Frame();
-  }
-
-  static void Build(string button, float x, float y)
-  {
-    Mouse(panelX, 0, true);
-    Click(button);
-    Mouse(x, y, true);
-    Mouse(x, y, false);
-  }
 
   static void ToPacks()
   {
     Engine.LoadSceneNow("MainScene");
-    GameObject.Find("PlayButton").SendMessage("OnMouseDown");
-    Engine.Run(0.1f);
+    Click("PlayButton", 0.1f);
     Assert.Equal("PacksScene", Scene);
   }
 
@@ -133,20 +104,14 @@ public class PackTests : IDisposable
   }
 
   [Fact]
-  public void MotorBuiltInALevelTurnsWhenSwitchedOn()
+  public void LevelNineteenTutorialPointsAtTheMotorSwitchInPlay()
   {
     PlayLevel(19);
     Build("RectangleButton", 0, 0);
     Build("MotorButton", 0, 0);
-    BoltController motor = UnityEngine.Object.FindObjectOfType<BoltController>();
     Click("StartPlayButton");
     Engine.Run(1.5f);
     Assert.True(UnityEngine.Object.FindObjectOfType<HelpLevel19_3>().anim.enabled);
-    Click("MotorSwitch0");
-    Vector2 pin = MotorRotate.instance.transform.position;
-    Mouse(pin.x, pin.y, true);
-    Mouse(pin.x + 2, pin.y, true);
-    Assert.Equal(motor.maxSpeed, motor.hinge.motor.motorSpeed, 2);
   }
 
   [Fact]

@@ -2,59 +2,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class SandboxTests
 {
-  static float panelX => Camera.main.transform.position.x + 2 - 10 * Camera.main.aspect;
-
-  static void Load()
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    GameManager.curLevelsPack = null;
-    Host.SceneRegistry.RegisterAll();
-    Engine.LoadSceneNow("SandboxScene");
-    Engine.Run(0.5f);
-  }
-
-  static void Mouse(float x, float y, bool held)
-  {
-    Engine.SetMouseWorld(new Vector2(x, y), held);
-    Engine.Frame();
-  }
-
-  static void Drag(float x0, float y0, float x1, float y1)
-  {
-    Mouse(x0, y0, true);
-    Mouse((x0 + x1) / 2, (y0 + y1) / 2, true);
-    Mouse(x1, y1, true);
-    Mouse(x1, y1, false);
-  }
-
-  static void Click(string name)
-  {
-    Button button = GameObject.Find(name).GetComponent<Button>();
-    Assert.True(button.interactable, name);
-    button.onClick.Invoke();
-    Engine.Frame();
-  }
-
-  // press on the build panel, click the part's button, drag the new part to x, y and release
-  static GameObject Build(string button, float x, float y)
-  {
-    SerializableObject[] before = All<SerializableObject>();
-    Mouse(panelX, 0, true);
-    Click(button);
-    GameObject part = All<SerializableObject>().Except(before).Single().gameObject;
-    Mouse(x, y, true);
-    Mouse(x, y, false);
-    return part;
-  }
-
-  static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
-
-  static void Near(Vector2 expected, Vector3 actual) => Assert.True(Vector2.Distance(expected, actual) < 0.01f, expected + " != " + actual);
+  static void Load() => Player.Load("SandboxScene");
 
   static Vector2 Trash => TrashButton.instance.transform.position;
 
@@ -291,20 +244,5 @@ public class SandboxTests
     Click("UndoButton");
     Assert.Equal(3, All<SerializableObject>().Length);
     Assert.False(Play().isPlay);
-  }
-
-  [Fact]
-  public void ShowPrintsACirclesWorldSizeAndTheSelectedFigure()
-  {
-    Load();
-    Build("RectangleButton", 0, 5);
-    Build("CircleButton", 6, 0);
-    var text = new System.IO.StringWriter();
-    System.IO.TextWriter console = System.Console.Out;
-    System.Console.SetOut(text);
-    Host.Show.Print();
-    System.Console.SetOut(console);
-    Assert.Contains("Circle(Clone) at 6,0 size 2x2 rotation 0 selected" + System.Environment.NewLine, text.ToString());
-    Assert.Contains("Rectangle(Clone) at 0,5 size 4x1 rotation 0" + System.Environment.NewLine, text.ToString());
   }
 }

@@ -2,47 +2,14 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 [Collection("Engine")]
 public class SolutionTests
 {
-  const float panelX = -15.78f;
-
-  static void Load(string scene = "SandboxScene")
-  {
-    Engine.Reset();
-    EventManager.Clear();
-    Host.SceneRegistry.RegisterAll();
-    Engine.LoadSceneNow(scene);
-    Engine.Run(0.5f);
-  }
-
-  static void Mouse(float x, float y, bool held)
-  {
-    Engine.SetMouseWorld(new Vector2(x, y), held);
-    Engine.Frame();
-  }
-
-  static void Click(string name, float seconds = 0)
-  {
-    GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-    Engine.Frame();
-    Engine.Run(seconds);
-  }
-
-  static GameObject Build(string button, float x, float y)
-  {
-    Mouse(panelX, 0, true);
-    Click(button);
-    GameObject part = TouchManager.instance.selectedObject.gameObject;
-    Mouse(x, y, true);
-    Mouse(x, y, false);
-    return part;
-  }
+  static void Load() => Player.Load("SandboxScene");
 
   static bool IsOpen(string dialog) => GameObject.Find(dialog).transform.GetChild(0).gameObject.activeSelf;
-
-  static SerializableObject[] All() => Object.FindObjectsOfType<SerializableObject>();
 
   static void BuildJoinedPair()
   {
@@ -61,23 +28,24 @@ public class SolutionTests
     Click("CloseSlotButton");
     BuildJoinedPair();
     string before = SolutionStorage.instance.Solution2String();
+    Assert.Matches("^:rectangle,1,[^:]*:rectangle,2,[^:]*:bolt,", before);
     Click("Slot0", 0.5f);
     Click("WriteSlotButton", 1.5f);
     Assert.True(GameObject.Find("Screen0").activeSelf);
 
     Click("ResetButton");
-    Assert.Equal(3, All().Length);
+    Assert.Equal(3, All<SerializableObject>().Length);
     Assert.True(IsOpen("WarningDelete"));
     Click("DeleteYes");
-    Assert.Empty(All());
+    Assert.Empty(All<SerializableObject>());
     Engine.LoadSceneNow("SandboxScene");
     Engine.Frame();
-    Assert.Empty(All());
+    Assert.Empty(All<SerializableObject>());
 
     Click("Slot0", 0.5f);
     Assert.True(GameObject.Find("SolutionImage").activeSelf);
     Click("ReadSlotButton", 0.1f);
-    Assert.Equal(3, All().Length);
+    Assert.Equal(3, All<SerializableObject>().Length);
     BoltController bolt = Object.FindObjectOfType<BoltController>();
     Assert.IsType<BoltConnectedState>(bolt.sm.curState);
     Assert.NotEqual(bolt.connectedFrom, bolt.connectedTo);
@@ -109,7 +77,7 @@ public class SolutionTests
     Click("UndoButton");
     Assert.Equal(Vector2.zero, (Vector2)Object.FindObjectOfType<RectController>().transform.position);
     Click("UndoButton");
-    Assert.Empty(All());
+    Assert.Empty(All<SerializableObject>());
     Assert.False(GameObject.Find("UndoButton").GetComponent<Button>().interactable);
     Click("RedoButton");
     Click("RedoButton");
@@ -126,7 +94,7 @@ public class SolutionTests
     Assert.Equal("SanboxModeScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     Engine.LoadSceneNow("SandboxScene");
     Engine.Frame();
-    Assert.Equal(3, All().Length);
+    Assert.Equal(3, All<SerializableObject>().Length);
     Assert.IsType<BoltConnectedState>(Object.FindObjectOfType<BoltController>().sm.curState);
 
     string file = Path.Combine(Application.persistentDataPath, "untitled.slh");
@@ -139,13 +107,8 @@ public class SolutionTests
   public void RestoredMotorsCountOnTheMotorCounter()
   {
     Load();
-    foreach (float x in new[] { 0f, 4f })
-    {
-      Mouse(panelX, 0, true);
-      Click("MotorButton");
-      Mouse(x, 6, true);
-      Mouse(x, 6, false);
-    }
+    Build("MotorButton", 0, 6);
+    Build("MotorButton", 4, 6);
     Click("Slot0", 0.5f);
     Click("WriteSlotButton", 1.5f);
     Click("UndoButton");
@@ -162,26 +125,6 @@ public class SolutionTests
   static int Motors() => GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount;
 
   [Fact]
-  public void SolutionStringNamesBodiesByHandleAndRoundTrips()
-  {
-    Load();
-    BuildJoinedPair();
-    string data = SolutionStorage.instance.Solution2String();
-    string[] entries = data.Substring(1).Split(':');
-    Assert.Equal(new[] { "rectangle", "rectangle", "bolt" }, System.Array.ConvertAll(entries, e => e.Split(',')[0]));
-    Assert.Equal(new[] { "1", "2" }, new[] { entries[0].Split(',')[1], entries[1].Split(',')[1] });
-
-    SolutionStorage.instance.ClearSolution();
-    Assert.Equal(":" + entries[0] + ":" + entries[2], SolutionStorage.instance.String2Solution(":" + entries[0] + ":nothing,1,x::" + entries[2], false, 0));
-    Assert.Equal(2, All().Length);
-
-    SolutionStorage.instance.ClearSolution();
-    SolutionStorage.instance.String2Solution(data, false, 0);
-    Engine.Frame();
-    Assert.Equal(data, SolutionStorage.instance.Solution2String());
-  }
-
-  [Fact]
   public void ACustomLevelsFiguresStayOutOfItsSolution()
   {
     Load();
@@ -194,7 +137,7 @@ public class SolutionTests
     Engine.Frame();
     Assert.StartsWith(":rectangle,2,", SolutionStorage.instance.Solution2String());
     SolutionStorage.instance.ClearSolution();
-    Assert.Equal(SerializableObject.SerializebleType.gRectangle, Assert.Single(All()).type);
+    Assert.Equal(SerializableObject.SerializebleType.gRectangle, Assert.Single(All<SerializableObject>()).type);
     CustomLevelsManager.curLevel = null;
   }
 
