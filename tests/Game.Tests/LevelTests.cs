@@ -21,6 +21,7 @@ public class LevelTests
     PlayerData.isEditorLock.val = true;
     PlayerData.lockLevels.val = true;
     PlayerData.lastOpenedLevel.val = 1;
+    PlayerData.OneChainPack.lastOpenedLevel.val = 1;
   }
 
   static void Load(string scene)

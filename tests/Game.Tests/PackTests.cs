@@ -68,6 +68,10 @@ public class PackTests : IDisposable
     Assert.Equal("LevelsPack4", Scene);
     Assert.Same(PlayerData.OneChainPack, GameManager.curLevelsPack);
     Assert.Equal(24, UnityEngine.Object.FindObjectsOfType<LevelButton>().Length);
+    Engine.Frame();
+    Click("RightButton");
+    Engine.Run(1.5f);
+    Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);
 
     ToPacks();
     Click("Pack1");

@@ -80,7 +80,8 @@ namespace UnityEngine.UI
   [RequireComponent(typeof(RectTransform))]
   public class ScrollRect : EventSystems.UIBehaviour
   {
-    public float horizontalNormalizedPosition;
+    float position;
+    public float horizontalNormalizedPosition { get => position; set => position = Mathf.Clamp01(value); }
   }
 
 }
