@@ -162,12 +162,18 @@ public class LevelTests
   {
     Load("PlayScene");
     GameManager.curPack = 1;
-    PlayerData.lastOpenedLevel.val = 30;
+    PlayerData.lastOpenedLevel.val = 12;
     Engine.LoadSceneNow("LevelsPack1");
     Engine.Frame();
-    Assert.Equal(0.5f, Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);
+    Assert.Equal(0f, Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);
     Image[] points = Object.FindObjectOfType<MenuPoints>().points;
-    Assert.Equal(new[] { 2 }, Enumerable.Range(0, points.Length).Where(i => points[i].color == Color.white));
+    Assert.Equal(new[] { 0 }, Enumerable.Range(0, points.Length).Where(i => points[i].color == Color.white));
+
+    GameManager.curPack = 4;
+    PlayerData.OneChainPack.lastOpenedLevel.val = 5012;
+    Engine.LoadSceneNow("LevelsPack4");
+    Engine.Frame();
+    Assert.Equal(0f, Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);
   }
 
   [Fact]

@@ -56,11 +56,11 @@ public class ScrollMenu : Singleton<ScrollMenu>
 	{
 		if (GameManager.curPack < 4 && GameManager.levelsPacks[GameManager.curPack - 1].isLevelInPack(level))
 		{
-			return GameManager.LevelToPackLevel(level) / levlesPerSheet;
+			return (GameManager.LevelToPackLevel(level) - 1) / levlesPerSheet;
 		} 
 		else if (GameManager.curPack == 4 || GameManager.curPack == 5)
 		{
-			return level / levlesPerSheet;
+			return (level - 1) / levlesPerSheet;
 		} 
 
 		return 0;
