@@ -43,7 +43,7 @@ public class LevelTests
   static Vector3 Green => Object.FindObjectOfType<GreenFigure>().transform.position;
 
   // the stand-in has no physics: put the green square into the yellow zone as the mechanism would
-  static void GreenToYellow()
+  internal static void GreenToYellow()
   {
     Object.FindObjectOfType<GreenFigure>().transform.position = Object.FindObjectOfType<YellowController>().transform.position;
     Engine.Run(4f);

@@ -105,9 +105,10 @@ public class PackTests : IDisposable
     Click("Pack4");
     Click("LevelButton5");
     Assert.Equal("LevelsPack4", Scene);
-    Click("LevelButton1");
+    PlayerData.OneChainPack.SetLevelAccess(23, LevelAccessType.open);
+    Click("LevelButton24");
     Engine.Run(0.5f);
-    Assert.Equal(5001, GameManager.curLevel);
+    Assert.Equal(5024, GameManager.curLevel);
     Assert.Equal(3, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
 
     Build("RectangleButton", -1.5f, 0);
@@ -119,6 +120,9 @@ public class PackTests : IDisposable
     Build("BoltButton", 0, 0);
     Click("StartPlayButton");
     Assert.False(StartPlayButton.instance.isPlay);
+
+    LevelTests.GreenToYellow();
+    Assert.False(WinDialog.instance.nextButton.activeSelf);
   }
 
   [Fact]

@@ -20,7 +20,7 @@ public class WinDialog : Singleton<WinDialog>
     }
     else
     {
-      nextButton.SetActive(!custom && GameManager.curLevelsPack.HaveNextLevel());
+      nextButton.SetActive(!custom && GameManager.curLevel < GameManager.curLevelsPack.lastLevel);
       levelText.text = LocalizationText.GetText("Level") + " " + GameManager.curLevelsPack.curLocalLevel;
     }
   }
