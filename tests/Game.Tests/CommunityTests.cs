@@ -58,8 +58,8 @@ public class CommunityTests
 
   static void OpenMyLevel(string title)
   {
-    Engine.LoadSceneNow("CommunityLevelsPackScene");
-    Engine.Run(0.5f);
+    Engine.LoadSceneNow("PacksScene");
+    Click("CommunityButton");
     Click("MyLevelsButton");
     ClickIco(title);
     Engine.Run(1f);
@@ -199,8 +199,8 @@ public class CommunityTests
   public void ACommunityLevelHasNoTutorialsNorRulesAndLimitsOnlyMotors()
   {
     Reset();
-    GameManager.curPack = 1;
-    GameManager.curLevel = 2;
+    GameManager.curLevelsPack = PlayerData.OneChainPack;
+    GameManager.curLevel = 5001;
     OpenMyLevel("Flip 15");
     Assert.Null(Object.FindObjectOfType<StartHelps>());
     Assert.Null(Object.FindObjectOfType<PackRulesDialog>());

@@ -12,7 +12,7 @@ namespace Host
       GameController gc = PlaySceneScene.Level(out canvas);
       gc.customLevel = true;
       GameManager manager = gc.GetComponent<GameManager>();
-      manager.boCounters = new BuildObjectsCounters[GameManager.lastLevel + 1];
+      manager.boCounters = new BuildObjectsCounters[PlayerData.chapter5Pack.lastLevel + 1];
       for (int i = 0; i < manager.boCounters.Length; i++)
         manager.boCounters[i] = new BuildObjectsCounters { rectangle = -1, circle = -1, bolt = -1, motor = 0 };
     }

@@ -7,6 +7,7 @@ public class CommunityButton : MonoBehaviour
 	void OnClick()
 	{
 		SoundManager.Button();
+		GameManager.curLevelsPack = null;
 		SceneManager.LoadScene("CommunityLevelsPackScene");
 	}
 
