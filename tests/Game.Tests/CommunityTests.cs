@@ -208,8 +208,12 @@ public class CommunityTests
     Click("RectangleButton");
     Assert.Equal(-1, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
     Click("CircleButton");
-    Click("MotorButton");
+    PackTests.Build("MotorButton", 0, 0);
     Assert.False(Get("MotorButton").interactable);
+    PackTests.Mouse(0, 0, true);
+    PackTests.Mouse(-15.78f, -8, true);
+    PackTests.Mouse(-15.78f, -8, false);
+    Assert.Equal(1, MotorDisable.instance.GetComponent<BuildCounter>().curCount);
   }
 
   [Fact]

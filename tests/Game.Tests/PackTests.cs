@@ -26,13 +26,13 @@ public class PackTests : IDisposable
     Engine.Frame();
   }
 
-  static void Mouse(float x, float y, bool held)
+  internal static void Mouse(float x, float y, bool held)
   {
     Engine.SetMouseWorld(new Vector2(x, y), held);
     Engine.Frame();
   }
 
-  static void Build(string button, float x, float y)
+  internal static void Build(string button, float x, float y)
   {
     Mouse(panelX, 0, true);
     Click(button);

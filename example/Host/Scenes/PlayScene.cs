@@ -41,7 +41,7 @@ namespace Host
       gc.pfotoEffect = UI("PhotoEffect", canvas, 0, 0, 40, 20, typeof(Image));
       gc.pfotoEffect.SetActive(false);
 
-      var trash = UI("TrashButton", canvas, -column, -8, 2, 2, typeof(Image), typeof(Button));
+      var trash = UI("TrashButton", canvas, column, -8, 2, 2, typeof(Image), typeof(Button));
       trash.AddComponent<TrashButton>().trashObject = trash;
 
       PlayPanel(canvas, gc);

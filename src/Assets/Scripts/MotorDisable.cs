@@ -27,6 +27,7 @@ public class MotorDisable : Singleton<MotorDisable>
 		}
 
 		BuildCounter counter = GetComponent<BuildCounter>();
+		counter.startCount = helpMotors;
 		counter.curCount = Mathf.Max(helpMotors - built, 0);
 		GetComponent<Button>().interactable = counter.curCount != 0;
 	}

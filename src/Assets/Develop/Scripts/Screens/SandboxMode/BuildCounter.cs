@@ -10,7 +10,7 @@ public class BuildCounter : MonoBehaviour
     public BuildObjectType type;
     public int curCount;
 
-    private int startCount;
+    public int startCount;
 
     private void UpdateView()
     {
