@@ -38,8 +38,8 @@ public class CommunityTests
 
   static void OpenMyLevel(string title)
   {
-    Engine.LoadSceneNow("CommunityLevelsPackScene");
-    Engine.Run(0.5f);
+    Engine.LoadSceneNow("PacksScene");
+    Click("CommunityButton");
     Click("MyLevelsButton");
     ClickIco(title);
     Engine.Run(1f);
@@ -160,8 +160,8 @@ public class CommunityTests
   public void ACommunityLevelHasNoTutorialsNorRulesAndLimitsOnlyMotors()
   {
     Reset();
-    GameManager.curPack = 1;
-    GameManager.curLevel = 2;
+    GameManager.curLevelsPack = PlayerData.OneChainPack;
+    GameManager.curLevel = 5001;
     OpenMyLevel("Flip 15");
     Assert.Null(Object.FindObjectOfType<StartHelps>());
     Assert.Null(Object.FindObjectOfType<PackRulesDialog>());
@@ -169,8 +169,11 @@ public class CommunityTests
     Click("RectangleButton");
     Assert.Equal(-1, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
     Click("CircleButton");
-    Click("MotorButton");
+    Build("MotorButton", 0, 0);
     Assert.False(Get("MotorButton").interactable);
+    Vector2 trash = TrashButton.instance.transform.position;
+    Drag(0, 0, trash.x, trash.y);
+    Assert.Equal(1, MotorDisable.instance.GetComponent<BuildCounter>().curCount);
   }
 
   [Fact]

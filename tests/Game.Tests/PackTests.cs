@@ -39,6 +39,10 @@ public class PackTests : IDisposable
     Assert.Equal("LevelsPack4", Scene);
     Assert.Same(PlayerData.OneChainPack, GameManager.curLevelsPack);
     Assert.Equal(24, UnityEngine.Object.FindObjectsOfType<LevelButton>().Length);
+    Engine.Frame();
+    Click("RightButton");
+    Engine.Run(1.5f);
+    Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);
 
     ToPacks();
     Click("Pack1");
@@ -72,9 +76,10 @@ public class PackTests : IDisposable
     Click("Pack4");
     Click("LevelButton5");
     Assert.Equal("LevelsPack4", Scene);
-    Click("LevelButton1");
+    PlayerData.OneChainPack.SetLevelAccess(23, LevelAccessType.open);
+    Click("LevelButton24");
     Engine.Run(0.5f);
-    Assert.Equal(5001, GameManager.curLevel);
+    Assert.Equal(5024, GameManager.curLevel);
     Assert.Equal(3, GameObject.Find("RectangleButton").GetComponent<BuildCounter>().curCount);
 
     Build("RectangleButton", -1.5f, 0);
@@ -86,6 +91,9 @@ public class PackTests : IDisposable
     Build("BoltButton", 0, 0);
     Click("StartPlayButton");
     Assert.False(StartPlayButton.instance.isPlay);
+
+    GreenToYellow();
+    Assert.False(WinDialog.instance.nextButton.activeSelf);
   }
 
   [Fact]
