@@ -171,6 +171,7 @@ public class LevelTests
   {
     Reset();
     var pack = new LevelsPackManager("Test", 10, 4, 7000, 10);
+    Assert.Equal(1, pack.GetLastLevel());
     Assert.Equal(LevelAccessType.open, pack.GetLevelAccess(4));
     Assert.Equal(LevelAccessType.close, pack.GetLevelAccess(5));
     pack.curLocalLevel = 1;

@@ -40,6 +40,7 @@ public class PackTests : IDisposable
     Assert.Same(PlayerData.OneChainPack, GameManager.curLevelsPack);
     Assert.Equal(24, UnityEngine.Object.FindObjectsOfType<LevelButton>().Length);
     Engine.Frame();
+    Assert.Equal(Color.white, UnityEngine.Object.FindObjectOfType<MenuPoints>().points[0].color);
     Click("RightButton");
     Engine.Run(1.5f);
     Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<ScrollRect>().horizontalNormalizedPosition);

@@ -25,7 +25,7 @@ static class Player
     PlayerData.isEditorLock.val = true;
     PlayerData.lockLevels.val = true;
     PlayerData.lastOpenedLevel.val = 1;
-    PlayerData.OneChainPack.lastOpenedLevel.val = 1;
+    PlayerData.OneChainPack.lastOpenedLevel.val = PlayerData.OneChainPack.levelNumberShift + 1;
     Host.SceneRegistry.RegisterAll();
   }
 

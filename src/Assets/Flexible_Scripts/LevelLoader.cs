@@ -104,7 +104,7 @@ public class LevelsPackManager
 		this.maxCountLevels = maxCountLevels;
 		this.levelNumberShift = levelNumberShift;
 		this.lastLevel = lastLevel + levelNumberShift;
-		lastOpenedLevel = new IntPrefs("lastOpenedLevel" + packsName, 1);
+		lastOpenedLevel = new IntPrefs("lastOpenedLevel" + packsName, levelNumberShift + 1);
 
 
 		levels = new LevelData[maxCountLevels];
