@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,11 +5,9 @@ using Xunit;
 using static Player;
 
 [Collection("Engine")]
-public class PackTests : IDisposable
+public class PackTests
 {
   public PackTests() => Player.Reset();
-
-  public void Dispose() => GameManager.curLevelsPack = null;
 
   static void ToPacks()
   {

@@ -85,6 +85,13 @@ static class Player
     return part;
   }
 
+  internal static void BuildJoinedPair()
+  {
+    Build("RectangleButton", 0, 0);
+    Build("RectangleButton", 2, 0);
+    Build("BoltButton", 1, 0);
+  }
+
   // the stand-in has no physics: put the green square into the yellow zone as the mechanism would
   internal static void GreenToYellow()
   {

@@ -242,9 +242,7 @@ public class SandboxTests
   public void AJoinedPairStillPlaysAfterAnUndo()
   {
     Load();
-    Build("RectangleButton", 0, 0);
-    Build("RectangleButton", 2, 0);
-    Build("BoltButton", 1, 0);
+    BuildJoinedPair();
     Build("RectangleButton", 0, -5);
     Click("UndoButton");
     Assert.Equal(3, All<SerializableObject>().Length);

@@ -11,13 +11,6 @@ public class SolutionTests
 
   static bool IsOpen(string dialog) => GameObject.Find(dialog).transform.GetChild(0).gameObject.activeSelf;
 
-  static void BuildJoinedPair()
-  {
-    Build("RectangleButton", 0, 0);
-    Build("RectangleButton", 2, 0);
-    Build("BoltButton", 1, 0);
-  }
-
   [Fact]
   public void WrittenSlotIsReadBackAfterReset()
   {
