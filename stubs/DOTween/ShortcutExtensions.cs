@@ -71,6 +71,11 @@ namespace DG.Tweening
       });
     }
 
+    public static int DOKill(this Component target)
+    {
+      return DOTween.Kill(target);
+    }
+
     static Tweener Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
     {
       return new Tweener(target, duration, () =>

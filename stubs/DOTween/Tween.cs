@@ -22,7 +22,7 @@ namespace DG.Tweening
   public class Tweener : Tween
   {
     internal Ease ease = Ease.OutQuad;
-    readonly UnityEngine.Object target;
+    internal readonly UnityEngine.Object target;
     readonly float duration;
     readonly Func<Action<float>> begin;
     Action<float> apply;
@@ -127,6 +127,12 @@ namespace DG.Tweening
     internal static void Remove(Tween tween)
     {
       running.Remove(tween);
+    }
+
+    // drops the target's running tweens without completing them
+    internal static int Kill(UnityEngine.Object target)
+    {
+      return running.RemoveAll(t => t is Tweener tweener && tweener.target == target);
     }
 
     static void Update()

@@ -52,6 +52,7 @@ namespace UnityEngine
   {
     public Vector2 offset;
     public bool isTrigger;
+    public bool usedByEffector;
 
     internal abstract Shape WorldShape();
 

@@ -320,6 +320,7 @@ namespace Host
       {
         b.GetComponent<PlayObject>().colliderEnable = false;
         b.GetComponent<Collider2D>().isTrigger = true;
+        b.GetComponent<Collider2D>().usedByEffector = true;
         b.AddComponent<BuoyancyEffector2D>();
         b.AddComponent<WaterController>();
       }));

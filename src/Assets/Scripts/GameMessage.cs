@@ -17,6 +17,7 @@ public class GameMessage : Singleton<GameMessage>
 	public void ShowMessage(string text)
 	{
 		message.text = text;
+		message.DOKill();
 		message.DOFade(1f, 0.5f);
 	}
 

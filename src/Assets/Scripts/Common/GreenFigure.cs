@@ -33,7 +33,7 @@ public class GreenFigure : MonoBehaviour
     EventManager.Unsubscribe(StartPlayButton.eOnStopButton, OnChangeMode);
   }
 
-  void Start()
+  void OnEnable()
   {
     EventManager.Subscribe(StartPlayButton.eOnPlayButton, OnChangeMode);
     EventManager.Subscribe(StartPlayButton.eOnStopButton, OnChangeMode);

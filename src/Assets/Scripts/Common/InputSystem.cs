@@ -190,14 +190,11 @@ public class InputSystem : Singleton<InputSystem>
               OnMove(ToScreenPosition(touchPosition));
               return;
             }
-            else
-            {
-              touchID = -1;
-              _isDown = false;
-              _isUp = true;
-              OnUp(ToScreenPosition(touchPosition));
-            }                
           }
+          touchID = -1;
+          _isDown = false;
+          _isUp = true;
+          OnUp(ToScreenPosition(touchPosition));
         }
       }
       else 

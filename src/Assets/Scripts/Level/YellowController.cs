@@ -70,6 +70,7 @@ public class YellowController : MonoBehaviour
                     SoundManager.TaskDone();
                     effect.SetActive(true);
                     isSend = true;
+                    break;
                 }
             }
         }

@@ -24,7 +24,7 @@ public class SBPMain : Singleton<SBPMain> {
     }
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		sbBuildPanel = GetComponent<SBBuildPanel>();
         EventManager.Subscribe(StartPlayButton.eOnPlayButton, OnStartPlay);
         EventManager.Subscribe(StartPlayButton.eOnStopButton, OnStopPlay);

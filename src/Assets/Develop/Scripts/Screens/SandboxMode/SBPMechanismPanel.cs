@@ -11,7 +11,7 @@ public class SBPMechanismPanel : MonoBehaviour{
         selectedFigure = null;
     }
 
-    void Start() {
+    void OnEnable() {
         EventManager.Subscribe(FigureState.eOnSeclectFigure, OnSeclectFigure);
         EventManager.Subscribe(FigureState.eOnUnseclectFigure, OnUnseclectFigure);
     }

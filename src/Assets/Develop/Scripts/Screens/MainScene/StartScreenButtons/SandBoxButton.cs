@@ -13,7 +13,7 @@ public class SandBoxButton : MonoBehaviour {
     }
 
     void OnMouseDown() {
-        if (!FadeScene.instance.isFade)
+        if (!FadeScene.instance.isFade && !anim.enabled)
             StartCoroutine(coButtonAnimation());
     }
 }
