@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -53,6 +54,14 @@ public class CloudTests
     Click("SignInButton");
     SaveChangeLoad(13f);
     Assert.Contains(":circle,1,level", PlayerPrefs.GetString("cloudBlock1"));
+
+    // a cloud save from a version with fewer levels: its level blocks set the levels they hold
+    PlayerPrefs.SetString("cloudBlock3", "<2<2");
+    PlayerPrefs.SetString("cloudBlock9", PlayerPrefs.GetString("cloudBlock9").Substring(0, 3));
+    PlayerPrefs.SetString("cloudBlock11", PlayerPrefs.GetString("cloudBlock11").Substring(0, 3));
+    Click("CloudLoadButton", 13f);
+    Assert.Equal(LevelAccessType.done, PlayerData.levelsData[2].access);
+    Assert.False(GameObject.Find("WaitPanel") != null);
   }
 
   [Fact]
@@ -72,5 +81,20 @@ public class CloudTests
     Assert.Equal("a", PlayerData.GetLevelSolution(first));
     Assert.Equal("b", PlayerData.GetLevelSolution(last));
     Assert.Equal("z", PlayerData.GetLevelSolution(last + 1));
+
+    // packs 4 and 5: each level keeps its own access, the last one too; a shorter block sets the levels it has
+    foreach (var (pack, state) in new (LevelsPackManager, ICloudGameBlock)[] { (PlayerData.OneChainPack, new CloudLevelsPart4State()), (PlayerData.chapter5Pack, new CloudLevelsPart5State()) })
+    {
+      string kept = state.Load();
+      string levels = string.Join("<", Enumerable.Range(1, 24).Select(n => n % 3));
+      state.Save(levels);
+      Assert.Equal(levels, state.Load());
+      Assert.Equal(LevelAccessType.close, pack.GetLevelAccess(24));
+      state.Save("2<2");
+      Assert.Equal(LevelAccessType.done, pack.GetLevelAccess(1));
+      Assert.Equal(LevelAccessType.done, pack.GetLevelAccess(2));
+      state.Save(kept);
+      Assert.Equal(kept, state.Load());
+    }
   }
 }

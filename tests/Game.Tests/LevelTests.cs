@@ -180,6 +180,12 @@ public class LevelTests
     Assert.Equal(LevelAccessType.open, pack.GetLevelAccess(5));
     pack.NextLevel();
     Assert.Equal(7002, GameManager.curLevel);
+    Assert.True(pack.HaveNextLevel());
+
+    pack.SetLevelAccess(9, LevelAccessType.done);
+    pack.SetLevelAccess(10, LevelAccessType.open);
+    Assert.Equal(LevelAccessType.done, pack.GetLevelAccess(9));
+    Assert.Equal(LevelAccessType.open, pack.GetLevelAccess(10));
   }
 
   [Fact]

@@ -74,7 +74,7 @@ public class PackTests
     Click("Pack4");
     Click("LevelButton5");
     Assert.Equal("LevelsPack4", Scene);
-    PlayerData.OneChainPack.SetLevelAccess(23, LevelAccessType.open);
+    PlayerData.OneChainPack.SetLevelAccess(24, LevelAccessType.open);
     Click("LevelButton24");
     Engine.Run(0.5f);
     Assert.Equal(5024, GameManager.curLevel);
@@ -92,6 +92,7 @@ public class PackTests
 
     GreenToYellow();
     Assert.False(WinDialog.instance.nextButton.activeSelf);
+    Assert.False(PlayerData.OneChainPack.HaveNextLevel());
   }
 
   [Fact]

@@ -176,14 +176,14 @@ public class LevelsPackManager
 
 	public void SetLevelAccess(int shortNumber, LevelAccessType access)
 	{
-		levels[shortNumber].access = access;
+		levels[shortNumber-1].access = access;
 	}
 
 
 
 	public bool HaveNextLevel()
 	{
-		return curLocalLevel <= maxCountLevels;
+		return curGlobalLevel < lastLevel;
 	}
 
 	public void NextLevel()

@@ -26,9 +26,9 @@ public class CloudLevelsPart4State : ICloudGameBlock
 		string[] data = CloudLevelsParser.Disassemble(blockData);
 		int ll = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
 		
-		for(int i=0; i<ll; i++)
+		for(int i=0; i<ll && i<data.Length; i++)
 		{
-			PlayerData.OneChainPack.SetLevelAccess(i, (LevelAccessType)System.Convert.ToInt32(data[i]));
+			PlayerData.OneChainPack.SetLevelAccess(i + 1, (LevelAccessType)System.Convert.ToInt32(data[i]));
 		}
 	}
 	

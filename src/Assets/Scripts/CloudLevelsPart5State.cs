@@ -26,9 +26,9 @@ public class CloudLevelsPart5State : ICloudGameBlock
         int ll = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
         string[] data = CloudLevelsParser.Disassemble(blockData);
 
-        for (int i = 0; i < ll; i++)
+        for (int i = 0; i < ll && i < data.Length; i++)
         {
-            PlayerData.chapter5Pack.SetLevelAccess(i, (LevelAccessType)System.Convert.ToInt32(data[i]));
+            PlayerData.chapter5Pack.SetLevelAccess(i + 1, (LevelAccessType)System.Convert.ToInt32(data[i]));
         }
     }
 

@@ -24,7 +24,7 @@ public class CloudLevelsState : ICloudGameBlock
 	{
 		string[] data = CloudLevelsParser.Disassemble(blockData);
 
-		for(int i=1; i <=GameManager.lastLevel; i++)
+		for(int i=1; i <=GameManager.lastLevel && i < data.Length; i++)
 		{
 			 PlayerData.levelsData[i].access = (LevelAccessType)System.Convert.ToInt32(data[i]);
 		}

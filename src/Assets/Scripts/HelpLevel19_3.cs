@@ -21,6 +21,7 @@ public class HelpLevel19_3 : MonoBehaviour
 			{
 				target = Singleton<MotorSwitch1>.instance.gameObject;
 
+				transform.position += shiftPosition;
 				shiftPosition = normalPosition - target.transform.position;
 				transform.position -= shiftPosition;
 

@@ -20,6 +20,7 @@ public class HelpLevel19_4 : MonoBehaviour
 
 			if (Singleton<MotorSwitch1>.instance != null) {
                 target = Singleton<MotorControlPin>.instance.gameObject;
+                transform.position += shiftPosition;
                 shiftPosition = normalPosition - target.transform.position;
                 transform.position -= shiftPosition;
 
