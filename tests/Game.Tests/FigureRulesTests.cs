@@ -105,28 +105,32 @@ public class FigureRulesTests
   [Fact]
   public void GearModeTurnsEachCopyRoundTheCircle()
   {
-    Load();
-    GameObject circle = Object.Instantiate(ObjectBuilder.instance.circleObject);
-    circle.transform.position = new Vector3(0, 0, 0.5f);
-    circle.GetComponent<CircleController>().circle.transform.localScale = Vector3.one * 1.34f;
-    RectController rect = Rect(2, 0);
-    Engine.Frame();
-    Bolt(0.5f, 0);
-    Click("GroupButton");
-    Touch(new Vector2(3, 0), new Vector2(3, 0));
-    Click("GearButton");
-
-    foreach (Vector2 at in new[] { new Vector2(3, 0), new Vector2(2.5f, 2), new Vector2(0, 3), new Vector2(-2.5f, 1.5f), new Vector2(-3, 0) })
+    // the finger goes round anticlockwise, then clockwise: the copies turn the same way
+    foreach (float way in new[] { 1f, -1f })
     {
-      Engine.SetMouseWorld(at, true);
+      Load();
+      GameObject circle = Object.Instantiate(ObjectBuilder.instance.circleObject);
+      circle.transform.position = new Vector3(0, 0, 0.5f);
+      circle.GetComponent<CircleController>().circle.transform.localScale = Vector3.one * 1.34f;
+      RectController rect = Rect(2, 0);
       Engine.Frame();
+      Bolt(0.5f, 0);
+      Click("GroupButton");
+      Touch(new Vector2(3, 0), new Vector2(3, 0));
+      Click("GearButton");
+
+      foreach (Vector2 at in new[] { new Vector2(3, 0), new Vector2(2.5f, 2), new Vector2(0, 3), new Vector2(-2.5f, 1.5f), new Vector2(-3, 0) })
+      {
+        Engine.SetMouseWorld(new Vector2(at.x, at.y * way), true);
+        Engine.Frame();
+      }
+      Engine.SetMouseWorld(new Vector2(-3, 0), false);
+      Engine.Frame();
+      float[] angles = Object.FindObjectsOfType<RectController>().Select(r => way * Mathf.DeltaAngle(0, r.transform.eulerAngles.z)).OrderBy(z => z).ToArray();
+      Assert.Equal(5, angles.Length);
+      for (int i = 0; i < angles.Length; i++)
+        Assert.Equal(i * 2 * Mathf.Asin(0.5f / 2) * Mathf.Rad2Deg, angles[i], 1);
     }
-    Engine.SetMouseWorld(new Vector2(-3, 0), false);
-    Engine.Frame();
-    float[] angles = Object.FindObjectsOfType<RectController>().Select(r => r.transform.eulerAngles.z).OrderBy(z => z).ToArray();
-    Assert.Equal(5, angles.Length);
-    for (int i = 0; i < angles.Length; i++)
-      Assert.Equal(i * 2 * Mathf.Asin(0.5f / 2) * Mathf.Rad2Deg, angles[i], 1);
   }
 
   [Fact]

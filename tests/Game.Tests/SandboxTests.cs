@@ -118,9 +118,14 @@ public class SandboxTests
     Build("MotorButton", 1, 0);
     Build("CircleButton", 4.5f, 0);
     Build("BoltButton", 3.8f, 0);
+    var counted = new System.Collections.Generic.List<object>();
+    EventManager.Subscribe(ObjectBuilder.eOnDestroyBuldObject, counted.Add);
     Drag(-1.8f, 0, Trash.x, Trash.y);
     Assert.Empty(All<SerializableObject>());
     Assert.Equal(Host.SandboxSceneScene.motors, GameObject.Find("MotorButton").GetComponent<BuildCounter>().curCount);
+    // each trashed figure gives its own counter back: the circle as a circle
+    Assert.Equal(2, counted.Count(t => (BuildCounter.BuildObjectType)t == BuildCounter.BuildObjectType.rectangle));
+    Assert.Single(counted, BuildCounter.BuildObjectType.circle);
     Click("UndoButton");
     Click("RedoButton");
     Assert.Empty(All<SerializableObject>());

@@ -94,7 +94,7 @@ public class GearController : Singleton<GearController>
 			Singleton<ZOrder>.instance.lockZOrder = true;
 			curZPos = Singleton<ZOrder>.instance.curTop - 0.01f;
 
-			goFrom.transform.position = rectController.transform.position;
+			goFrom.transform.position = new Vector3(rectController.transform.position.x, rectController.transform.position.y, curZPos);
 			CopyConnections(goFrom.GetComponent<RectController>(), rectController);
 
 			gearTrack.NewObject(goFrom);
@@ -184,7 +184,7 @@ public class GearController : Singleton<GearController>
 			Singleton<ZOrder>.instance.lockZOrder = true;
 			curZPos = Singleton<ZOrder>.instance.curTop - 0.01f;
 			
-			goFrom.transform.position = rect.transform.position;
+			goFrom.transform.position = new Vector3(rect.transform.position.x, rect.transform.position.y, curZPos);
 			CopyConnections(goFrom.GetComponent<RectController>(), rect);
 
 			gearTrack.NewObject(goFrom);
@@ -312,7 +312,7 @@ public class GearTrackByCircle: GearTrackController
 	{
 		Vector2Helper.LookAt(rotationObject.transform, position, Vector3.forward);
 
-		float angle = Quaternion.Angle(rotationObject.transform.rotation, lastAngle);
+		float angle = Mathf.DeltaAngle(lastAngle.eulerAngles.z, rotationObject.transform.rotation.eulerAngles.z);
 		
 		if(Mathf.Abs(angle) >= angleStep)
 		{

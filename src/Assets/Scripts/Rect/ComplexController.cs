@@ -67,8 +67,8 @@ public class ComplexController : MonoBehaviour
 			else if (figure.GetComponent<RectController>() != null)
 				figure.GetComponent<RectController>().DestroyConnections();
 
-			DestroyImmediate(figure.gameObject);
 			EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, circle != null ? BuildCounter.BuildObjectType.circle : BuildCounter.BuildObjectType.rectangle);
+			DestroyImmediate(figure.gameObject);
 		}
 
 		TrashButton.instance.RestoreSize();

@@ -24,8 +24,8 @@ public class PolygonController : MonoBehaviour {
 	public void MakeAsClone(GameObject clone) {
 		transform.localScale = clone.transform.localScale;
 		transform.rotation = clone.transform.rotation;
-		sm.NewState(new RectScaleState());
-		sm.NewState(new RectMoveState());
+		sm.NewState(new PolygonScaleState());
+		sm.NewState(new PolygonMoveState());
 	}
 
 	public GameObject isMyPosition(Vector2 position) {

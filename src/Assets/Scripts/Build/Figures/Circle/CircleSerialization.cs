@@ -70,7 +70,7 @@ public class CircleSerialization
         circleController.circle.transform.localScale = new Vector3(deserializeData.scaleX, deserializeData.scaleY, 1.0f);
 
         var sr = circleController.circle.GetComponent<SpriteRenderer>();
-        sr.size = new Vector2(deserializeData.scaleX * 3.2f, deserializeData.scaleY * 3.2f);
+        sr.size = new Vector2(deserializeData.scaleX / 0.335f, deserializeData.scaleY / 0.335f);
 
         ms.Close();
     }
