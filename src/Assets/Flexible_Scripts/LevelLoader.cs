@@ -12,13 +12,13 @@ public class LevelLoader : Singleton<LevelLoader>
     /// </summary>
     public static void LoadCustomLevel()
     {
-		Singleton<SolutionStorage>.instance.LoadCustomLevel();
+		SolutionStorage.instance.LoadCustomLevel();
     }
 
 	public static void LoadTempLevelBuilder()
     {
 		ClearLevel ();
-		Singleton<SolutionStorage>.instance.LoadTempLevelBuilder();
+		SolutionStorage.instance.LoadTempLevelBuilder();
 	}
 
     /// <summary>
@@ -223,12 +223,12 @@ public class CustomLevelPlayed
 	                                      
     public static void SaveSolution(string levelID)
     {
-		Singleton<SolutionStorage>.instance.SaveSolution(CustomSolutionTag+levelID);
+		SolutionStorage.instance.SaveSolution(CustomSolutionTag+levelID);
     }
 
     public static void LoadSolution(string levelID)
     {
-		Singleton<SolutionStorage>.instance.LoadSolution(CustomSolutionTag+levelID);
+		SolutionStorage.instance.LoadSolution(CustomSolutionTag+levelID);
     }
 
     public static void Done(string levelID)

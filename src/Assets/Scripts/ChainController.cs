@@ -36,7 +36,7 @@ public class ChainController : Singleton<ChainController>
 	{
 		float halfStep = LinkSize().x / 2 - JointInset();
 
-		GameObject go = Singleton<ObjectBuilder>.instance.Build(Singleton<ObjectBuilder>.instance.rectangleObject, lastLink.gameObject.layer, lastLink.gameObject, true);
+		GameObject go = ObjectBuilder.instance.Build(ObjectBuilder.instance.rectangleObject, lastLink.gameObject.layer, lastLink.gameObject, true);
 		RectController link = go.GetComponent<RectController>();
 		link.SetUselectedState();
 
@@ -44,7 +44,7 @@ public class ChainController : Singleton<ChainController>
 		go.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, lastLink.transform.position.z);
 		go.transform.position += (Vector3)(joint + dir * halfStep - (Vector2)link.rect.transform.position);
 
-		GameObject bolt = Singleton<ObjectBuilder>.instance.Build(Singleton<ObjectBuilder>.instance.boltObject, Layers.DefaultLayer);
+		GameObject bolt = ObjectBuilder.instance.Build(ObjectBuilder.instance.boltObject, Layers.DefaultLayer);
 		bolt.transform.position = new Vector3(joint.x, joint.y, go.transform.position.z - 0.1f);
 
 		BoltController bc = bolt.GetComponent<BoltController>();

@@ -26,11 +26,11 @@ public class GPSDialog : Singleton<GPSDialog>
 	{
 		if(signIn)
 		{
-			Singleton<GPS>.instance.SignOut();
+			GPS.instance.SignOut();
 		}
 		else
 		{
-			Singleton<GPS>.instance.SignIn();		
+			GPS.instance.SignIn();		
 		}
 
 		UpdateView();
@@ -38,12 +38,12 @@ public class GPSDialog : Singleton<GPSDialog>
 
 	public void OnLoadButton()
 	{
-		Singleton<GPSGameCloud>.instance.LoadGame();
+		GPSGameCloud.instance.LoadGame();
 	}
 
 	public void OnSaveButton()
 	{
-		Singleton<GPSGameCloud>.instance.SaveGame();
+		GPSGameCloud.instance.SaveGame();
 	}
 
 	private void UpdateView()

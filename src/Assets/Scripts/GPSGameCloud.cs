@@ -5,20 +5,20 @@ public class GPSGameCloud : Singleton<GPSGameCloud>
 {
 	private GPS.rwStatus loadState
 	{
-		get{return Singleton<GPS>.instance.loadState;}
-		set{Singleton<GPS>.instance.loadState = value;}
+		get{return GPS.instance.loadState;}
+		set{GPS.instance.loadState = value;}
 	}
 
 	private GPS.rwStatus saveState
 	{
-		get{return Singleton<GPS>.instance.saveState;}
-		set{Singleton<GPS>.instance.saveState = value;}
+		get{return GPS.instance.saveState;}
+		set{GPS.instance.saveState = value;}
 	}
 
 	private string cloudData
 	{
-		get{return Singleton<GPS>.instance.cloudData;}
-		set{Singleton<GPS>.instance.cloudData = value;}
+		get{return GPS.instance.cloudData;}
+		set{GPS.instance.cloudData = value;}
 	}
 
 	private ICloudGameBlock[] cloudBlocks = new ICloudGameBlock[]{
@@ -50,7 +50,7 @@ public class GPSGameCloud : Singleton<GPSGameCloud>
 
 	IEnumerator coLoadFullGame()
 	{
-		Singleton<GPSDialog>.instance.waitPanel.SetActive(true);
+		GPSDialog.instance.waitPanel.SetActive(true);
 
 		for(int block=0; block<cloudBlocks.Length; block++)
 		{			
@@ -64,7 +64,7 @@ public class GPSGameCloud : Singleton<GPSGameCloud>
 			}
 			else
 			{
-				Singleton<GPS>.instance.LoadFile(CloudBlockFileName(block));
+				GPS.instance.LoadFile(CloudBlockFileName(block));
 			}
 
 			while(loadState == GPS.rwStatus.wait){yield return 0;}
@@ -84,17 +84,17 @@ public class GPSGameCloud : Singleton<GPSGameCloud>
 				break;
 			}
 
-			Singleton<GPSDialog>.instance.waitPanel.GetComponent<WaitPanel>().FillAmount((float)(block + 1) / cloudBlocks.Length);
+			GPSDialog.instance.waitPanel.GetComponent<WaitPanel>().FillAmount((float)(block + 1) / cloudBlocks.Length);
 		}
 
 		yield return new WaitForSeconds(0.3f);
 
-		Singleton<GPSDialog>.instance.waitPanel.SetActive(false);
+		GPSDialog.instance.waitPanel.SetActive(false);
 	}
 
 	IEnumerator coSaveFullGame()
 	{
-		Singleton<GPSDialog>.instance.waitPanel.SetActive(true);
+		GPSDialog.instance.waitPanel.SetActive(true);
 
 		for(int block=0; block<cloudBlocks.Length; block++)
 		{			
@@ -112,7 +112,7 @@ public class GPSGameCloud : Singleton<GPSGameCloud>
 				}
 				else
 				{
-					Singleton<GPS>.instance.SaveFile(CloudBlockFileName(block), cloudData);
+					GPS.instance.SaveFile(CloudBlockFileName(block), cloudData);
 				}
 
 				while(saveState == GPS.rwStatus.wait){yield return 0;}
@@ -125,12 +125,12 @@ public class GPSGameCloud : Singleton<GPSGameCloud>
 				Debug.Log("Save Block - " + block + " " + saveState);
 			}
 
-			Singleton<GPSDialog>.instance.waitPanel.GetComponent<WaitPanel>().FillAmount((float)(block + 1) / cloudBlocks.Length);
+			GPSDialog.instance.waitPanel.GetComponent<WaitPanel>().FillAmount((float)(block + 1) / cloudBlocks.Length);
 		}
 
 		yield return new WaitForSeconds(0.3f);
 
-		Singleton<GPSDialog>.instance.waitPanel.SetActive(false);
+		GPSDialog.instance.waitPanel.SetActive(false);
 	}
 
 	public void SaveGame()

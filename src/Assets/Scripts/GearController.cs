@@ -34,7 +34,7 @@ public class GearController : Singleton<GearController>
 	{
 		int layer = 0;
 
-		if(Singleton<GameController>.instance.sandBoxMode)
+		if(GameController.instance.sandBoxMode)
 		{
 			if(PlayerData.collision.val)
 			{
@@ -46,7 +46,7 @@ public class GearController : Singleton<GearController>
 			}
 		}
 		
-		GameObject gobj = Singleton<ObjectBuilder>.instance.Build(Singleton<ObjectBuilder>.instance.boltObject, layer);
+		GameObject gobj = ObjectBuilder.instance.Build(ObjectBuilder.instance.boltObject, layer);
 
 		BoltController boltCloneController = gobj.GetComponent<BoltController>();
 		boltCloneController.SetConnected();
@@ -90,9 +90,9 @@ public class GearController : Singleton<GearController>
 			goFrom = MakeClone(rectController);
 			SetMoveView(goFrom, true);
 
-			Singleton<ZOrder>.instance.SortInZOrder();
-			Singleton<ZOrder>.instance.lockZOrder = true;
-			curZPos = Singleton<ZOrder>.instance.curTop - 0.01f;
+			ZOrder.instance.SortInZOrder();
+			ZOrder.instance.lockZOrder = true;
+			curZPos = ZOrder.instance.curTop - 0.01f;
 
 			goFrom.transform.position = new Vector3(rectController.transform.position.x, rectController.transform.position.y, curZPos);
 			CopyConnections(goFrom.GetComponent<RectController>(), rectController);
@@ -133,7 +133,7 @@ public class GearController : Singleton<GearController>
 	{
 		int layer = 0;
 
-		if(Singleton<GameController>.instance.sandBoxMode)
+		if(GameController.instance.sandBoxMode)
 		{
 			if(PlayerData.collision.val)
 			{
@@ -146,8 +146,8 @@ public class GearController : Singleton<GearController>
 		}
 
 		GameObject gobj = 
-            Singleton<ObjectBuilder>.instance.Build(
-                Singleton<ObjectBuilder>.instance.rectangleObject, 
+            ObjectBuilder.instance.Build(
+                ObjectBuilder.instance.rectangleObject, 
                 layer, 
                 rectController.gameObject, true);
 
@@ -163,7 +163,7 @@ public class GearController : Singleton<GearController>
 	private void StopChain()
 	{
 		EventManager.Unsubscribe(InputSystem.eOnInput, OnInput);
-		Singleton<ZOrder>.instance.lockZOrder = false;
+		ZOrder.instance.lockZOrder = false;
 		Destroy(goFrom);
 
         EventManager.SetEvent(FigureState.eOnUnseclectFigure, null);
@@ -180,9 +180,9 @@ public class GearController : Singleton<GearController>
 			goFrom = MakeClone(rect);
 			SetMoveView(goFrom, true);
 
-			Singleton<ZOrder>.instance.SortInZOrder();
-			Singleton<ZOrder>.instance.lockZOrder = true;
-			curZPos = Singleton<ZOrder>.instance.curTop - 0.01f;
+			ZOrder.instance.SortInZOrder();
+			ZOrder.instance.lockZOrder = true;
+			curZPos = ZOrder.instance.curTop - 0.01f;
 			
 			goFrom.transform.position = new Vector3(rect.transform.position.x, rect.transform.position.y, curZPos);
 			CopyConnections(goFrom.GetComponent<RectController>(), rect);

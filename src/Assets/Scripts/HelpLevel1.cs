@@ -9,7 +9,7 @@ public class HelpLevel1 : MonoBehaviour
 
 	IEnumerator coHelpProc()
 	{
-		Singleton<StartPlayButton>.instance.onClick = false;
+		StartPlayButton.instance.onClick = false;
 
 		yield return new WaitForSeconds(0.1f);
 
@@ -17,11 +17,11 @@ public class HelpLevel1 : MonoBehaviour
 
 		yield return new WaitForSeconds(2.0f);
 		
-		transform.position = Singleton<StartPlayButton>.instance.transform.position + new Vector3(-3.5f, -1.5f, 0);
+		transform.position = StartPlayButton.instance.transform.position + new Vector3(-3.5f, -1.5f, 0);
 		
 		finger.SetActive(true);
 		
-		while(!Singleton<StartPlayButton>.instance.onClick)
+		while(!StartPlayButton.instance.onClick)
 		{
 			yield return 0;
 		}

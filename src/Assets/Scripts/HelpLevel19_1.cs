@@ -34,11 +34,11 @@ public class HelpLevel19_1 : MonoBehaviour
 
 	void Start ()
 	{
-		target = Singleton<RectButton>.instance.gameObject;
+		target = RectButton.instance.gameObject;
 
 		startPosition = transform.position;
 
-		if(Singleton<RectangleDisable>.instance.GetComponent<BuildCounter>().curCount > 0)
+		if(RectangleDisable.instance.GetComponent<BuildCounter>().curCount > 0)
 		{
 			StartCoroutine(coHelpProc());
 		}

@@ -34,11 +34,11 @@ public class HelpLevel19_2 : MonoBehaviour
 
 	void Start ()
 	{
-		target = Singleton<MotorButton>.instance.gameObject;
+		target = MotorButton.instance.gameObject;
 
 		startPosition = transform.position;
 
-		if(Singleton<MotorDisable>.instance.GetComponent<BuildCounter>().curCount > 0)
+		if(MotorDisable.instance.GetComponent<BuildCounter>().curCount > 0)
 		{
 			StartCoroutine(coHelpProc());
 		}

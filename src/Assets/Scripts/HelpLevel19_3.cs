@@ -17,15 +17,15 @@ public class HelpLevel19_3 : MonoBehaviour
 			while(GameManager.isBuildMode){yield return 0;}
 			yield return new WaitForSeconds(1.0f);
 
-			if(Singleton<MotorSwitch1>.instance != null)
+			if(MotorSwitch1.instance != null)
 			{
-				target = Singleton<MotorSwitch1>.instance.gameObject;
+				target = MotorSwitch1.instance.gameObject;
 
 				transform.position += shiftPosition;
 				shiftPosition = normalPosition - target.transform.position;
 				transform.position -= shiftPosition;
 
-				MotorSwitch ms = Singleton<MotorSwitch1>.instance.GetComponent<MotorSwitch>();
+				MotorSwitch ms = MotorSwitch1.instance.GetComponent<MotorSwitch>();
 
 				while(!GameManager.isBuildMode)
 				{

@@ -27,12 +27,12 @@ public class GameController : Singleton<GameController>
 
     if ((GameManager.curLevel >= 0) && (!sandBoxMode) && (!customLevel))
     {
-      Singleton<SolutionStorage>.instance.SaveLevel(GameManager.curLevel);
+      SolutionStorage.instance.SaveLevel(GameManager.curLevel);
     }
 
     if (CustomLevelsManager.fromEditor)
     {
-      Singleton<SolutionStorage>.instance.SaveEditorLevel();
+      SolutionStorage.instance.SaveEditorLevel();
     }
 
     if (customLevel)
@@ -43,7 +43,7 @@ public class GameController : Singleton<GameController>
 
     if ((sandBoxMode) && (!customLevelMode))
     {
-      Singleton<SolutionStorage>.instance.SaveSanboxAutosave();
+      SolutionStorage.instance.SaveSanboxAutosave();
     }
   }
 
@@ -102,7 +102,7 @@ public class GameController : Singleton<GameController>
 
     EventManager.SetEvent(FigureCommon.eResetSelection, null);
 
-    Singleton<EveryPlayController>.instance.recButton.Stop();
+    EveryPlayController.instance.recButton.Stop();
 
     if (lockPause)
       return;
@@ -139,11 +139,11 @@ public class GameController : Singleton<GameController>
     yield return new WaitForSeconds(1f);
     if ((customLevelMode) || (customLevel))
     {
-      Singleton<Screenshoot>.instance.grab = true;
+      Screenshoot.instance.grab = true;
     }
     else
     {
-      ScreenshotController.TakePicture(480, Singleton<WinDialog>.instance.screenshotImage);
+      ScreenshotController.TakePicture(480, WinDialog.instance.screenshotImage);
     }
 
     yield return new WaitForSeconds(0.3f);
@@ -164,12 +164,12 @@ public class GameController : Singleton<GameController>
       SolutionStore.SaveEditorLevelSolution();
     }
 
-    Singleton<WinDialog>.instance.UpdateView();
-    Singleton<WinDialog>.instance.dialog.Show(true);
+    WinDialog.instance.UpdateView();
+    WinDialog.instance.dialog.Show(true);
 
     SoundManager.Win();
     yield return new WaitForSeconds(1.5f);
-    activeDialog = Singleton<WinDialog>.instance.dialog; ;
+    activeDialog = WinDialog.instance.dialog; ;
     SoundManager.mucikAction = SoundManager.MusikActionType.play;
   }
 
@@ -221,7 +221,7 @@ public class GameController : Singleton<GameController>
         AnalyticsController.TrackPlayerHint();
     }
 	else
-		Singleton<RewardedRequestDialog>.instance.GetComponent<Dialog>().Show(true);
+		RewardedRequestDialog.instance.GetComponent<Dialog>().Show(true);
   }
 
   void ShowCustomLevelHelp(bool isShow)
@@ -272,11 +272,11 @@ public class GameController : Singleton<GameController>
 
       if (CustomLevelsManager.fromEditor)
       {
-        Singleton<CameraScale>.instance.imageCustomLevel = true;
+        CameraScale.instance.imageCustomLevel = true;
       }
       else
       {
-        Singleton<MotorDisable>.instance.UpdateMotorsByHelp();
+        MotorDisable.instance.UpdateMotorsByHelp();
         CustomLevelPlayed.LoadSolution(CustomLevelsManager.curLevel.levelID);
       }
     }
@@ -301,7 +301,7 @@ public class GameController : Singleton<GameController>
 
     if ((sandBoxMode) && (!customLevelMode))
     {
-      Singleton<SolutionStorage>.instance.LoadSanboxAutosave();
+      SolutionStorage.instance.LoadSanboxAutosave();
     }
 
 
@@ -310,7 +310,7 @@ public class GameController : Singleton<GameController>
 
     if (inRecord)
     {
-      Singleton<EveryPlayController>.instance.StopRecord();
+      EveryPlayController.instance.StopRecord();
       inRecord = false;
       hasRecord = true;
     }
@@ -325,11 +325,11 @@ public class GameController : Singleton<GameController>
       rewardedShowed = true;
       ShowHint();
       HelpCamera.Calculate();
-      Singleton<CameraScale>.instance.FreezeOnSize(HelpCamera.leftUp, HelpCamera.rightDown, 0.5f, true, () => { Singleton<CameraScale>.instance.freezeScreen = false; });
+      CameraScale.instance.FreezeOnSize(HelpCamera.leftUp, HelpCamera.rightDown, 0.5f, true, () => { CameraScale.instance.freezeScreen = false; });
     }
     else
     {
-      Singleton<CameraScale>.instance.CameraStartState();
+      CameraScale.instance.CameraStartState();
     }
 
     if (GameManager.curLevelsPack == null)
@@ -379,7 +379,7 @@ public class GameController : Singleton<GameController>
         {
           activeMessage.SetActive(false);
           activeMessage = null;
-          Singleton<FadeScene>.instance.Fade(false);
+          FadeScene.instance.Fade(false);
         }
       }
     }

@@ -7,6 +7,6 @@ public class RewardedRequestDialog : Singleton<RewardedRequestDialog>
     {
         SoundManager.Button();
         GetComponent<Dialog>().Show(false);
-        ADSManager.instance.ShowRewardedVideo(Singleton<GameController>.instance.OnRewarded);
+        ADSManager.instance.ShowRewardedVideo(GameController.instance.OnRewarded);
     }
 }

@@ -43,7 +43,7 @@ public class Screenshoot : Singleton<Screenshoot>
         }
 
       }
-      Singleton<Screenshoot>.instance.toSendDialog = false;
+      Screenshoot.instance.toSendDialog = false;
     }
   }
 

@@ -14,20 +14,20 @@ public class ScreenshotController : Singleton<ScreenshotController>
 
   public static void TakePicture(int size = 160, Image image = null, System.Action cbfn = null)
   {
-    Singleton<ScreenshotController>.instance.grab = true;
-    Singleton<ScreenshotController>.instance.targetImage = image;
-    Singleton<ScreenshotController>.instance.fnAfterPicture = cbfn;
-    Singleton<ScreenshotController>.instance.targetHeigth = size;
+    ScreenshotController.instance.grab = true;
+    ScreenshotController.instance.targetImage = image;
+    ScreenshotController.instance.fnAfterPicture = cbfn;
+    ScreenshotController.instance.targetHeigth = size;
   }
 
   public static Texture2D GetTexture()
   {
-    return Singleton<ScreenshotController>.instance.targetTexture;
+    return ScreenshotController.instance.targetTexture;
   }
 
   public static string GetString()
   {
-    return TextureStore.TextureToStringPNG(Singleton<ScreenshotController>.instance.targetTexture);
+    return TextureStore.TextureToStringPNG(ScreenshotController.instance.targetTexture);
   }
   void OnPostRender()
   {

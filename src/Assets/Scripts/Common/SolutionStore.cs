@@ -4,6 +4,6 @@ public class SolutionStore
 
   public static void SaveEditorLevelSolution()
   {
-    Singleton<SolutionStorage>.instance.SaveSolution(editorLevelSolutionTag + CustomLevelsManager.curLevel.levelID);
+    SolutionStorage.instance.SaveSolution(editorLevelSolutionTag + CustomLevelsManager.curLevel.levelID);
   }
 }

@@ -10,7 +10,7 @@ public class WinDialog : Singleton<WinDialog>
 
   public void UpdateView()
   {
-    GameController gc = Singleton<GameController>.instance;
+    GameController gc = GameController.instance;
     bool custom = gc.customLevel || gc.customLevelMode;
 
     if (GameManager.curLevelsPack == null)

@@ -18,13 +18,13 @@ public class HelpLevel19_4 : MonoBehaviour
 
 			yield return new WaitForSeconds(1f);
 
-			if (Singleton<MotorSwitch1>.instance != null) {
-                target = Singleton<MotorControlPin>.instance.gameObject;
+			if (MotorSwitch1.instance != null) {
+                target = MotorControlPin.instance.gameObject;
                 transform.position += shiftPosition;
                 shiftPosition = normalPosition - target.transform.position;
                 transform.position -= shiftPosition;
 
-				MotorSwitch ms = Singleton<MotorSwitch1>.instance.GetComponent<MotorSwitch>();
+				MotorSwitch ms = MotorSwitch1.instance.GetComponent<MotorSwitch>();
 
 				while (!GameManager.isBuildMode) {
 					if (ms.state && !anim.enabled) {
@@ -36,7 +36,7 @@ public class HelpLevel19_4 : MonoBehaviour
 
 					yield return 0;
 
-					if (Singleton<MotorRotate>.instance.inTouch) {
+					if (MotorRotate.instance.inTouch) {
 						anim.enabled = false;
 
 						yield return 0;

@@ -11,11 +11,11 @@ public class HelpLevel2 : MonoBehaviour
 
 	IEnumerator coHelpProc()
 	{
-		if (Singleton<RectButton>.instance  != null) {
+		if (RectButton.instance  != null) {
 
 			yield return new WaitForSeconds(1f);
 
-			shiftPosition = normalPosition - Singleton<RectButton>.instance.transform.position;
+			shiftPosition = normalPosition - RectButton.instance.transform.position;
 			anim.enabled = true;
 		}
 	}

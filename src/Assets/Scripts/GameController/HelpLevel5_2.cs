@@ -10,11 +10,11 @@ public class HelpLevel5_2 : MonoBehaviour
 
 	IEnumerator coHelpProc()
 	{
-		if (Singleton<BoltButton>.instance  != null) {
+		if (BoltButton.instance  != null) {
 
 			yield return new WaitForSeconds(1f);
 
-			shiftPosition = normalPosition - Singleton<BoltButton>.instance.transform.position;
+			shiftPosition = normalPosition - BoltButton.instance.transform.position;
 			anim.enabled = true;
 		}
 	}

@@ -33,7 +33,7 @@ public class StartHelps : MonoBehaviour
         EventManager.Subscribe(StartPlayButton.eOnStopButton, OnStop);
 
 
-		if (GameManager.curPack == 1 && !Singleton<GameController>.instance.customLevelMode && !Singleton<GameController>.instance.sandBoxMode)
+		if (GameManager.curPack == 1 && !GameController.instance.customLevelMode && !GameController.instance.sandBoxMode)
        {
 			if(GameManager.curLevel == 1) 
 			{

@@ -37,8 +37,8 @@ public class ObjectBuilder : Singleton<ObjectBuilder>
 
     private void SetLayer(GameObject go, int layer)
     { 
-        if (Singleton<GameController>.instance.sandBoxMode ||
-               Singleton<GameController>.instance.customLevelMode)
+        if (GameController.instance.sandBoxMode ||
+               GameController.instance.customLevelMode)
         {
             go.layer = layer;
             for (int i = 0; i < go.transform.childCount; ++i)

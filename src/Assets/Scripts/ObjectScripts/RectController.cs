@@ -366,8 +366,8 @@ public class RectController : MonoBehaviour
 
 	private void Update()
 	{
-		if (Singleton<GameController>.instance != null)
-		if ((Singleton<GameController>.instance.buildMode)&&(checkCollider))
+		if (GameController.instance != null)
+		if ((GameController.instance.buildMode)&&(checkCollider))
 		{
 			highlight.errorState = CheckTouching();
 		}

@@ -22,7 +22,7 @@ public class RectMoveState : FigureState
 	{
 		rc.gameObject.transform.position += (Vector3)position;
 
-		Singleton<TrashButton>.instance.OnTrashPosition(lastInputPosition + (Vector2)Singleton<CameraScale>.instance.transform.position);
+		TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position);
 	}
 
 	void SetMoveView()
@@ -50,7 +50,7 @@ public class RectMoveState : FigureState
 		
 		rc.highlight.DoHighlight(true);
 
-        Singleton<ZOrder>.instance.UpInZOrder(rc.gameObject);
+        ZOrder.instance.UpInZOrder(rc.gameObject);
     }
 
 	public override void Start(FigureSM fsm)
@@ -58,7 +58,7 @@ public class RectMoveState : FigureState
 		base.Start(fsm);
 		rc = fsm.GetComponent<RectController>();
 		SetMoveView();
-		lastInputPosition = Singleton<InputSystem>.instance.curPosition - (Vector2)Singleton<CameraScale>.instance.transform.position;
+		lastInputPosition = InputSystem.instance.curPosition - (Vector2)CameraScale.instance.transform.position;
 		LiftOrderInLayer();
 	}
 
@@ -79,7 +79,7 @@ public class RectMoveState : FigureState
 	
 	public override void OnInputUp() 
 	{
-		if (Singleton<TrashButton>.instance.OnTrashPosition(lastInputPosition + (Vector2)Singleton<CameraScale>.instance.transform.position))
+		if (TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position))
 		{
 			Debug.Log("OnInputUp - Destroy");
 			rc.DestroyConnections();
@@ -88,7 +88,7 @@ public class RectMoveState : FigureState
 			EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, BuildCounter.BuildObjectType.rectangle);
 
 
-			Singleton<TrashButton>.instance.RestoreSize();
+			TrashButton.instance.RestoreSize();
 		}
 		else
 		{
@@ -101,7 +101,7 @@ public class RectMoveState : FigureState
 	
 	public override void OnInputMove(Vector2 position) 
 	{
-		position -= (Vector2)Singleton<CameraScale>.instance.transform.position;
+		position -= (Vector2)CameraScale.instance.transform.position;
 
 		Vector2 diff = position - lastInputPosition;
 		Move(diff);

@@ -30,7 +30,7 @@ public class RectRotateState : FigureState
 		
 		rc.rect.SetActive(true);
 
-        Singleton<ZOrder>.instance.UpInZOrder(rc.gameObject);
+        ZOrder.instance.UpInZOrder(rc.gameObject);
     }
 	
 	Vector2 CornerCorrection(Vector3 position, Vector2 rotationPoint)
@@ -83,7 +83,7 @@ public class RectRotateState : FigureState
 		base.Start(fsm);
 		rc = fsm.GetComponent<RectController>();
 		SetSelectedView();
-		lastInputPosition = Singleton<InputSystem>.instance.curPosition;
+		lastInputPosition = InputSystem.instance.curPosition;
 	}
 
 	public override void Stop()

@@ -39,7 +39,7 @@ public class RectScaleState : FigureState
 		controller.rect.SetActive(true);
 
         if (controller.updateZOrder)
-        	Singleton<ZOrder>.instance.UpInZOrder(controller.gameObject);
+        	ZOrder.instance.UpInZOrder(controller.gameObject);
 	}
 
 	Vector2 Rotate(Vector2 pos, float angle)
@@ -174,10 +174,10 @@ public class RectScaleState : FigureState
 
 		SetSelectedView();
 
-		lastInputPositionRaw = Singleton<InputSystem>.instance.curPosition;
-		lastInputRotatePosition = (Vector2)controller.rect.transform.position + RotateBack(Singleton<InputSystem>.instance.curPosition - (Vector2)controller.rect.transform.position);
+		lastInputPositionRaw = InputSystem.instance.curPosition;
+		lastInputRotatePosition = (Vector2)controller.rect.transform.position + RotateBack(InputSystem.instance.curPosition - (Vector2)controller.rect.transform.position);
 		
-		correction = CornerCorrection(Singleton<InputSystem>.instance.curPosition);
+		correction = CornerCorrection(InputSystem.instance.curPosition);
 		
 		UpdateView();
 		UpdateMass();

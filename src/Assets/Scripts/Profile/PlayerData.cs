@@ -116,7 +116,7 @@ public static class PlayerData
 
 	public static void LevelDone()
 	{
-		if(Singleton<GameController>.instance.customLevel)
+		if(GameController.instance.customLevel)
 		{
 			CustomLevelPlayed.Done(CustomLevelsManager.curLevel.levelID);
 		}else

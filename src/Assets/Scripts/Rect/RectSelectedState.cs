@@ -37,7 +37,7 @@ public class RectSelectedState : FigureState
         // rect
         rc.rect.SetActive(true);
 
-        Singleton<ZOrder>.instance.UpInZOrder(rc.gameObject);
+        ZOrder.instance.UpInZOrder(rc.gameObject);
     }
 
     private void OnDeleteClick(object arg)
@@ -93,23 +93,23 @@ public class RectSelectedState : FigureState
         {
             if (go == rc.rect)
             {
-                if (GameController.chainMode && Singleton<ChainController>.instance != null)
+                if (GameController.chainMode && ChainController.instance != null)
                 {
-                    Singleton<ChainButton>.instance.lockMode = true;
+                    ChainButton.instance.lockMode = true;
 
                     rc.sm.NewState(new RectUnselectedState());
-                    Singleton<ChainController>.instance.RectChain(rc);
+                    ChainController.instance.RectChain(rc);
 
-                    Singleton<ChainButton>.instance.lockMode = false;
+                    ChainButton.instance.lockMode = false;
                 }
-                else if (GameController.gearMode && Singleton<GearController>.instance != null)
+                else if (GameController.gearMode && GearController.instance != null)
                 {
-                    Singleton<GearMode>.instance.lockMode = true;
+                    GearMode.instance.lockMode = true;
                     
                     rc.sm.NewState(new RectUnselectedState());
-                    Singleton<GearController>.instance.RectGear(rc);
+                    GearController.instance.RectGear(rc);
 
-                    Singleton<GearMode>.instance.lockMode = false;
+                    GearMode.instance.lockMode = false;
                 }
                 else
                 {                    

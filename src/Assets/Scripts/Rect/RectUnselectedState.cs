@@ -80,7 +80,7 @@ public class RectUnselectedState : FigureState
 
     private void BuildComplexFigre(GameObject go)
     {
-        GameObject complexObject = Singleton<ObjectBuilder>.instance.Build(Singleton<ObjectBuilder>.instance.complexObject, Layers.DefaultLayer);
+        GameObject complexObject = ObjectBuilder.instance.Build(ObjectBuilder.instance.complexObject, Layers.DefaultLayer);
         complexObject.transform.position = go.transform.position;
         complexObject.GetComponent<ComplexController>().Enumerate(go);
     }

@@ -199,9 +199,9 @@ public class StaticController : MonoBehaviour
     {
         // set error highlight if it's touching any object
 
-        if (Singleton<GameController>.instance != null)
+        if (GameController.instance != null)
         {
-            if (Singleton<GameController>.instance.buildMode != false && collideAll == true)
+            if (GameController.instance.buildMode != false && collideAll == true)
             {
                 if (rectCollider != null)
                 {

@@ -25,14 +25,14 @@ public class StaticMove : FigureState
     private void Move(Vector2 position)
     {
         controller.gameObject.transform.position += (Vector3)position;
-        Singleton<TrashButton>.instance.OnTrashPosition(lastInputPosition + (Vector2)Singleton<CameraScale>.instance.transform.position);
+        TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position);
     }
 
     private void SetMoveView()
     {
         controller.sFigure.SetActive(true);
         controller.highlight.DoHighlight(true);
-        Singleton<ZOrder>.instance.UpInZOrder(controller.gameObject);
+        ZOrder.instance.UpInZOrder(controller.gameObject);
     }
 
     public override void Start(FigureSM fsm)
@@ -40,7 +40,7 @@ public class StaticMove : FigureState
         base.Start(fsm);
         controller = fsm.GetComponent<StaticController>();
         SetMoveView();
-        lastInputPosition = (Vector2)Singleton<InputSystem>.instance.curPosition - (Vector2)Singleton<CameraScale>.instance.transform.position;
+        lastInputPosition = (Vector2)InputSystem.instance.curPosition - (Vector2)CameraScale.instance.transform.position;
 
         LiftOrderInLayer();
     }
@@ -63,7 +63,7 @@ public class StaticMove : FigureState
 
     public override void OnInputUp()
     {
-        if (!Singleton<TrashButton>.instance.OnTrashPosition(lastInputPosition + (Vector2)Singleton<CameraScale>.instance.transform.position))
+        if (!TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position))
         {
             controller.sm.NewState(new StaticSelected());
         }
@@ -71,13 +71,13 @@ public class StaticMove : FigureState
         {
             GameObject.Destroy(controller.gameObject);
             EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, BuildCounter.BuildObjectType.rectangle);
-            Singleton<TrashButton>.instance.RestoreSize();
+            TrashButton.instance.RestoreSize();
         }
     }
 
     public override void OnInputMove(Vector2 position)
     {
-        position = position - (Vector2)Singleton<CameraScale>.instance.transform.position;
+        position = position - (Vector2)CameraScale.instance.transform.position;
 
         Vector2 diff = position - lastInputPosition;
 

@@ -14,7 +14,7 @@ public class StaticSelected : FigureState
     private void SetSelectedView()
     {
         controller.sFigure.SetActive(true);
-        Singleton<ZOrder>.instance.UpInZOrder(controller.gameObject);
+        ZOrder.instance.UpInZOrder(controller.gameObject);
     }
 
     private void OnDeleteClick(object arg)

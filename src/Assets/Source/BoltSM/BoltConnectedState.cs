@@ -27,7 +27,7 @@ public class BoltConnectedState : FigureState
 			if(GameManager.isBuildMode)
 				bc.active.SetActive(false);
 			else
-				bc.active.SetActive(Singleton<PlayPanel>.instance.motorsSwitch[bc.motorID].state);
+				bc.active.SetActive(PlayPanel.instance.motorsSwitch[bc.motorID].state);
 		}
 	}
 	private void Disconnection()
@@ -36,8 +36,8 @@ public class BoltConnectedState : FigureState
 	}
 	private void ChangeActivation()
 	{
-		bool motorState = !Singleton<PlayPanel>.instance.motorsSwitch[bc.motorID].state;
-		Singleton<PlayPanel>.instance.motorsSwitch[bc.motorID].state = motorState;
+		bool motorState = !PlayPanel.instance.motorsSwitch[bc.motorID].state;
+		PlayPanel.instance.motorsSwitch[bc.motorID].state = motorState;
 		ViewByModeAndSwitch();
 	}
 	private void OnMotorSwitch(System.Object arg)

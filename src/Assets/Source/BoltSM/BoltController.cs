@@ -76,7 +76,7 @@ public class BoltController : MonoBehaviour
 				return so.gameObject.GetComponent<SerializableObject>().body;
 		}
 
-		return Singleton<BackgroundPanel>.instance.gameObject;
+		return BackgroundPanel.instance.gameObject;
 	}
 
 	//connection methods
@@ -224,7 +224,7 @@ public class BoltController : MonoBehaviour
 
 		if(isMotor) 
 		{
-			Singleton<PlayPanel>.instance.EnableMotorSwitch(motorID);
+			PlayPanel.instance.EnableMotorSwitch(motorID);
 		}
 	}
 

@@ -8,24 +8,24 @@ public class UndoneManager : Singleton<UndoneManager>{
 
     public int maxLength = 16;
     public static void Step() {
-        if(Singleton<SolutionStorage>.instance != null)
-            if (Singleton<UndoneManager>.instance != null){
-                undone.Save(Singleton<SolutionStorage>.instance.Solution2String());
-                Singleton<UndoneManager>.instance.UpdateView();
+        if(SolutionStorage.instance != null)
+            if (UndoneManager.instance != null){
+                undone.Save(SolutionStorage.instance.Solution2String());
+                UndoneManager.instance.UpdateView();
             }
     }
 
     public static void Reset() {
-        if (Singleton<UndoneManager>.instance != null) {
+        if (UndoneManager.instance != null) {
             undone.Reset();
-            Singleton<UndoneManager>.instance.UpdateView();
+            UndoneManager.instance.UpdateView();
         }
     }
 
     void UpdateSolution(string data) {
-        Singleton<SolutionStorage>.instance.ClearSolution();
+        SolutionStorage.instance.ClearSolution();
         EventManager.SetEvent(BuildCounter.eOnRestoreCounter, null);
-        if (data != null)Singleton<SolutionStorage>.instance.String2Solution(data, false, Layers.SandboxLayer);
+        if (data != null)SolutionStorage.instance.String2Solution(data, false, Layers.SandboxLayer);
     }
 
 

@@ -297,7 +297,7 @@ public class CircleController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Singleton<GameController>.instance != null && Singleton<GameController>.instance.buildMode && checkCollider)
+        if (GameController.instance != null && GameController.instance.buildMode && checkCollider)
         {
             highlight.errorState = CheckTouching();
         }

@@ -12,7 +12,7 @@ public class CircleMoveState : FigureState
     void Move(Vector2 position)
     {
         controller.gameObject.transform.position += (Vector3)position;
-        Singleton<TrashButton>.instance.OnTrashPosition(lastInputPosition + (Vector2)Singleton<CameraScale>.instance.transform.position);
+        TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position);
     }
 
     void SetMoveView()
@@ -34,7 +34,7 @@ public class CircleMoveState : FigureState
         controller.circle.SetActive(true);
         controller.highlight.DoHighlight(true);
 
-        Singleton<ZOrder>.instance.UpInZOrder(controller.gameObject);
+        ZOrder.instance.UpInZOrder(controller.gameObject);
     }
     void LiftOrderInLayer()
     {
@@ -61,7 +61,7 @@ public class CircleMoveState : FigureState
 
         SetMoveView();
 
-        lastInputPosition = Singleton<InputSystem>.instance.curPosition - (Vector2)Singleton<CameraScale>.instance.transform.position;
+        lastInputPosition = InputSystem.instance.curPosition - (Vector2)CameraScale.instance.transform.position;
 
         LiftOrderInLayer();
     }
@@ -77,7 +77,7 @@ public class CircleMoveState : FigureState
     override public void OnInputUp()
     {
 
-        var result = Singleton<TrashButton>.instance.OnTrashPosition(lastInputPosition + (Vector2)Singleton<CameraScale>.instance.transform.position);
+        var result = TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position);
         if (result == false)
         {
             controller.sm.NewState(new CircleSelectedState());
@@ -89,7 +89,7 @@ public class CircleMoveState : FigureState
 
             EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, BuildCounter.BuildObjectType.circle);
 
-            Singleton<TrashButton>.instance.RestoreSize();
+            TrashButton.instance.RestoreSize();
         }
 
         UndoneManager.Step();
@@ -97,7 +97,7 @@ public class CircleMoveState : FigureState
     override public void OnInputMove(Vector2 position)
     {
 
-        position = position - (Vector2)Singleton<CameraScale>.instance.transform.position;
+        position = position - (Vector2)CameraScale.instance.transform.position;
 
         Vector2 delta = position - lastInputPosition;
         lastInputPosition = position;

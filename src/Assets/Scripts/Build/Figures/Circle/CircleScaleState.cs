@@ -32,7 +32,7 @@ public class CircleScaleState : FigureState
 
         controller.circle.SetActive(true);
         if (controller.updateZOrder)
-        { Singleton<ZOrder>.instance.UpInZOrder(controller.gameObject); }
+        { ZOrder.instance.UpInZOrder(controller.gameObject); }
     }
 
     Vector3 ByRotate(Vector3 inputPos)
@@ -149,11 +149,11 @@ public class CircleScaleState : FigureState
 
         Vector2 position = controller.circle.transform.position;
 
-        lastInputPosition = GetPositionByRotate(Singleton<InputSystem>.instance.curPosition);
+        lastInputPosition = GetPositionByRotate(InputSystem.instance.curPosition);
 
         rigidBody = controller.circle.GetComponent<Rigidbody2D>();
 
-        correction = CornerCorrection(Singleton<InputSystem>.instance.curPosition);
+        correction = CornerCorrection(InputSystem.instance.curPosition);
 
         UpdateView();
         UpdateMass();

@@ -24,7 +24,7 @@ public class CircleSelectedState : FigureState
 
         controller.circle.SetActive(true);
 
-        Singleton<ZOrder>.instance.UpInZOrder(controller.gameObject);
+        ZOrder.instance.UpInZOrder(controller.gameObject);
     }
 
     void OnDeleteClick(System.Object arg)//обработка нажатия кнопки "Удалить"

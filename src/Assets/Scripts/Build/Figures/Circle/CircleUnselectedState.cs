@@ -47,7 +47,7 @@ public class CircleUnselectedState : FigureState
 
     void BuildComplexFigre(GameObject go)
     {
-        GameObject result = Singleton<ObjectBuilder>.instance .Build(Singleton<ObjectBuilder>.instance.complexObject, Layers.DefaultLayer);
+        GameObject result = ObjectBuilder.instance .Build(ObjectBuilder.instance.complexObject, Layers.DefaultLayer);
         result.transform.position = go.transform.position;
         result.GetComponent<ComplexController>().Enumerate(go);
     }

@@ -31,7 +31,7 @@ public class PlayButton : MonoBehaviour
 
 	void OnMouseDown()
 	{
-		if (Singleton<FadeScene>.instance.isFade) return;
+		if (FadeScene.instance.isFade) return;
 
 		SoundManager.MoveStartButton();
 		animator.SetBool("start", true);
