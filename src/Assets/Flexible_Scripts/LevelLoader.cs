@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// ×àñòü ðåñóðñîâ
+/// Часть ресурсов
 /// </summary>
 public class LevelLoader : Singleton<LevelLoader>
 {
 	public int Motorscount;
 
     /// <summary>
-    /// Çàãðóçèòü êàñòîìíûé óðîâåíü èç ïðîåêòîðà â case . Äëÿ ðåäèðåêòîðà èç ñòîðà ñîâåðøåííî äðóãîé êîä
+    /// Загрузить кастомный уровень из проектора в case . Для редиректора из стора совершенно другой код
     /// </summary>
     public static void LoadCustomLevel()
     {
@@ -22,7 +22,7 @@ public class LevelLoader : Singleton<LevelLoader>
 	}
 
     /// <summary>
-    /// Çàãðóçèòü ïðîñòîé óðîâåíü
+    /// Загрузить простой уровень
     /// </summary>
     public static void LoadLevel (int levelNumber)
     {
@@ -39,7 +39,7 @@ public class LevelLoader : Singleton<LevelLoader>
 	}
 
     /// <summary>
-    /// Î÷èñòèòü óðîâåíü
+    /// Очистить уровень
     /// </summary>
     public static void ClearLevel ()
     {
@@ -51,11 +51,11 @@ public class LevelLoader : Singleton<LevelLoader>
     }
 	
 }
-//êëàññ ñòàòè÷íîé ôèãóðû â ðåäàêòîðå
+//класс статичной фигуры в редакторе
 
 /// <summary>
-/// Ñòàòè÷åñêàÿ ôèãóðà, êîòîðàÿ âäÿòñÿ èç ôàéëà óðîâíÿ èëè èç ðåñóðñà. Çàïèñàííà òóò ñïåöèàëüíî â òèïå ÊÜÞÒÈ àññåòà, äëÿ êîïèðîâàíèÿ â buildsettings.
-/// Ïîòîì íàäî áóäåò ó÷åñòü, ÷òî íåêîòîðûå ïðåôàáû ïîñëå ðåìîíòà íàäî áóäåò êèí¸øàòü íà íîâûå.
+/// Статическая фигура, которая вдятся из файла уровня или из ресурса. Записанна тут специально в типе КЬЮТИ ассета, для копирования в buildsettings.
+/// Потом надо будет учесть, что некоторые префабы после ремонта надо будет кинёшать на новые.
 /// </summary>
 [System.Serializable]
 public class StaticShape
@@ -71,7 +71,7 @@ public class StaticShape
 	
 	
 	/// <summary>
-	/// Êëîíèðîâàòü ñåáÿ íà ñöåíó. È èíèöèàëèçèðîâàòü ñåáÿ, åñëè ýòî ìîòîð
+	/// Клонировать себя на сцену. И инициализировать себя, если это мотор
 	/// </summary>
 	public void Clone ()
 	{
