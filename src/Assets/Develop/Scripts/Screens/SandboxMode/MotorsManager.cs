@@ -4,7 +4,7 @@ public class MotorsManager : Singleton<MotorsManager>
 {
     public void OnNewMotor()
     {
-        GameObject motor = ObjectBuilder.instance.Build(ObjectBuilder.instance.motorObject, (int)Layers.DefaultLayer);
+        GameObject motor = ObjectBuilder.instance.Build(ObjectBuilder.instance.motorObject, Layers.DefaultLayer);
 
         MotorSwitch ms = PlayPanel.instance.GetEmptyMotorSwitch();
         if (ms != null)

@@ -25,26 +25,26 @@ public class SBPMechanismPanel : MonoBehaviour{
         GameObject pickedObject = selectedFigure;
         EventManager.SetEvent(PlayObject.eResetSelections, null);
         EventManager.SetEvent(BuildPanel.eOnNewBuildClick, BuildCounter.BuildObjectType.rectangle);
-        ObjectBuilder.instance.Build(ObjectBuilder.instance.rectangleObject, (int)Layers.SandboxLayer, pickedObject);
+        ObjectBuilder.instance.Build(ObjectBuilder.instance.rectangleObject, Layers.SandboxLayer, pickedObject);
     }
 
     public void OnNewCircle() {
         GameObject pickedObject = selectedFigure;
         EventManager.SetEvent(PlayObject.eResetSelections, null);
         EventManager.SetEvent(BuildPanel.eOnNewBuildClick, BuildCounter.BuildObjectType.circle);
-        ObjectBuilder.instance.Build(ObjectBuilder.instance.circleObject, (int)Layers.SandboxLayer, pickedObject);
+        ObjectBuilder.instance.Build(ObjectBuilder.instance.circleObject, Layers.SandboxLayer, pickedObject);
     }
 
     public void OnNewPen() {
         EventManager.SetEvent(PlayObject.eResetSelections, null);
         EventManager.SetEvent(BuildPanel.eOnNewBuildClick, BuildCounter.BuildObjectType.pen);
-        ObjectBuilder.instance.Build(ObjectBuilder.instance.penObject, (int)Layers.DefaultLayer);
+        ObjectBuilder.instance.Build(ObjectBuilder.instance.penObject, Layers.DefaultLayer);
     }
 
     public void OnNewBolt() {
         EventManager.SetEvent(PlayObject.eResetSelections, null);
         EventManager.SetEvent(BuildPanel.eOnNewBuildClick, BuildCounter.BuildObjectType.bolt);
-        ObjectBuilder.instance.Build(ObjectBuilder.instance.boltObject, (int)Layers.DefaultLayer);
+        ObjectBuilder.instance.Build(ObjectBuilder.instance.boltObject, Layers.DefaultLayer);
     }
 
     public void OnNewMotor() {
