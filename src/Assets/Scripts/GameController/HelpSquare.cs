@@ -20,14 +20,14 @@ public class HelpSquare : MonoBehaviour
 
     public Vector2[] GetSizes()
    {
-        Vector2 item = transform.localScale;
+        Vector2 size = transform.localScale;
         Vector2 center = transform.position;
-        Vector2[] list = new Vector2[4];//0-ez9x9x , 1-ez9+x9x ,2- ez9+x9-x , 3-ez9x9-x
+        Vector2[] list = new Vector2[4];// 0 - left-up, 1 - right-up, 2 - right-down, 3 - left-down
         float angle = transform.rotation.eulerAngles.z * Mathf.Deg2Rad;
-        list[0] = center + ByRotate(new Vector2(-item.x / 2, item.y / 2), angle);
-        list[1] = center + ByRotate(new Vector2(item.x / 2, item.y / 2), angle);
-        list[2] = center + ByRotate(new Vector2(item.x / 2, -item.y / 2), angle);
-        list[3] = center + ByRotate(new Vector2(-item.x / 2, -item.y / 2), angle);
+        list[0] = center + ByRotate(new Vector2(-size.x / 2, size.y / 2), angle);
+        list[1] = center + ByRotate(new Vector2(size.x / 2, size.y / 2), angle);
+        list[2] = center + ByRotate(new Vector2(size.x / 2, -size.y / 2), angle);
+        list[3] = center + ByRotate(new Vector2(-size.x / 2, -size.y / 2), angle);
         return list;
    }
 

@@ -24,32 +24,32 @@ public class StartPlayButton : Singleton<StartPlayButton>
     {
         ErrorMessage.instance.Hide();
         onClick = true;
-        Vector2 minPoint = new Vector2(0, 0);
-        Vector2 maxPoint = new Vector2(0, -8);
+        Vector2 leftUp = new Vector2(0, 0);
+        Vector2 rightDown = new Vector2(0, -8);
         PlayObject[] allPlayObjects = GameObject.FindObjectsOfType<PlayObject>();
 
         playObjects = new PlayObjectState[allPlayObjects.Length];
         int k = 0;
 
-        foreach (PlayObject l in allPlayObjects)
+        foreach (PlayObject playObject in allPlayObjects)
         {
             playObjects[k] = new PlayObjectState();
-            playObjects[k].go = l.gameObject;
-            playObjects[k].po = l;
-            playObjects[k].position = l.gameObject.transform.position;
-            playObjects[k].rotation = l.gameObject.transform.rotation;
+            playObjects[k].go = playObject.gameObject;
+            playObjects[k].po = playObject;
+            playObjects[k].position = playObject.gameObject.transform.position;
+            playObjects[k].rotation = playObject.gameObject.transform.rotation;
 
-            Vector2[] rect = l.GetSize();
+            Vector2[] rect = playObject.GetSize();
             foreach (Vector2 point in rect)
             {
-                if (point.x < minPoint.x) minPoint.x = point.x;
-                if (point.x > maxPoint.x) maxPoint.x = point.x;
+                if (point.x < leftUp.x) leftUp.x = point.x;
+                if (point.x > rightDown.x) rightDown.x = point.x;
 
-                if (point.y > minPoint.y) minPoint.y = point.y;
-                if (point.y < maxPoint.y) maxPoint.y = point.y;
+                if (point.y > leftUp.y) leftUp.y = point.y;
+                if (point.y < rightDown.y) rightDown.y = point.y;
             }
 
-            l.Activate(true);
+            playObject.Activate(true);
             k++;
         }
 
@@ -57,7 +57,7 @@ public class StartPlayButton : Singleton<StartPlayButton>
         if (GameController.instance.sandBoxMode == false)
         {
             CameraScale.instance.HoldCamera();
-            CameraScale.instance.FreezeOnSize(minPoint, maxPoint, 0.5f, false);
+            CameraScale.instance.FreezeOnSize(leftUp, rightDown, 0.5f, false);
         }
     }
 
