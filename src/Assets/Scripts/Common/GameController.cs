@@ -169,7 +169,7 @@ public class GameController : Singleton<GameController>
 
     SoundManager.Win();
     yield return new WaitForSeconds(1.5f);
-    activeDialog = WinDialog.instance.dialog; ;
+    activeDialog = WinDialog.instance.dialog;
     SoundManager.mucikAction = SoundManager.MusikActionType.play;
   }
 

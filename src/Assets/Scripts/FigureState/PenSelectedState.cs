@@ -7,7 +7,6 @@ public class PenSelectedState : FigureState {
 	private Vector2 lastInputPosition;
 
 	void SetSelectedView() {
-		SpriteRenderer sr = controller.icon.GetComponent<SpriteRenderer>();
 
 		
 		controller.GetComponent<Highlight>().DoHighlight(false);
