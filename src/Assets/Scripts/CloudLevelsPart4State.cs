@@ -10,10 +10,10 @@ public class CloudLevelsPart4State : ICloudGameBlock
 		
 	public string Load()
 	{
-		int ll = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
-		string[] data = new string[ll];
+		int levelCount = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
+		string[] data = new string[levelCount];
 		
-		for(int i=0; i<ll; i++)
+		for(int i=0; i<levelCount; i++)
 		{
 			data[i] = ((int)PlayerData.OneChainPack.GetLevelAccess(i + 1)).ToString();
 		}
@@ -24,9 +24,9 @@ public class CloudLevelsPart4State : ICloudGameBlock
 	public void Save(string blockData)
 	{
 		string[] data = CloudLevelsParser.Disassemble(blockData);
-		int ll = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
+		int levelCount = PlayerData.OneChainPack.lastLevel - PlayerData.OneChainPack.levelNumberShift;
 		
-		for(int i=0; i<ll && i<data.Length; i++)
+		for(int i=0; i<levelCount && i<data.Length; i++)
 		{
 			PlayerData.OneChainPack.SetLevelAccess(i + 1, (LevelAccessType)System.Convert.ToInt32(data[i]));
 		}

@@ -10,10 +10,10 @@ public class CloudLevelsPart5State : ICloudGameBlock
 
     public string Load()
     {
-        int ll = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
-        string[] data = new string[ll];
+        int levelCount = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
+        string[] data = new string[levelCount];
 
-        for (int i = 0; i < ll; i++)
+        for (int i = 0; i < levelCount; i++)
         {
             data[i] = ((int)PlayerData.chapter5Pack.GetLevelAccess(i + 1)).ToString();
         }
@@ -23,10 +23,10 @@ public class CloudLevelsPart5State : ICloudGameBlock
 
     public void Save(string blockData)
     {
-        int ll = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
+        int levelCount = PlayerData.chapter5Pack.lastLevel - PlayerData.chapter5Pack.levelNumberShift;
         string[] data = CloudLevelsParser.Disassemble(blockData);
 
-        for (int i = 0; i < ll && i < data.Length; i++)
+        for (int i = 0; i < levelCount && i < data.Length; i++)
         {
             PlayerData.chapter5Pack.SetLevelAccess(i + 1, (LevelAccessType)System.Convert.ToInt32(data[i]));
         }

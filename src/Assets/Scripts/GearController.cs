@@ -17,11 +17,11 @@ public class GearController : Singleton<GearController>
 			return null;
 		}
 
-		SerializableObject circleController = connections[0].connectedTo.GetComponentInParent<SerializableObject>();
+		SerializableObject connectedObject = connections[0].connectedTo.GetComponentInParent<SerializableObject>();
 
-		if(circleController != null)
+		if(connectedObject != null)
 		{
-			if(circleController.type == SerializableObject.SerializebleType.circle)
+			if(connectedObject.type == SerializableObject.SerializebleType.circle)
 			{
 				return new GearTrackByCircle(rectController, connections[0].connectedTo);
 			}

@@ -180,9 +180,9 @@ public class PolygonRotateState : FigureState
             rotationPoint = links[0].gameObject.transform.position;
         }
 
-        Vector2 corners = CornerCorrection(position, rotationPoint);
+        Vector2 sign = CornerCorrection(position, rotationPoint);
 
-        diff = new Vector2(diff.x * corners.x, diff.y * corners.y);
+        diff = new Vector2(diff.x * sign.x, diff.y * sign.y);
         float diffN = diff.x + diff.y;
 
         float dist = Vector2.Distance(position, controller.polygon.transform.position);
@@ -730,7 +730,7 @@ public class PolygonUnselectedState : FigureState
 
     }
 
-    void SetSelectedView()
+    void SetUnselectedView()
     {
         controller.corners.ldown.SetActive(false);
         controller.corners.lup.SetActive(false);
@@ -812,7 +812,7 @@ public class PolygonUnselectedState : FigureState
         base.Start(fsm);
 
         controller = fsm.GetComponent<PolygonController>();
-        SetSelectedView();
+        SetUnselectedView();
 
         EventManager.Unsubscribe(InputSystem.eOnInput, controller.OnInput);
     }

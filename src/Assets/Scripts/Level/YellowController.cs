@@ -61,9 +61,9 @@ public class YellowController : MonoBehaviour
     {
         if (greenObjects != null && !isSend && !lockScan)
         {
-            foreach (Transform go in greenObjects)
+            foreach (Transform greenTransform in greenObjects)
             {
-                if (InMyPosition(go.position))
+                if (InMyPosition(greenTransform.position))
                 {
                     EventManager.SetEvent(EndGameZone.eInEndZone, null);
                     SoundManager.mucikAction = SoundManager.MusikActionType.stop;

@@ -367,8 +367,8 @@ public class ObjectBuilder : Singleton<ObjectBuilder>
     public void PenByString(string[] sObject)
     {
         GameObject newObject = GameObject.Instantiate(penObject);
-        PenController bc = newObject.GetComponent<PenController>();
-        bc.PenDeserialize(sObject);
+        PenController pc = newObject.GetComponent<PenController>();
+        pc.PenDeserialize(sObject);
     }
 
     public void MotorByString(string[] sObject, bool enumMotor = false)

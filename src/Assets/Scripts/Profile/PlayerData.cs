@@ -61,13 +61,13 @@ public static class PlayerData
 	
 	static int GetFirstClosedLevel ()
 	{
-		int total = 1;
-		for ( total = 1; total < levelsData.Length; total++)
+		int level = 1;
+		for ( level = 1; level < levelsData.Length; level++)
 		{
-			if(levelsData[total].access == LevelAccessType.close)
+			if(levelsData[level].access == LevelAccessType.close)
 				break;
 		}
-		return total;
+		return level;
 	}
 
 	public static bool isPremium()
@@ -99,12 +99,12 @@ public static class PlayerData
 	{
 		LoadData();
 		int counOpenedLevelsLocal = GetCountOpenedLevels();
-		int opentLevels = countOpenedLevels - counOpenedLevelsLocal;
-		int needOpenLevel = GetFirstClosedLevel();
+		int levelsToOpen = countOpenedLevels - counOpenedLevelsLocal;
+		int firstClosedLevel = GetFirstClosedLevel();
 		
-		if(opentLevels > 0 && needOpenLevel > 4)
+		if(levelsToOpen > 0 && firstClosedLevel > 4)
 		{
-			for (int i = needOpenLevel; i < needOpenLevel+opentLevels; i++)
+			for (int i = firstClosedLevel; i < firstClosedLevel+levelsToOpen; i++)
 			{
 				if(i < levelsData.Length)
 				{
@@ -127,12 +127,12 @@ public static class PlayerData
 			if(GameManager.curLevel > 4)
 			{
 				int counOpenedLevelsLocal = GetCountOpenedLevels();
-				int opentLevels = countOpenedLevels - counOpenedLevelsLocal;
-				int needOpenLevel = GetFirstClosedLevel();
+				int levelsToOpen = countOpenedLevels - counOpenedLevelsLocal;
+				int firstClosedLevel = GetFirstClosedLevel();
 
-				if(opentLevels > 0)
+				if(levelsToOpen > 0)
 				{
-					for (int i = needOpenLevel; i < needOpenLevel+opentLevels; i++)
+					for (int i = firstClosedLevel; i < firstClosedLevel+levelsToOpen; i++)
 					{
 						if(i < levelsData.Length)
 						{

@@ -8,7 +8,7 @@ public class RectUnselectedState : FigureState
     {
     }
 
-    private void SetSelectedView()
+    private void SetUnselectedView()
     {
         // corners
         rc.corners.ldown.SetActive(false);
@@ -110,7 +110,7 @@ public class RectUnselectedState : FigureState
 
         if (rc.rect != null)
         {
-            SetSelectedView();
+            SetUnselectedView();
         }
 
         EventManager.Unsubscribe(InputSystem.eOnInput, rc.OnInput);

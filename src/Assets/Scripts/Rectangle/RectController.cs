@@ -67,18 +67,18 @@ public class RectSerialization
     {
         BinaryFormatter formatter = new BinaryFormatter();
         formatter.Binder = new RectSerializationBinder();
-        byte[] textAsset = Convert.FromBase64String(data[2]);
+        byte[] bytes = Convert.FromBase64String(data[2]);
 
-        MemoryStream stream = new MemoryStream(textAsset);
-        RectSerialization person = (RectSerialization)formatter.Deserialize(stream);
+        MemoryStream stream = new MemoryStream(bytes);
+        RectSerialization saved = (RectSerialization)formatter.Deserialize(stream);
 
-        rectController.transform.position = new Vector3(person.positionX, person.positionY, person.positionZ);
+        rectController.transform.position = new Vector3(saved.positionX, saved.positionY, saved.positionZ);
 
-        rectController.transform.eulerAngles = new Vector3(0, 0, person.rotation);
+        rectController.transform.eulerAngles = new Vector3(0, 0, saved.rotation);
 
         var spriteRenderer = rectController.rect.GetComponent<SpriteRenderer>();
 
-        spriteRenderer.size = new Vector2(person.scaleX, person.scaleY);
+        spriteRenderer.size = new Vector2(saved.scaleX, saved.scaleY);
 
         stream.Close();
     }

@@ -67,18 +67,18 @@ public class StaticSerialization
     {
         BinaryFormatter formatter = new BinaryFormatter();
         formatter.Binder = new StaticSerializationBinder();
-        byte[] textAsset = Convert.FromBase64String(data[2]);
+        byte[] bytes = Convert.FromBase64String(data[2]);
 
-        MemoryStream stream = new MemoryStream(textAsset);
-        StaticSerialization person = (StaticSerialization)formatter.Deserialize(stream);
+        MemoryStream stream = new MemoryStream(bytes);
+        StaticSerialization saved = (StaticSerialization)formatter.Deserialize(stream);
 
-        staticController.transform.position = new Vector3(person.positionX, person.positionY, person.positionZ);
+        staticController.transform.position = new Vector3(saved.positionX, saved.positionY, saved.positionZ);
 
-        staticController.transform.eulerAngles = new Vector3(0, 0, person.rotation);
+        staticController.transform.eulerAngles = new Vector3(0, 0, saved.rotation);
 
         var spriteRenderer = staticController.sFigure.GetComponent<SpriteRenderer>();
 
-        spriteRenderer.size = new Vector2(person.scaleX, person.scaleY);
+        spriteRenderer.size = new Vector2(saved.scaleX, saved.scaleY);
 
         stream.Close();
     }

@@ -8,7 +8,7 @@ public class StaticUnselected : FigureState
     {
     }
 
-    private void SetSelectedView()
+    private void SetUnselectedView()
     {
         controller.sFigure.SetActive(true);
         controller.sFigure.GetComponent<SpriteRenderer>().color = controller.highlight.unselectedColor;
@@ -41,7 +41,7 @@ public class StaticUnselected : FigureState
         base.Start(fsm);
         controller = fsm.GetComponent<StaticController>();
 
-        SetSelectedView();
+        SetUnselectedView();
     }
 
     public override void Stop()

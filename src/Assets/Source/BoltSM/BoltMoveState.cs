@@ -111,9 +111,9 @@ public class BoltMoveState : FigureState
 	public override void OnInputMove(Vector2 position)
 	{
 		position -= (Vector2)CameraScale.instance.transform.position;
-		Vector2 newPosition = position - lastInputPosition;
+		Vector2 delta = position - lastInputPosition;
 		lastInputPosition = position;
-		Move(newPosition);
+		Move(delta);
 		ScanForConnections(bc.boltIco.transform.position);
 	}
 }

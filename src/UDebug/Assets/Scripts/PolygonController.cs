@@ -193,8 +193,8 @@ public class PolygonController : MonoBehaviour {
 	}
 
 	bool CheckTouching() {
-		int j = GetOverlapedObjects ();
-		for (int i = 0; i < j; i ++) {
+		int contactCount = GetOverlapedObjects ();
+		for (int i = 0; i < contactCount; i ++) {
 				if (touchColliders [i] != null && touchColliders [i].gameObject != null) {
 					if (!isInBreakList (touchColliders [i].gameObject)) {
 						if (touchColliders [i].gameObject != polygon) {

@@ -36,11 +36,11 @@ public class PackRulesDialog : MonoBehaviour
     {
         if (GameManager.startByHint) return;
 
-        foreach (PackRules pack in packData)
+        foreach (PackRules rule in packData)
         {
-            if (GameManager.curPack == pack.pack && GameManager.curLevel == pack.level)
+            if (GameManager.curPack == rule.pack && GameManager.curLevel == rule.level)
             {
-                textMessage.text = LocalizationText.GetText(pack.message);
+                textMessage.text = LocalizationText.GetText(rule.message);
                 Invoke("StartShow", delayOnStart);
                 break;
             }

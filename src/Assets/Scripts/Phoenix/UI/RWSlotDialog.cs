@@ -43,8 +43,8 @@ public class RWSlotDialog: Singleton<RWSlotDialog>
 		curSlot = slotNumber;
 
 		solutionImage.gameObject.SetActive(true);
-		bool solution = Screenshoot.instance.LoadScreenshot (solutionImage, SlotsCommon.Slot2FileName(curSlot));
-		solutionImage.gameObject.SetActive(solution);
+		bool hasScreenshot = Screenshoot.instance.LoadScreenshot (solutionImage, SlotsCommon.Slot2FileName(curSlot));
+		solutionImage.gameObject.SetActive(hasScreenshot);
 
 		if (isShow)
 		{

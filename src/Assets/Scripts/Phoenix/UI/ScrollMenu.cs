@@ -153,11 +153,11 @@ public class ScrollMenu : Singleton<ScrollMenu>
 
 		if (isMove) 
 		{
-			float deltaTime = 0f;
-			while (deltaTime < 1f) 
+			float elapsed = 0f;
+			while (elapsed < 1f) 
 			{
-				scroll.horizontalNormalizedPosition = Mathf.Lerp(scroll.horizontalNormalizedPosition, fixPosition, deltaTime);
-				deltaTime += Time.deltaTime;
+				scroll.horizontalNormalizedPosition = Mathf.Lerp(scroll.horizontalNormalizedPosition, fixPosition, elapsed);
+				elapsed += Time.deltaTime;
 				yield return 0;
 			}
 		}

@@ -162,10 +162,10 @@ public class CircleController : MonoBehaviour
     }
     public void DestroyConnections()
     {
-        BoltController[] ieConnections = GetComponentsInChildren<BoltController>();
-        if (ieConnections != null && ieConnections.Length > 0)
+        BoltController[] childBolts = GetComponentsInChildren<BoltController>();
+        if (childBolts != null && childBolts.Length > 0)
         {
-            foreach (var item in ieConnections)
+            foreach (var item in childBolts)
             {
                 item.Disconnect();
                 EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, (item.isMotor) ? BuildCounter.BuildObjectType.motor : BuildCounter.BuildObjectType.bolt);

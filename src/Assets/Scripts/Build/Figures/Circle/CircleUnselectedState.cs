@@ -5,7 +5,7 @@ public class CircleUnselectedState : FigureState
 {
     private CircleController controller;
 
-    void SetSelectedView()
+    void SetUnselectedView()
     {
         controller.corners.ldown.SetActive(false);
         controller.corners.lup.SetActive(false);
@@ -75,7 +75,7 @@ public class CircleUnselectedState : FigureState
             base.Start(fsm);
             controller = fsm.GetComponent<CircleController>();
 
-            SetSelectedView();
+            SetUnselectedView();
         }
     }
     override public void Stop() { }
