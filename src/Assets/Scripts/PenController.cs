@@ -34,8 +34,7 @@ public class PenController : MonoBehaviour {
 	public string PenSerialize() {
 		PenSerialization data = new PenSerialization (this);
 		data.UpdateData ();
-		string dbdata = data.Serialize();
-		return dbdata;
+		return data.Serialize();
 	}
 
 	private GameObject GOByHandle(int handle) {

@@ -60,8 +60,7 @@ public class PenSerialization {
 		MemoryStream ms = new MemoryStream();
 		bf.Serialize (ms, this);
 		ms.Position = 0;
-		string b64 = Convert.ToBase64String (ms.ToArray ());
-		return b64;
+		return Convert.ToBase64String (ms.ToArray ());
 	}
 		
 	public void Deserialize(string[] data) {

@@ -491,7 +491,6 @@ public class PolygonScaleState : FigureState
 
         SetSelectedView();
 
-        Vector2 center = controller.polygon.transform.position;
         lastInputPositionRaw = InputSystem.instance.curPosition;
 
         lastInputPosition = GetPositionByRotate(InputSystem.instance.curPosition);

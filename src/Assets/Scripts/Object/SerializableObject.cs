@@ -36,9 +36,7 @@ public class SerializableObject : MonoBehaviour
             }
 
 
-            string h = handle.ToString();
-            string serData = ":" + type + "," + h + "," + data;
-            return serData;
+            return ":" + type + "," + handle + "," + data;
         } 
         return string.Empty;
     }

@@ -203,7 +203,7 @@ public class RectController : MonoBehaviour
 			{
 				b.Disconnect();
 				EventManager.SetEvent(ObjectBuilder.eOnDestroyBuldObject, b.isMotor ? BuildCounter.BuildObjectType.motor : BuildCounter.BuildObjectType.bolt);
-				UnityEngine.Object.DestroyImmediate(b.gameObject);
+				DestroyImmediate(b.gameObject);
 			}
 		}
 		
@@ -338,8 +338,7 @@ public class RectController : MonoBehaviour
 	{
 		SpriteRenderer sr = rect.GetComponent<SpriteRenderer>();
 
-		Collider2D [] collidersOBJ = Physics2D.OverlapBoxAll(rect.transform.position, sr.size, rect.transform.rotation.eulerAngles.z);
-		return collidersOBJ;
+		return Physics2D.OverlapBoxAll(rect.transform.position, sr.size, rect.transform.rotation.eulerAngles.z);
 	}
 
 

@@ -87,7 +87,6 @@ public class BoltController : MonoBehaviour
 		
 		//search two HingeManager figures at position
 		RaycastHit2D[] hit2D = Physics2D.RaycastAll(position, new Vector2(0, 0));
-		List<GameObject> selectedObj = new List<GameObject>();
 		GameObject[] hitGO = new GameObject[2];
 		int 		 goID = 0;
 		if(hit2D.Length >= 2) {					// search figures with HingeManager object
@@ -121,8 +120,7 @@ public class BoltController : MonoBehaviour
 		HingeJoint2D hinge = from.AddComponent<HingeJoint2D>();	// Add hinge joint2d
 		hinge.connectedBody = to.GetComponent<Rigidbody2D>();
 		Vector2 curPosVector = (Vector2)from.transform.position;
-		Vector2 fromPos = GetPositionByRotate((Vector2)this.transform.position - curPosVector, from.transform.eulerAngles.z * Mathf.Deg2Rad);
-		Vector2 anchorPos = fromPos;
+		Vector2 anchorPos = GetPositionByRotate((Vector2)this.transform.position - curPosVector, from.transform.eulerAngles.z * Mathf.Deg2Rad);
 		SerializableObject so = from.GetComponentInParent<SerializableObject>();
 		if(so != null && so.type == SerializableObject.SerializebleType.circle &&
 		   Mathf.Abs(anchorPos.x) < centerAccuracy && Mathf.Abs(anchorPos.y) < centerAccuracy) //connect to center of circle

@@ -10,7 +10,6 @@ public class BoltSelectedState : FigureState
 
 	private void SetSelectedView()
 	{
-		SpriteRenderer ifDoneLine = bc.boltIco.GetComponent<SpriteRenderer>();
 		bc.GetComponent<Highlight>().DoHighlight(false);
 		bc.select.SetActive(true);
 		bc.GetComponent<Highlight>().errorState = true;

@@ -59,7 +59,7 @@ public class SSBEnvironmentPanel : MonoBehaviour {
     }
 
     public void OnWater() {
-        GameObject newObject = ObjectBuilder.instance.Build(ObjectBuilder.instance.waterZone, defaultLayer, selectedFigure);
+        ObjectBuilder.instance.Build(ObjectBuilder.instance.waterZone, defaultLayer, selectedFigure);
         EventManager.SetEvent(PlayObject.eResetSelections, null);
     }
 

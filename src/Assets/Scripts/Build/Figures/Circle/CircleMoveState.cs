@@ -77,8 +77,7 @@ public class CircleMoveState : FigureState
     override public void OnInputUp()
     {
 
-        var result = TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position);
-        if (result == false)
+        if (!TrashButton.instance.OnTrashPosition(lastInputPosition + (Vector2)CameraScale.instance.transform.position))
         {
             controller.sm.NewState(new CircleSelectedState());
         }

@@ -147,8 +147,6 @@ public class CircleScaleState : FigureState
 
         SetSelectedView();
 
-        Vector2 position = controller.circle.transform.position;
-
         lastInputPosition = GetPositionByRotate(InputSystem.instance.curPosition);
 
         rigidBody = controller.circle.GetComponent<Rigidbody2D>();
