@@ -32,7 +32,7 @@ public class GearController : Singleton<GearController>
 
 	private GameObject MakeConnectionClone(RectController rectTo, BoltController boltController)
 	{
-		int layer = 0;
+		int layer = Layers.DefaultLayer;
 
 		if(GameController.instance.sandBoxMode)
 		{
@@ -63,7 +63,7 @@ public class GearController : Singleton<GearController>
 
 			bc.connectedTo = boltController.connectedTo;
 
-			rectTo.GetComponent<RectController>().AddConnection(bc);
+			rectTo.AddConnection(bc);
 		}
 
 		return gobj;
@@ -131,7 +131,7 @@ public class GearController : Singleton<GearController>
 
 	private GameObject MakeClone(RectController rectController)
 	{
-		int layer = 0;
+		int layer = Layers.DefaultLayer;
 
 		if(GameController.instance.sandBoxMode)
 		{

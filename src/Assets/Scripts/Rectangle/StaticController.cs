@@ -201,7 +201,7 @@ public class StaticController : MonoBehaviour
 
         if (GameController.instance != null)
         {
-            if (GameController.instance.buildMode != false && collideAll == true)
+            if (GameController.instance.buildMode && collideAll)
             {
                 if (rectCollider != null)
                 {

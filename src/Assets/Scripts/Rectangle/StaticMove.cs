@@ -40,7 +40,7 @@ public class StaticMove : FigureState
         base.Start(fsm);
         controller = fsm.GetComponent<StaticController>();
         SetMoveView();
-        lastInputPosition = (Vector2)InputSystem.instance.curPosition - (Vector2)CameraScale.instance.transform.position;
+        lastInputPosition = InputSystem.instance.curPosition - (Vector2)CameraScale.instance.transform.position;
 
         LiftOrderInLayer();
     }
